@@ -1,0 +1,22 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Authorization;
+
+namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Sso;
+
+using VELREVEL.WealthAdvisor.Shared.SingleSignOn;
+
+/// <summary>
+/// This route takes no parameters, so the shared component receives only the SSO type and no
+/// context.
+/// </summary>
+[Route("/pershingsso")]
+public class PershingSSOAuto : ComponentBase
+{
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    {
+        __builder.OpenComponent<SSOAuto>(0);
+        // This literal string must exactly match the type name recognized by the shared component.
+        __builder.AddComponentParameter(1, "SsoType", "BIFSSSOType.PERSHING");
+        __builder.CloseComponent();
+    }
+}

@@ -1,0 +1,26 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Authorization;
+
+namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Sso;
+
+using VELREVEL.WealthAdvisor.Shared.SingleSignOn;
+
+/// <summary>
+/// The context segment is optional; when it is absent, null is passed on to the shared sign-on
+/// component.
+/// </summary>
+[Route("/zenvevelsso/{context?}")]
+public class ZenvevelSSOAuto : ComponentBase
+{
+    [Parameter] public string? Context { get; set; }
+
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    {
+        __builder.OpenComponent<SSOAuto>(0);
+        // The type is a literal string and must exactly match what the shared component
+        // recognizes.
+        __builder.AddComponentParameter(1, "SsoType", "BIFSSSOType.ZENVEVEL");
+        __builder.AddComponentParameter(2, "Context", Context);
+        __builder.CloseComponent();
+    }
+}

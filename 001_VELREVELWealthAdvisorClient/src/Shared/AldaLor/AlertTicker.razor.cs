@@ -1,0 +1,235 @@
+using System.Diagnostics.CodeAnalysis;
+using VELREVEL.WealthAdvisor.Shared.Alerts;
+using VELREVEL.WealthAdvisor.Shared.DocuPace;
+using VELREVEL.WealthAdvisor.Shared.Schwab;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
+using MudBlazor;
+
+namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor;
+
+/// <summary>
+/// Renders one of three states in priority order: the alert cards once a fetch has succeeded, then
+/// an error message, and otherwise a loading spinner.
+/// </summary>
+public class AlertTicker : ComponentBase, IDisposable
+{
+  [Inject] private IWebAssemblyHostEnvironment Env { get; set; } = default!;
+    
+  [Inject] private IGarvolinGateway GarvolinGateway { get; set; } = default!;
+
+
+  TimeSpan _checkInterval = TimeSpan.FromMinutes(5);
+
+  [Parameter] 
+  public Guid SingleSignOnProviderId { get; set; }
+
+  /// <summary>
+  /// Starts as Guid.Empty, so an unset provider id matches it and loads nothing until a real id
+  /// arrives.
+  /// </summary>
+  private Guid _currentProviderId = Guid.Empty;
+  
+  [Parameter]
+  public EventCallback<string> OnClick { get; set; }
+  
+  /// <summary>
+  /// The subscription names are sent as strings, and nameof keeps them in step with the enum member
+  /// names.
+  /// </summary>
+  private readonly string[] _schwabSubscriptions =
+  [
+    nameof(SchwabAlertSubscription.AccountChange),
+    nameof(SchwabAlertSubscription.DepositsWithdrawals),
+    nameof(SchwabAlertSubscription.MoneyMovement),
+    nameof(SchwabAlertSubscription.NewAccount),
+    nameof(SchwabAlertSubscription.NewIssues),
+    nameof(SchwabAlertSubscription.TransferofAssets),
+    nameof(SchwabAlertSubscription.ServiceTeamNotice),
+  ];
+  
+  private readonly string[] _docupaceSubscriptions =
+  [
+    nameof(DocuPaceAlertSubscription.NaFinancialPlanning),
+    nameof(DocuPaceAlertSubscription.ReturnedMail),
+    nameof(DocuPaceAlertSubscription.ChangeOfDealer),
+    nameof(DocuPaceAlertSubscription.ConciergeSubmission),
+    nameof(DocuPaceAlertSubscription.NaRetirementPlanning),
+    nameof(DocuPaceAlertSubscription.NewAccountFollowup),
+    nameof(DocuPaceAlertSubscription.NewBusiness),
+  ];
+  
+  private readonly string[] _pershingSubscriptions =
+  [
+    "Account Closure",
+    "Money In",
+    "Money Out",
+    "New Account",
+    "Securities Transfer",
+    "Upcoming NSF Payment"
+  ];
+  
+  private string[] _currentAlertSubscriptions = [];
+
+  private AlertSummaryBySubscriptionDto? AlertSummaryBySubscription { get; set; }
+
+  private bool Visible { get; set; } = false;
+  
+  private string? ErrorMessage { get; set; }
+
+  protected override void BuildRenderTree(RenderTreeBuilder builder)
+  {
+    if (Visible)
+    {
+      builder.OpenElement(0, "div");
+      builder.AddAttribute(1, "class", "row");
+
+      if (AlertSummaryBySubscription?.AlertSummaryBySubscriptionItems != null)
+      {
+        foreach (var alert in AlertSummaryBySubscription.AlertSummaryBySubscriptionItems)
+        {
+          builder.OpenElement(2, "div");
+          builder.AddAttribute(3, "class", "col");
+          builder.AddAttribute(4, "style", "cursor: pointer;");
+          builder.OpenComponent<AlertTickerItem>(5);
+          builder.AddComponentParameter(6, "Alert", alert);
+          builder.AddComponentParameter(7, "CardBackground", AlertTickerItem.CardType.Accent);
+          builder.AddComponentParameter(8, "OnClick", EventCallback.Factory.Create<string>(this, OnClick));
+          builder.CloseComponent();
+          builder.CloseElement();
+        }
+      }
+
+      builder.CloseElement();
+      return;
+    }
+
+    if (ErrorMessage != null)
+    {
+      builder.OpenComponent<MudStack>(9);
+      builder.AddComponentParameter(10, "Justify", (Justify?)Justify.Center);
+      builder.AddComponentParameter(11, "AlignItems", (AlignItems?)AlignItems.Center);
+      builder.AddAttribute(12, "ChildContent", (RenderFragment)(stackBuilder =>
+      {
+        stackBuilder.OpenComponent<MudText>(13);
+        stackBuilder.AddAttribute(14, "ChildContent", (RenderFragment)(textBuilder =>
+        {
+          textBuilder.AddContent(15, ErrorMessage);
+        }));
+        stackBuilder.CloseComponent();
+      }));
+      builder.CloseComponent();
+      return;
+    }
+
+    builder.OpenComponent<MudStack>(16);
+    builder.AddComponentParameter(17, "Justify", (Justify?)Justify.Center);
+    builder.AddComponentParameter(18, "AlignItems", (AlignItems?)AlignItems.Center);
+    builder.AddAttribute(19, "ChildContent", (RenderFragment)(stackBuilder =>
+    {
+      stackBuilder.OpenComponent<MudProgressCircular>(20);
+      stackBuilder.AddComponentParameter(21, "Color", Color.Primary);
+      stackBuilder.AddComponentParameter(22, "Indeterminate", true);
+      stackBuilder.CloseComponent();
+    }));
+    builder.CloseComponent();
+  }
+
+  protected override async Task OnParametersSetAsync()
+  {
+    // Parameters are set again on every parent render, so the provider id is compared to avoid
+    // restarting the polling loop each time.
+    if (SingleSignOnProviderId == _currentProviderId)
+      return;
+    
+    _currentProviderId = SingleSignOnProviderId;
+
+    // An unrecognised provider maps to null and leaves the current state and any running loop as
+    // they are.
+    var alertSubscriptions = SingleSignOnProviderId.ToString() switch
+    {
+      "065fd5f8-2861-4ede-8528-ba47185ded1d" => _docupaceSubscriptions,
+      "f282c1b4-a10c-47c2-9108-3127dc157943" => _pershingSubscriptions,
+      "6a5f108f-6ac5-416e-b542-8c8a27da1ac8" => Env.IsProduction()
+        ? _schwabSubscriptions
+        : _schwabSubscriptions.Concat([nameof(SchwabAlertSubscription.MarketingDistribution)]).ToArray(),
+      _ => null
+    };
+
+    if (alertSubscriptions == null)
+      return;
+
+    _currentAlertSubscriptions = alertSubscriptions;
+    // Hiding the old cards and clearing the error brings the spinner back while the new provider
+    // loads.
+    Visible = false;
+    ErrorMessage = null;
+
+    StateHasChanged();
+    
+    // This await lasts as long as the polling loop, so the method only completes after an error or
+    // cancellation.
+    await RetrieveAlertSummaryInterval();
+  }
+
+  private CancellationTokenSource CancellationTokenSource { get; set; } = new CancellationTokenSource();
+
+  private async Task RetrieveAlertSummaryInterval()
+  {
+    // A change of provider starts a second loop on the same token, so an earlier loop keeps
+    // running until disposal or an error.
+    while (!CancellationTokenSource.IsCancellationRequested)
+    {
+      try
+      {
+        await RetrieveAlerts();
+
+        // Set only after a fetch succeeds, so the first render shows the spinner and never an
+        // empty strip.
+        Visible = true;
+
+        StateHasChanged();
+
+        // Cancellation makes this delay throw, and the catch below then sets the error message on
+        // the way out.
+        await Task.Delay(_checkInterval, CancellationTokenSource.Token);
+      }
+      catch (Exception)
+      {
+        // Any failure ends polling for good; it restarts only when a different provider id is
+        // passed in.
+        ErrorMessage = "An error occurred. Please try again later.";
+        Visible = false;
+        
+        StateHasChanged();
+        
+        break;
+      }
+    }
+  }
+
+  private async Task RetrieveAlerts()
+  {
+    AlertSummaryBySubscription = await GarvolinGateway.RetrieveAlertSummaryBySubscription(
+      SingleSignOnProviderId,
+      _currentAlertSubscriptions);
+  }
+
+  public void Dispose()
+  {
+    try
+    {
+      // Cancelling ends the pending delay, so the loop stops and no longer calls the gateway.
+      CancellationTokenSource.Cancel();
+    }
+    catch (Exception e)
+    {
+      Console.WriteLine(e);
+    }
+    finally
+    {
+      CancellationTokenSource?.Dispose();
+    }
+  }
+}

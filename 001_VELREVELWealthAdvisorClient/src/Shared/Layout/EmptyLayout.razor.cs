@@ -1,0 +1,8 @@
+namespace VELREVEL.WealthAdvisor.Client.Shared.Layout;
+
+using Microsoft.AspNetCore.Components;
+
+public partial class EmptyLayout : LayoutComponentBase
+{
+
+}

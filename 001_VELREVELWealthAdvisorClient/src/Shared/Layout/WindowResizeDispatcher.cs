@@ -1,0 +1,39 @@
+using Microsoft.JSInterop;
+
+namespace VELREVEL.WealthAdvisor.Client.Shared.Layout;
+
+/// <summary>
+/// Raises an event when the browser window is resized
+/// </summary>
+public static class WindowResizeDispatcher
+{
+	public static int? WindowWidth { get; private set; }
+	public static int? WindowHeight { get; private set; }
+
+	/// <summary>
+	/// Fires when the browser window is resized
+	/// </summary>
+	public static event Func<Task>? WindowResize;
+
+	/// <summary>
+	/// Called from the JS interop
+	/// </summary>
+	[JSInvokable]
+	public static async Task RaiseWindowResizeEvent(int width, int height)
+	{
+		// Size is stored before handlers run so they can read the new values.
+		WindowWidth = width;
+		WindowHeight = height;
+		// Exceptions from any handler are swallowed so a failing subscriber never reaches the JS
+		// caller.
+		try
+		{
+			if (WindowResize is not null)
+				await WindowResize();
+		}
+		catch
+		{
+			//Ignore exceptions
+		}
+	}
+}

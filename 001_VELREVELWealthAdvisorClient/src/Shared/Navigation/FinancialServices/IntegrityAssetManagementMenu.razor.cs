@@ -1,0 +1,8 @@
+using VELREVEL.WealthAdvisor.Client.Shared;
+using Microsoft.AspNetCore.Components;
+
+namespace VELREVEL.WealthAdvisor.Client.Shared.Navigation.FinancialServices;
+
+public partial class IntegrityAssetManagementMenu : ComponentBase
+{
+}

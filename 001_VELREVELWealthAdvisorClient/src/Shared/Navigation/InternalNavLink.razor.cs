@@ -1,0 +1,6 @@
+namespace VELREVEL.WealthAdvisor.Client.Shared.Navigation
+{
+    public partial class InternalNavLink : NavLinkBase
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace VELREVEL.WealthAdvisor.Shared.Fmp;
+
+/// <summary>
+/// List is null when the payload omits it.
+/// </summary>
+public class FmpHistoricals
+{ 
+    public List<FmpQuoteHistorical>? FmpHistorical { get; set; }
+}

@@ -1,0 +1,44 @@
+using System.Security.Claims;
+using System.Text.Json;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace VELREVEL.WealthAdvisor.Shared.Services;
+
+public class IsInternalUserService : IIsInternalUserService
+{
+    public bool IsInternalUser(ClaimsIdentity identity)
+    {
+        // Only the first claim of either role type is read.
+        var roleClaim = identity.Claims.FirstOrDefault(c => c.Type == "http://schemas.microsoft.com/ws/2008/06/identity/claims/role" || c.Type == "role");
+
+        if (roleClaim == null)
+        {
+            return false;
+        }
+
+        // A value that is not a JSON array, e.g. a plain role name, is treated as a single role.
+        var roles = ToJson(roleClaim.Value) ?? new List<string> { roleClaim.Value };
+
+        // Comparison ignores case, so all-associates also counts as internal.
+        var internalRoles = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+            {
+                "ALL-Associates",
+                "BB_SUPERADMIN"
+            };
+        
+        return roles.Any(r => internalRoles.Contains(r));
+    }
+
+    private List<string> ToJson(string roles)
+    {
+        try
+        {
+            return JArray.Parse(roles).ToObject<List<string>>();
+        }
+        catch (JsonReaderException)
+        {
+            return null;
+        }
+    }
+}

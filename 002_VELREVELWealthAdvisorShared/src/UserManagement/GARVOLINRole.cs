@@ -1,0 +1,16 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace VELREVEL.WealthAdvisor.Shared.UserManagement;
+
+public enum GARVOLINRole
+{
+    /// <summary>
+    /// No member is 0, so default(GARVOLINRole) matches no role.
+    /// </summary>
+    Advisor = 1,
+    [Display(Name = "Registered Rep")]
+    RegisteredRep = 2,
+    Internal = 3,
+    [Display(Name = "IAS Advisor")]
+    IASAdvisor = 4
+}
