@@ -1,5 +1,4 @@
 using System.IO;
-using VELREVEL.WealthAdvisor.Shared.Services.Files;
 using Microsoft.ApplicationInsights;
 using Microsoft.Extensions.Logging;
 
@@ -35,7 +34,7 @@ public class ZenvevelApiService(
     /// ArgumentException rather than making a request.
     /// </summary>
     public async Task<HttpResponseMessage> SendRequestAsync(string username, string service, string method,
-        IDictionary<string, object>? parameters = null)
+        Dictionary<string, object>? parameters = null)
     {
         var request = CreateZenvevelRequest(username, service, method, parameters);
 

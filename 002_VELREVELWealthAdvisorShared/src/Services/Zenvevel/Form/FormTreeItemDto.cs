@@ -1,4 +1,3 @@
-using VELREVEL.WealthAdvisor.Shared.SingleSignOn.DynamicsModels;
 using System.ComponentModel.DataAnnotations.Schema;
 
 namespace VELREVEL.WealthAdvisor.Shared.Services.Zenvevel.Form;

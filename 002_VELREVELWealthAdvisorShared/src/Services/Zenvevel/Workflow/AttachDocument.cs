@@ -11,7 +11,6 @@ using JsonIgnoreAttribute = System.Text.Json.Serialization.JsonIgnoreAttribute;
 using JsonConverterAttribute = System.Text.Json.Serialization.JsonConverterAttribute;
 using IFormFile = Microsoft.AspNetCore.Http.IFormFile;
 using ObjectExtensions = VELREVEL.WealthAdvisor.Shared.Extensions.ObjectExtensions;
-using CloudMapper = VELREVEL.WealthAdvisor.Shared.Core.CloudMapper;
 
 namespace VELREVEL.WealthAdvisor.Shared.Services.Zenvevel.Workflow;
 

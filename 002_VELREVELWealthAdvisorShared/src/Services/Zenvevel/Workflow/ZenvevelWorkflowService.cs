@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
 using VELREVEL.WealthAdvisor.Shared.Alerts;
+using VELREVEL.WealthAdvisor.Shared.Extensions;
 using VELREVEL.WealthAdvisor.Shared.SingleSignOn;
 using System;
 using System.Collections.Generic;

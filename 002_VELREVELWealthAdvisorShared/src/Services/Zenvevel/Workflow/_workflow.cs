@@ -1,17 +1,10 @@
-using VELREVEL.WealthAdvisor.Shared.Core;
-using VELREVEL.WealthAdvisor.Shared.DataAccess;
 using VELREVEL.WealthAdvisor.Shared.Extensions;
-using VELREVEL.WealthAdvisor.Shared.Helpers;
-using VELREVEL.WealthAdvisor.Shared.Services.Zenvevel.Common;
-using VELREVEL.WealthAdvisor.Shared.Utilities;
-using FluentValidation;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 using System.Diagnostics.CodeAnalysis;
 using System.Text.Json;
 
 using System.Text.Json.Serialization;
-using static VELREVEL.WealthAdvisor.Shared.Utilities.AppUtility;
 
 namespace VELREVEL.WealthAdvisor.Shared.Services.Zenvevel.Workflow;
 

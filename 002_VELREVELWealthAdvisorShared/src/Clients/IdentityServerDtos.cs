@@ -1,0 +1,18 @@
+namespace VELREVEL.WealthAdvisor.Shared.Clients
+{
+    public class UserDto
+    {
+    }
+
+    public class UserDto2
+    {
+    }
+
+    public class GetUserResult
+    {
+    }
+
+    public class UserClaimDto
+    {
+    }
+}

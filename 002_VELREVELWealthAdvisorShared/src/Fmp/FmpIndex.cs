@@ -1,0 +1,5 @@
+namespace VELREVEL.WealthAdvisor.Shared.Fmp;
+
+public class FmpIndex
+{
+}

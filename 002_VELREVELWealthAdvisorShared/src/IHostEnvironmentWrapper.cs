@@ -1,0 +1,10 @@
+namespace VELREVEL.WealthAdvisor.Shared;
+
+public interface IHostEnvironmentWrapper
+{
+    string Environment { get; }
+
+    bool IsDevelopment();
+
+    bool IsProduction();
+}

@@ -1,0 +1,6 @@
+namespace VELREVEL.WealthAdvisor.Shared;
+
+public interface IHttpFeatureFlagService
+{
+    Task<bool> IsEnabledAsync(string featureFlag);
+}

@@ -1,0 +1,6 @@
+namespace VELREVEL.WealthAdvisor.Shared.Schwab
+{
+    public class SchwabAlertResponseError
+    {
+    }
+}

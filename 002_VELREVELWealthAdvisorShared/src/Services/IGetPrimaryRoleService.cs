@@ -1,0 +1,6 @@
+namespace VELREVEL.WealthAdvisor.Shared.Services;
+
+public interface IGetPrimaryRoleService
+{
+    string GetPrimaryRole(ICollection<string> organizationRoles);
+}

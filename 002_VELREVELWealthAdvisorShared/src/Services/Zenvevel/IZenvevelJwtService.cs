@@ -1,0 +1,6 @@
+namespace VELREVEL.WealthAdvisor.Shared.Services.Zenvevel;
+
+public interface IZenvevelJwtService
+{
+    Task<string> GetSignedToken(ZenvevelRequest request);
+}

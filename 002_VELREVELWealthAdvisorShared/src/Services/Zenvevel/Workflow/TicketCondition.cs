@@ -1,0 +1,7 @@
+namespace VELREVEL.WealthAdvisor.Shared.Services.Zenvevel.Workflow;
+
+public enum TicketCondition
+{
+    Open,
+    Closed
+}
