@@ -50,6 +50,7 @@ public class SharedLibraryTests
     private sealed class NoFlags : IHttpFeatureFlagService
     {
         public Task<bool> IsEnabledAsync(string featureFlag) => Task.FromResult(false);
+        public Task<bool> IsFlagEnabledAsync(FeatureFlags featureFlag) => Task.FromResult(false);
     }
 
     private static (ZenvevelWorkflowService, BackOffice) CreateService(Func<string, JsonNode?, object?> answer)

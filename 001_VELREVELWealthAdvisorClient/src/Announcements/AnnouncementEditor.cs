@@ -51,7 +51,13 @@ public class AnnouncementEditor : ComponentBase
             __builder2.AddComponentReferenceCapture(9, __value => _richTextEditor = (global::MudExRichTextEditor.MudExRichTextEdit)__value);
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(10, "\n\n        ");
-            __Blazor.BI.WealthAdvisor.Client.Announcements.AnnouncementEditor.TypeInference.CreateMudTextField_0<string>(__builder2, 11, 12, true, 13, "Image URL", 14, Variant.Text, 15, this.Announcement.ImageUrl, 16, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<string>(this, __value => this.Announcement.ImageUrl = __value, this.Announcement.ImageUrl)));
+            __builder2.OpenComponent<global::MudBlazor.MudTextField<string>>(11);
+            __builder2.AddComponentParameter(12, "Immediate", true);
+            __builder2.AddComponentParameter(13, "Label", "Image URL");
+            __builder2.AddComponentParameter(14, "Variant", Variant.Text);
+            __builder2.AddComponentParameter(15, "Value", this.Announcement.ImageUrl);
+            __builder2.AddComponentParameter(16, "ValueChanged", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<string>(this, __value => this.Announcement.ImageUrl = __value, this.Announcement.ImageUrl)));
+            __builder2.CloseComponent();
             __builder2.AddMarkupContent(17, "\n\n        ");
             __builder2.OpenComponent<global::MudBlazor.MudButton>(18);
             __builder2.AddComponentParameter(19, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, SaveChanges)));

@@ -1,4 +1,3 @@
-using VELREVEL.WealthAdvisor.Shared.RiskTolerance;
 using VELREVEL.WealthAdvisor.Shared.UserManagement;
 
 namespace VELREVEL.WealthAdvisor.Client.Models

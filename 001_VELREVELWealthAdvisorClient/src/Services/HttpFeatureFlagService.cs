@@ -4,6 +4,7 @@ using System.Threading;
 using System;
 using System.Threading.Tasks;
 using VELREVEL.WealthAdvisor.Shared;
+using VELREVEL.WealthAdvisor.Shared.Enums;
 using VELREVEL.WealthAdvisor.Shared.Services;
 using Microsoft.Extensions.Caching.Memory;
 
@@ -35,6 +36,8 @@ public class HttpFeatureFlagService : IHttpFeatureFlagService
         // true.
         return state.GetFlagValueJson(featureFlag).AsBool;
     }
+
+    public Task<bool> IsFlagEnabledAsync(FeatureFlags featureFlag) => IsEnabledAsync(featureFlag.GetStringValue());
 
     private async Task<FeatureFlagsState> GetAllFlagsStateAsync()
     {

@@ -1,4 +1,3 @@
-using VELREVEL.WealthAdvisor.Shared.Exceptions;
 using VELREVEL.WealthAdvisor.Shared.Services;
 using VELREVEL.WealthAdvisor.Shared.SingleSignOn;
 using VELREVEL.WealthAdvisor.Shared.UserManagement;

@@ -4,10 +4,10 @@ namespace VELREVEL.WealthAdvisor.Client.Services;
 
 public class UsersClientCacheWrapper : IUsersClientCacheWrapper
 {
-    private readonly Shared.Clients.IUsersClient _usersClient;
+    private readonly global::VELREVEL.WealthAdvisor.Shared.Clients.IUsersClient _usersClient;
     private readonly ILazyCacheWrapper _lazyCacheWrapper;
 
-    public UsersClientCacheWrapper(Shared.Clients.IUsersClient usersClient, ILazyCacheWrapper lazyCacheWrapper)
+    public UsersClientCacheWrapper(global::VELREVEL.WealthAdvisor.Shared.Clients.IUsersClient usersClient, ILazyCacheWrapper lazyCacheWrapper)
     {
         _usersClient = usersClient;
         _lazyCacheWrapper = lazyCacheWrapper;
@@ -17,7 +17,7 @@ public class UsersClientCacheWrapper : IUsersClientCacheWrapper
     /// Results are cached per type name, tenant and user, so role changes are not seen until the
     /// cache entry expires.
     /// </summary>
-    public async Task<Shared.Clients.UsersApi.OrganizationRoleStubPagedResult> ListEffectiveOrganizationRolesForUserOnTenantAsync(string tenantId, string userId)
+    public async Task<global::VELREVEL.WealthAdvisor.Shared.Clients.UsersApi.OrganizationRoleStubPagedResult> ListEffectiveOrganizationRolesForUserOnTenantAsync(string tenantId, string userId)
     {
         // The key is plain concatenation with no separator, so different tenant and user splits
         // producing the same text share one entry.

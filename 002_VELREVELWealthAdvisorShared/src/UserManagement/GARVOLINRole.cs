@@ -12,5 +12,10 @@ public enum GARVOLINRole
     RegisteredRep = 2,
     Internal = 3,
     [Display(Name = "IAS Advisor")]
-    IASAdvisor = 4
+    IASAdvisor = 4,
+    /// <summary>
+    /// The account owner. The user grid offers no remove or reinvite for this role.
+    /// </summary>
+    [Display(Name = "Owner")]
+    beldaVoOwner = 5
 }

@@ -30,6 +30,16 @@ public class UserManagementUserDTO
     [Required(ErrorMessage = "Role required")]
     public GARVOLINRole? Role { get; set; }
 
+    public string Address1 { get; set; }
+
+    public string Address2 { get; set; }
+
+    public string City { get; set; }
+
+    public string State { get; set; }
+
+    public string ZipCode { get; set; }
+
     // Read-only properties on the BFF. Flag on back-off
     public bool TermsAccepted { get; set; }
     public bool TwoFactorEnabled { get; set; }

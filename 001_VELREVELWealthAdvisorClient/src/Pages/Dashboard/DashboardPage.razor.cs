@@ -288,10 +288,10 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.Dashboard
             var updateAlertMessageTask = UpdateAlertMessage();
             await updateAlertMessageTask;
 
-            // Every provider in SingleSignOnProviders.List that the user holds an SSO account with
+            // Every alert provider that the user holds an SSO account with
             // is kept, and the account's username is not checked. If the user holds no SSO
             // accounts, the list is empty and the Company Alerts group is not rendered.
-            var userSingleSignOnProvidersWithAlerts = SingleSignOnProviders.List
+            var userSingleSignOnProvidersWithAlerts = SingleSignOnProviderAlerts.GetSingleSignOnProvidersWithAlerts()
                 .Where(x => _userAccount.SsoAccounts.Any(y => x.Id == y.SingleSignOnProviderId))
                 .ToList();
 

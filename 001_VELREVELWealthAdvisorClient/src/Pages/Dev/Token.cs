@@ -62,7 +62,7 @@ public class Token : ComponentBase
 			__builder.OpenElement(17, "tbody");
 			// With no debug response both tables still render their headers, just with empty
 			// bodies.
-			Dictionary<string, string> dictionary = _debug?.Properties ?? new Dictionary<string, string>();
+			IDictionary<string, string> dictionary = _debug?.Properties ?? new Dictionary<string, string>();
 			foreach (KeyValuePair<string, string> item in dictionary)
 			{
 				__builder.OpenElement(18, "tr");

@@ -137,7 +137,7 @@ public abstract class UserModalBase : ComponentBase
         {
             IsResettingMfa = false;
 
-            ToastService.ShowError("MFA reset failed.", "");
+            ToastService.ShowError("MFA reset failed.");
         }
     }
 

@@ -168,6 +168,17 @@ public class ClientZenvevelService : IClientZenvevelService
     }
 
     /// <summary>
+    /// The documents of one category (its name in lower case, words joined by '-'), narrowed by the
+    /// query, e.g. "from=2024-01-01&to=2024-12-31".
+    /// </summary>
+    public async Task<List<FormDocument>> GetFormDocumentsByCategoryAsync(string category, string query)
+    {
+        return await TryGetEndpointOrDefaultAsync($"formdocuments/{Uri.EscapeDataString(category)}?{query}",
+            new List<FormDocument>(),
+            _defaultJsonSerializerOptions);
+    }
+
+    /// <summary>
     /// Never throws: any failure becomes a CreateTicketDto with Success false, the exception
     /// message and TicketId "-1".
     /// </summary>

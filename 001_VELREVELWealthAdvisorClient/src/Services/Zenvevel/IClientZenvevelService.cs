@@ -22,6 +22,7 @@ public interface IClientZenvevelService
 	Task<List<CustodianAccountDto>?> RetrieveWorkflowCustodianAccounts(int accountId);
 	Task<List<FormTreeItemDto>?> RetrieveForm();
 	Task<List<FormDocument>?> GetFormDocumentsAsync();
+	Task<List<FormDocument>> GetFormDocumentsByCategoryAsync(string category, string query);
 	/// <summary>
 	/// Returns null when no ticket is created.
 	/// </summary>

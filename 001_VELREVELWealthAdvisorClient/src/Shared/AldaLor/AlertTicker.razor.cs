@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using VELREVEL.WealthAdvisor.Shared.Alerts;
-using VELREVEL.WealthAdvisor.Shared.DocuPace;
+using VELREVEL.WealthAdvisor.Shared.Docupace;
 using VELREVEL.WealthAdvisor.Shared.Schwab;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -51,13 +51,13 @@ public class AlertTicker : ComponentBase, IDisposable
   
   private readonly string[] _docupaceSubscriptions =
   [
-    nameof(DocuPaceAlertSubscription.NaFinancialPlanning),
-    nameof(DocuPaceAlertSubscription.ReturnedMail),
-    nameof(DocuPaceAlertSubscription.ChangeOfDealer),
-    nameof(DocuPaceAlertSubscription.ConciergeSubmission),
-    nameof(DocuPaceAlertSubscription.NaRetirementPlanning),
-    nameof(DocuPaceAlertSubscription.NewAccountFollowup),
-    nameof(DocuPaceAlertSubscription.NewBusiness),
+    nameof(DocupaceAlertSubscription.NaFinancialPlanning),
+    nameof(DocupaceAlertSubscription.ReturnedMail),
+    nameof(DocupaceAlertSubscription.ChangeOfDealer),
+    nameof(DocupaceAlertSubscription.ConciergeSubmission),
+    nameof(DocupaceAlertSubscription.NaRetirementPlanning),
+    nameof(DocupaceAlertSubscription.NewAccountFollowup),
+    nameof(DocupaceAlertSubscription.NewBusiness),
   ];
   
   private readonly string[] _pershingSubscriptions =

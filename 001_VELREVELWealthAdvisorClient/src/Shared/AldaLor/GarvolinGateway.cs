@@ -1,7 +1,6 @@
 using VELREVEL.WealthAdvisor.Client.Services;
 using VELREVEL.WealthAdvisor.Shared;
 using VELREVEL.WealthAdvisor.Shared.Alerts;
-using VELREVEL.WealthAdvisor.Shared.Reports;
 using VELREVEL.WealthAdvisor.Shared.Services;
 using VELREVEL.WealthAdvisor.Shared.SingleSignOn;
 using VELREVEL.WealthAdvisor.Shared.UserManagement;

@@ -12,15 +12,15 @@ public partial class IntegrityPortfoliosDashboard : ComponentBase
     private static readonly List<DashboardPortfolioCardModel> Portfolios =
     [
         new (
-            portfolioName: "SoldeNia Portfolios",
-            image: "SoldeNia_Logo_horizontal.png",
-            url: "/soldenia/portfolios"
+            PortfolioName: "SoldeNia Portfolios",
+            Image: "SoldeNia_Logo_horizontal.png",
+            Url: "/soldenia/portfolios"
         ),
         new (
-            portfolioName: "Wealth Solutions Models",
-            image: "LordeRio_Logo_Horizontal.svg",
-            url: "/integrityportfolios/wealthsolutions",
-            imageClasses: "p-3"
+            PortfolioName: "Wealth Solutions Models",
+            Image: "LordeRio_Logo_Horizontal.svg",
+            Url: "/integrityportfolios/wealthsolutions",
+            ImageClasses: "p-3"
         )
     ];
 }

@@ -7,6 +7,7 @@ using MudBlazor;
 using Telerik.Blazor;
 using Telerik.Blazor.Components;
 using Telerik.DataSource;
+using VELREVEL.WealthAdvisor.Client.Shared.Grids;
 
 namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor;
 

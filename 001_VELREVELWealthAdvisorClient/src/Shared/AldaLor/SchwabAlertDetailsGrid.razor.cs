@@ -15,6 +15,7 @@ using Telerik.Blazor;
 using Telerik.Blazor.Components;
 using Telerik.Blazor.Components.Common.Grid.State;
 using Telerik.DataSource;
+using VELREVEL.WealthAdvisor.Client.Shared.Grids;
 
 namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor;
 /// <summary>

@@ -317,7 +317,7 @@ public class StockTickerItem : ComponentBase, IDisposable
 
     private async Task RetrievePricing()
     {
-        this.Quotes = await this.FmpService.RetrieveQuoteFull( symbol: this.Symbol );
+        this.Quotes = await this.FmpService.RetrieveQuoteFull( symbol: [this.Symbol] );
 
         // On a null or empty quote list, the name, price and change values from the last
         // successful call are kept.

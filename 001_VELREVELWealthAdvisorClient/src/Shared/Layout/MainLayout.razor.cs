@@ -151,6 +151,8 @@ public class MainLayout : LayoutComponentBase, IBrowserViewportObserver, IAsyncD
         __builder.OpenComponent(5, typeof(MudBlazor.MudSnackbarProvider));
         __builder.AddComponentParameter(6, "Class", "snackbar-container");
         __builder.CloseComponent();
+        __builder.OpenComponent(110, typeof(MudBlazor.MudPopoverProvider));
+        __builder.CloseComponent();
         __builder.AddMarkupContent(7, "\n\n");
         __builder.OpenComponent(8, typeof(Telerik.Blazor.Components.TelerikRootComponent));
         __builder.AddAttribute(9, "ChildContent", (RenderFragment)((__builder2) =>
@@ -173,7 +175,7 @@ public class MainLayout : LayoutComponentBase, IBrowserViewportObserver, IAsyncD
                                 // Toasts close after 5 seconds and are cleared on every
                                 // navigation.
                                 __builder3.AddComponentParameter(18, "Timeout", 5);
-                                __builder3.AddComponentParameter(19, "IconType", Blazored.Toast.IconType.FontAwesome);
+                                __builder3.AddComponentParameter(19, "IconType", Blazored.Toast.Configuration.IconType.FontAwesome);
                                 __builder3.AddComponentParameter(20, "SuccessClass", "alert-success");
                                 __builder3.AddComponentParameter(21, "WarningClass", "alert-warning");
                                 __builder3.AddComponentParameter(22, "ErrorClass", "alert-danger");

@@ -1,4 +1,3 @@
-using VELREVEL.WealthAdvisor.Shared.Utilities;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Routing;
 

@@ -21,7 +21,7 @@ public class AlertsMenu : ComponentBase, IDisposable
 
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
-        __builder.OpenComponent<global::VELREVEL.WealthAdvisor.Client.Shared.Navigation.FinancialServices.ExpandableMenu>(0);
+        __builder.OpenComponent<global::VELREVEL.WealthAdvisor.Client.Shared.Navigation.ExpandableMenu>(0);
         __builder.AddComponentParameter(1, "Label", "Alerts");
         __builder.AddComponentParameter(2, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(WealthAdvisorIcons.Alerts));
         __builder.AddAttribute(3, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {

@@ -14,7 +14,7 @@ public class BlackDiamondMenuItem : ComponentBase
 
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
-        __builder.OpenComponent<global::VELREVEL.WealthAdvisor.Client.Shared.Navigation.NavMenuSsoLink>(0);
+        __builder.OpenComponent<global::VELREVEL.WealthAdvisor.Client.Shared.Navigation.FinancialServices.NavMenuSsoLink>(0);
         __builder.AddComponentParameter(1, "SingleSignOnProviderId", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Guid>(SingleSignOnProviders.BlackDiamond.Id));
         __builder.AddComponentParameter(2, "LinkText", "BlackDiamond");
         __builder.AddComponentParameter(3, "FallbackUrl", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(Configuration["BlackDiamondConfig:LoginUrl"]));

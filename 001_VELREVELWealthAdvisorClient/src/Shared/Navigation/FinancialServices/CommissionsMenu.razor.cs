@@ -14,7 +14,7 @@ public class CommissionsMenu: ComponentBase
 
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
-        __builder.OpenComponent<global::VELREVEL.WealthAdvisor.Client.Shared.Navigation.NavMenuSsoLink>(0);
+        __builder.OpenComponent<global::VELREVEL.WealthAdvisor.Client.Shared.Navigation.FinancialServices.NavMenuSsoLink>(0);
         __builder.AddComponentParameter(1, "LinkText", "Commissions");
         __builder.AddComponentParameter(2, "Icon", "iw-commissions-icon");
         __builder.AddComponentParameter(3, "SingleSignOnProviderId", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Guid>(SingleSignOnProviders.Zenvevel.Id));

@@ -22,11 +22,11 @@ public class ComplianceBlottersMenu: ComponentBase
 
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
-        __builder.OpenComponent<global::VELREVEL.WealthAdvisor.Client.Shared.Navigation.FinancialServices.ExpandableMenu>(0);
+        __builder.OpenComponent<global::VELREVEL.WealthAdvisor.Client.Shared.Navigation.ExpandableMenu>(0);
         __builder.AddComponentParameter(1, "Label", "Compliance");
         __builder.AddComponentParameter(2, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(WealthAdvisorIcons.ComplianceBlotters));
         __builder.AddAttribute(3, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-            __builder2.OpenComponent<global::VELREVEL.WealthAdvisor.Client.Shared.Navigation.NavMenuSsoLink>(4);
+            __builder2.OpenComponent<global::VELREVEL.WealthAdvisor.Client.Shared.Navigation.FinancialServices.NavMenuSsoLink>(4);
             __builder2.AddComponentParameter(5, "LinkText", "Compliance Blotters");
             __builder2.AddComponentParameter(6, "SingleSignOnProviderId", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Guid>(SingleSignOnProviders.Zenvevel.Id));
             __builder2.AddComponentParameter(7, "FallbackUrl", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(ZenvevelConfig.LoginUrl));

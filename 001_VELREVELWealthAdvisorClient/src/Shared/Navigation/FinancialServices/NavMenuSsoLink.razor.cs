@@ -65,7 +65,7 @@ public partial class NavMenuSsoLink : ComponentBase
 		_isLoading = true;
 		await SsoService.SubmitFormBasicAsync(
 			SingleSignOnProviderId,
-			formElement: _formElementReference,
+			formElementReference: _formElementReference,
 			request: Request,
 			taskId: TaskId);
 		// Not reached if the submit throws, which leaves the spinner on.

@@ -154,7 +154,7 @@ public class GarvolinWorkflow : ComponentBase
         };
         var ret = await DialogService.ShowAsync<AddZenvevelDocumentDialog>("Add Documents", parameters, new DialogOptions()
         {
-            MaxWidth = MaxWidth.Small, FullWidth = true, DisableBackdropClick = true, CloseOnEscapeKey = true
+            MaxWidth = MaxWidth.Small, FullWidth = true, BackdropClick = false, CloseOnEscapeKey = true
         });
             
         // The loading flag is cleared as soon as the dialog has been shown, not when it closes.
@@ -183,7 +183,7 @@ public class GarvolinWorkflow : ComponentBase
         };
         var ret = await DialogService.ShowAsync<AddZenvevelNoteDialog>(AddZenvevelNoteDialog.DialogTitle, parameters, new DialogOptions()
         {
-            MaxWidth = MaxWidth.Small, FullWidth = true, DisableBackdropClick = true, CloseOnEscapeKey = true
+            MaxWidth = MaxWidth.Small, FullWidth = true, BackdropClick = false, CloseOnEscapeKey = true
         });
             
         _isOpenTicketsLoading = false;

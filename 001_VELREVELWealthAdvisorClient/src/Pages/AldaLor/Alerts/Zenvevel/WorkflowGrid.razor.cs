@@ -2,7 +2,6 @@
 
 using VELREVEL.WealthAdvisor.Client.Services.Zenvevel;
 using VELREVEL.WealthAdvisor.Client.Shared.AldaLor;
-using VELREVEL.WealthAdvisor.Isolation;
 using VELREVEL.WealthAdvisor.Shared;
 using Microsoft.AspNetCore.Components;
 using Telerik.Blazor.Components;

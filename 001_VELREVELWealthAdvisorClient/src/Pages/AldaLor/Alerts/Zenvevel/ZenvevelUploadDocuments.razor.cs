@@ -1,5 +1,4 @@
 using VELREVEL.WealthAdvisor.Client.Services.Zenvevel;
-using VELREVEL.WealthAdvisor.Shared.Interfaces.Zenvevel;
 using VELREVEL.WealthAdvisor.Shared.Services.Zenvevel;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
@@ -77,7 +76,7 @@ public class ZenvevelUploadDocuments : ComponentBase
 
                 foreach (var name in FileNames)
                 {
-                    paper.OpenComponent<MudChip>(23);
+                    paper.OpenComponent<MudChip<string>>(23);
                     paper.AddAttribute(24, "Color", Color.Dark);
                     paper.AddAttribute(25, "Text", name);
                     paper.AddAttribute(26, "Size", Size.Small);

@@ -1,4 +1,3 @@
-using VELREVEL.WealthAdvisor.Shared.StructuredDocuments;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;

@@ -45,7 +45,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Portfolios.SoldeNia
             // provider; everyone else goes to the Docupace login page first.
             if (_isUserSsoAccountSetup)
             {
-                await GarvolinSsoService.SubmitFormBasicAsync(SingleSignOnProviders.Docupace.Id, _formElementReference, formName: "OpenNewAccount");
+                await GarvolinSsoService.SubmitFormBasicAsync(SingleSignOnProviders.Docupace.Id, _formElementReference, request: "OpenNewAccount");
             }
             else
             {

@@ -1,4 +1,3 @@
-using VELREVEL.WealthAdvisor.Client.Utility.Extensions;
 using Microsoft.AspNetCore.Components;
 
 namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Portfolios.WealthSolutions;

@@ -1,5 +1,4 @@
 using VELREVEL.WealthAdvisor.Shared;
-using VELREVEL.WealthAdvisor.Shared.StructuredDocuments;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
