@@ -60,7 +60,7 @@ public class ZenvevelUploadDocuments : ComponentBase
         builder.AddAttribute(9, "ondragenter", EventCallback.Factory.Create<DragEventArgs>(this, SetDragClass));
         builder.AddAttribute(10, "ondragleave", EventCallback.Factory.Create<DragEventArgs>(this, ClearDragClass));
         builder.AddAttribute(11, "ondragend", EventCallback.Factory.Create<DragEventArgs>(this, ClearDragClass));
-        builder.AddAttribute(12, "ButtonTemplate", (RenderFragment<FileUploadButtonTemplateContext<IReadOnlyList<IBrowserFile>>>)(context => zone =>
+        builder.AddAttribute(12, "ActivatorContent", (RenderFragment)(zone =>
         {
             zone.OpenComponent<MudPaper>(13);
             zone.AddAttribute(14, "Height", "150px");
@@ -105,7 +105,7 @@ public class ZenvevelUploadDocuments : ComponentBase
         builder.CloseComponent();
 
         builder.OpenComponent<MudToolBar>(42);
-        builder.AddAttribute(43, "DisableGutters", true);
+        builder.AddAttribute(43, "Gutters", false);
         // z-30 lifts the toolbar above the z-20 input so the Clear button can still be clicked.
         builder.AddAttribute(44, "Class", "relative d-flex justify-end gap-4 z-30");
         builder.AddAttribute(45, "ChildContent", (RenderFragment)(toolbar =>
