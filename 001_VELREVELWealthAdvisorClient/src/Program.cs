@@ -50,6 +50,7 @@ namespace VELREVEL.WealthAdvisor.Client
         public static async Task Main(string[] args)
         {
             var builder = WebAssemblyHostBuilder.CreateDefault(args);
+            builder.RootComponents.Add<Routes>("#app");
 
             builder.Services.AddSingleton<IMemoryCache, MemoryCache>();
             builder.Services.AddScoped<AuthenticationStateProvider, BffAuthenticationStateProvider>();

@@ -9,7 +9,8 @@ public class RedirectToLogin : ComponentBase
 
     protected override void OnInitialized()
     {
-        // The current URL is escaped so its own query string survives as one returnUrl value.
-        Navigation.NavigateTo($"authentication/login?returnUrl={Uri.EscapeDataString($"{Navigation.Uri}")}", false, false);
+        // The current path and query are escaped so their own query string survives as one
+        // returnUrl value; /bff/login is a server endpoint, so the page is loaded in full.
+        Navigation.NavigateTo($"/bff/login?returnUrl={Uri.EscapeDataString(new Uri(Navigation.Uri).PathAndQuery)}", true);
     }
 }

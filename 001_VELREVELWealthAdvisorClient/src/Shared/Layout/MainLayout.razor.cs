@@ -336,7 +336,7 @@ public class MainLayout : LayoutComponentBase, IBrowserViewportObserver, IAsyncD
                                         // request reaches the server login endpoint and not the
                                         // client router. The current path and query are carried
                                         // along so the user comes back to the same page.
-                                        NavigationManager.NavigateTo($"/bff/login?returnUrl={new Uri(NavigationManager.Uri).PathAndQuery}", true);
+                                        NavigationManager.NavigateTo($"/bff/login?returnUrl={Uri.EscapeDataString(new Uri(NavigationManager.Uri).PathAndQuery)}", true);
                                     }
                                 }
                                 else
