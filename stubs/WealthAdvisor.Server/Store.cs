@@ -40,6 +40,25 @@ public sealed class Store
     public T Area<T>(string key) where T : new()
         => _seed[key] is { } node ? node.Deserialize<T>(JsonOptions) ?? new T() : new T();
 
+    private readonly Dictionary<string, object> _areas = new();
+
+    /// <summary>
+    /// The live state of an area: read from the seed on first use, then the same instance on every
+    /// call, so writes (under Sync) stay until the server stops.
+    /// </summary>
+    public T State<T>(string key) where T : new()
+    {
+        lock (Sync)
+        {
+            if (!_areas.TryGetValue(key, out var state))
+            {
+                _areas[key] = state = Area<T>(key);
+            }
+
+            return (T)state;
+        }
+    }
+
     public SeedUser FindUser(string userId)
     {
         lock (Sync)
