@@ -79,13 +79,15 @@ public sealed class PortalHost : WebApplicationFactory<global::Program>
 /// A bUnit context whose services are the client's own, registered with the base addresses and
 /// message handlers that the client's Program gives them, all aimed at the in-process stand-in.
 /// </summary>
-public class PortalContext : BunitContext
+public class PortalContext : BunitContext, IAsyncLifetime
 {
     public PortalHost Host { get; } = new();
 
     public PortalContext()
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
+        // The components wait on real HTTP round trips to the in-process server.
+        DefaultWaitTimeout = TimeSpan.FromSeconds(20);
         var baseAddress = Host.BaseAddress.ToString();
         var configuration = new ConfigurationBuilder()
             .AddJsonFile(Path.Combine(AppContext.BaseDirectory, "client-appsettings.json"))
@@ -155,10 +157,12 @@ public class PortalContext : BunitContext
         services.AddTransient(typeof(Lazy<>), typeof(Lazier<>));
     }
 
-    protected override void Dispose(bool disposing)
+    public Task InitializeAsync() => Task.CompletedTask;
+
+    async Task IAsyncLifetime.DisposeAsync()
     {
-        base.Dispose(disposing);
-        Host.Dispose();
+        await base.DisposeAsync();
+        await Host.DisposeAsync();
     }
 
     private sealed class TestHostEnvironment(string baseAddress) : IWebAssemblyHostEnvironment
