@@ -30,6 +30,8 @@ public static class SsoEndpoints
 
     private static readonly string[] RequestFields = ["request", "id", "alertId", "subAccount"];
 
+    private static readonly JsonSerializerOptions Pretty = new() { WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
     public static void MapSsoEndpoints(this IEndpointRouteBuilder app)
     {
         app.MapGet("/api/SSO/{route}", (string route, HttpRequest request, ClaimsPrincipal caller, Store store, TimeProvider clock) =>
@@ -60,7 +62,7 @@ public static class SsoEndpoints
                 ["issued"] = clock.GetUtcNow(),
             };
             var raw = JsonSerializer.Serialize(assertion);
-            var pretty = JsonSerializer.Serialize(assertion, new JsonSerializerOptions { WriteIndented = true });
+            var pretty = JsonSerializer.Serialize(assertion, Pretty);
             var relayState = string.Join("&", fields.Select(f => $"{f.Key}={Uri.EscapeDataString(f.Value)}"));
             return Results.Ok(new SsoResponseDTO
             {
@@ -85,11 +87,11 @@ public static class SsoEndpoints
                 ? "<p>No readable assertion was posted: nobody is signed in.</p>"
                 : $"<p><strong>{Encode(Read("name"))}</strong> ({Encode(Read("username"))}, {Encode(Read("email"))}) " +
                   $"is signed in to <strong>{Encode(Read("provider"))}</strong> as <strong>{Encode(Read("ssoUsername"))}</strong>.</p>" +
-                  $"<p>Relay state: <code id=\"relay-state\">{Encode(form["RelayState"])}</code></p>";
+                  $"<p>Relay state: <code id=\"relay-state\">{Encode(string.IsNullOrEmpty(form["RelayState"]) ? "(none)" : form["RelayState"].ToString())}</code></p>";
             var rows = string.Concat(form.Select(f => $"<tr><th>{Encode(f.Key)}</th><td><code>{Encode(f.Value)}</code></td></tr>"));
             return Results.Content(Page($"{DisplayName(provider)} (stand-in partner site)",
                 who + $"<h2>Posted form</h2><table>{rows}</table>" +
-                (assertion is null ? "" : $"<h2>Assertion</h2><pre>{Encode(JsonSerializer.Serialize(assertion, new JsonSerializerOptions { WriteIndented = true }))}</pre>")),
+                (assertion is null ? "" : $"<h2>Assertion</h2><pre>{Encode(JsonSerializer.Serialize(assertion, Pretty))}</pre>")),
                 "text/html; charset=utf-8");
         });
 
@@ -132,7 +134,7 @@ public static class SsoEndpoints
     private static string Page(string title, string body) =>
         "<!DOCTYPE html><html lang=\"en\"><head><meta charset=\"utf-8\">" +
         $"<title>{Encode(title)}</title>" +
-        "<style>body{font-family:sans-serif;margin:2rem}th{text-align:left;padding-right:1rem}pre{background:#f4f4f4;padding:1rem}</style>" +
+        "<style>body{font-family:sans-serif;margin:2rem}th{text-align:left;padding-right:1rem}td{word-break:break-all}pre{background:#f4f4f4;padding:1rem}</style>" +
         $"</head><body><h1>{Encode(title)}</h1>{body}</body></html>";
 
     private static string Encode(string text) => HtmlEncoder.Default.Encode(text ?? "");
