@@ -1,6 +1,8 @@
 // Stand-in for the portal's backend (not part of this project): the market data routes under
 // api/Fmp/. retrievenextmarketevent is computed from the clock, the exchange's regular hours and
-// the seeded holidays.
+// the seeded holidays; retrievequotefull and retrievechartdata from the seeded quotes (the
+// "dashboard" area): the price is the last of the day's prices, the change is against the
+// previous close.
 using VELREVEL.WealthAdvisor.Shared.Fmp;
 
 namespace WealthAdvisor.Server;
@@ -13,6 +15,36 @@ public static class FmpEndpoints
 
         fmp.MapGet("/retrievenextmarketevent", (Store store, TimeProvider clock) =>
             MarketClock.NextMarketEvent(clock.GetUtcNow(), store.MarketHolidays));
+
+        // ?Symbol=A&Symbol=B: one quote per known symbol, in the order asked.
+        fmp.MapGet("/retrievequotefull", (string[] symbol, Store store) =>
+        {
+            lock (store.Sync)
+            {
+                var quotes = store.State<DashboardArea>("dashboard").Quotes;
+                return symbol.Select(s => quotes.FirstOrDefault(q => q.Symbol == s)).Where(q => q is { Prices.Count: > 0 })
+                    .Select(q =>
+                    {
+                        var change = q.Prices[^1] - q.PreviousClose;
+                        return new FmpQuoteFull
+                        {
+                            name = q.Name,
+                            price = q.Prices[^1],
+                            change = Math.Round(change, 2),
+                            changesPercentage = Math.Round(change / q.PreviousClose * 100, 2),
+                        };
+                    }).ToList();
+            }
+        });
+
+        // The day's prices for the sparkline; none for an unknown symbol.
+        fmp.MapGet("/retrievechartdata", (string symbol, Store store) =>
+        {
+            lock (store.Sync)
+            {
+                return store.State<DashboardArea>("dashboard").Quotes.FirstOrDefault(q => q.Symbol == symbol)?.Prices.ToList() ?? [];
+            }
+        });
     }
 }
 
