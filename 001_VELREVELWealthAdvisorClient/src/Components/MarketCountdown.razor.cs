@@ -226,6 +226,10 @@ namespace VELREVEL.WealthAdvisor.Client.Components
                 // Cancellation here throws TaskCanceledException out to the caller.
                 await Task.Delay(interval, cancellationToken);
             }
+
+            // Waits a second before the next fetch, so an event that has already passed (a stale
+            // answer, or a server clock behind this one) is not fetched again in a tight loop.
+            await Task.Delay(TimeSpan.FromSeconds(1), cancellationToken);
         }
 
         private void UpdateMarketCountdownTitle()

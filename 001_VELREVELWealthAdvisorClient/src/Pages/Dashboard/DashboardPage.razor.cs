@@ -54,7 +54,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.Dashboard
                 if (_isVisible)
                 {
                     builder2.OpenComponent<MudContainer>(3);
-                    builder2.AddComponentParameter(4, "MaxWidth", MaxWidth.ExtraSmall);
+                    builder2.AddComponentParameter(4, "MaxWidth", MaxWidth.ExtraLarge);
                     builder2.AddComponentParameter(5, "Class", "pa-2");
                     builder2.AddAttribute(6, "ChildContent", (RenderFragment)(builder3 =>
                     {

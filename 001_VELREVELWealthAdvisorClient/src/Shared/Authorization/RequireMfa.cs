@@ -99,9 +99,9 @@ public class RequireMfaHandler : AuthorizationHandler<RequireMfa>
 					else
 					{
 						_logger.LogWarning("Fail because mfa not satisfied");
-						// The requirement is left unmet, and the browser is sent to the URL in the
-						// user's "mfa_setup_url" claim without a full page reload.
-						_navigationManager.NavigateTo(ClaimsPrincipalExtensions.FindFirstValue(context.User, "mfa_setup_url"), false, false);
+						// The requirement is left unmet, and the browser loads the URL in the user's
+						// "mfa_setup_url" claim from the server.
+						_navigationManager.NavigateTo(ClaimsPrincipalExtensions.FindFirstValue(context.User, "mfa_setup_url"), true, false);
 					}
 				}
 				else
