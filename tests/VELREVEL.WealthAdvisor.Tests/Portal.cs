@@ -141,6 +141,8 @@ public class PortalContext : BunitContext, IAsyncLifetime
         services.AddScoped<IUserProvider, UserProvider>();
         services.AddSingleton<IAuthorizationHandler, RequireMfaHandler>();
         services.AddAuthorizationCore(options => options.AddPolicy("RequireMfa", policy => policy.Requirements.Add(new RequireMfa())));
+        // The client's own authorization service, in place of bUnit's placeholder.
+        services.AddTransient<IAuthorizationService, DefaultAuthorizationService>();
         services.AddScoped<IGarvolinGateway, GarvolinGateway>();
         services.AddTransient<IFileHelper, FileHelper>();
         services.AddSingleton<ILazyCacheWrapper, LazyCacheWrapper>();
