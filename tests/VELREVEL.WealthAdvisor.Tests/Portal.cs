@@ -134,6 +134,8 @@ public class PortalContext : BunitContext
         services.AddBIBlazorAuthorization(options =>
         {
             options.EffectiveAuthorizationDetailsEndpoint = new Uri(baseAddress + "permissions-api/Caller/EffectivePermissions");
+            options.EnableCaching = true;
+            options.CacheEntryExpirationSeconds = configuration.GetValue<int>("PermissionsCachingSeconds");
             options.UseHttpMessageHandler<AntiforgeryHandler>();
         }).WithStaticTenantProvider(PortalHost.TenantId);
         services.AddScoped<IUserProvider, UserProvider>();

@@ -20,6 +20,7 @@ public static class UserHelper
             Email = user.Email.Trim(),
             Phone = user.Phone,
             TwoFactorEnabled = user.TwoFactorEnabled,
+            TermsAccepted = user.TermsAccepted,
             Role = user.Role ?? default,
             SingleSignOnAccountDtos = ssoAccounts.Where(x => !string.IsNullOrEmpty(x.SingleSignOnUsername)).Select(x => new SingleSignOnAccountDto
             {

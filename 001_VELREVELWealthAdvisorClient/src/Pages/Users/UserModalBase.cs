@@ -49,9 +49,9 @@ public abstract class UserModalBase : ComponentBase
 
     protected bool IsSubmittingUser { get; set; }
     /// <summary>
-    /// Stays null until OnInitializedAsync finishes loading providers.
+    /// Stays empty until OnInitializedAsync finishes loading providers.
     /// </summary>
-    protected List<SingleSignOnProvider> SingleSignOnProviders { get; set; } = null!;
+    protected List<SingleSignOnProvider> SingleSignOnProviders { get; set; } = new();
     protected List<SingleSignOnAccountDto> SsoAccounts = new();
 
     // Since these backing variables are modified from multiple lifecycle methods,
