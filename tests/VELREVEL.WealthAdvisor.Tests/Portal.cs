@@ -136,6 +136,8 @@ public class PortalContext : BunitContext, IAsyncLifetime
         services.AddBIBlazorAuthorization(options =>
         {
             options.EffectiveAuthorizationDetailsEndpoint = new Uri(baseAddress + "permissions-api/Caller/EffectivePermissions");
+            options.EnableCaching = true;
+            options.CacheEntryExpirationSeconds = configuration.GetValue<int>("PermissionsCachingSeconds");
             options.UseHttpMessageHandler<AntiforgeryHandler>();
         }).WithStaticTenantProvider(PortalHost.TenantId);
         services.AddScoped<IUserProvider, UserProvider>();
