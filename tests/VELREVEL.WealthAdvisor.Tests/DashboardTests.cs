@@ -100,6 +100,8 @@ public class DashboardTests : PortalContext
         cut.WaitForAssertion(() => cut.Find("#stock-ticker-group"), TimeSpan.FromSeconds(10));
         string[] banners = text == "" ? [] : [text];
         Assert.Equal(banners, cut.FindAll("#alert-banner").Select(b => b.TextContent));
+        // With the announcements flag off, the name-change banner stands in the announcement's place.
+        Assert.Single(cut.FindAll("#name-change-banner"));
     }
 
     [Theory]
