@@ -180,9 +180,9 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
         {
             if (SingleSignOnProviderId == SingleSignOnProviders.Schwab.Id)
             {
-                // The passcode window stays in the tree while enrollment is needed or an error is
-                // shown, but it becomes visible only when IsOtpNeeded is true.
-                if (IsEnrollmentNeeded || IsError)
+                // The passcode window stays in the tree while enrollment or a passcode is needed or
+                // an error is shown, but it becomes visible only when IsOtpNeeded is true.
+                if (IsEnrollmentNeeded || IsError || IsOtpNeeded)
                 {
                     __builder.OpenComponent<TelerikWindow>(0);
                     __builder.AddComponentParameter(1, "Modal", (object) (true));

@@ -15,9 +15,9 @@ public class CustomSortHeaderTemplate : ComponentBase
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            // The arrow only appears when this column's display name matches the sorted member
-            // exactly, so the names have to line up.
-            if (ListOrder != null && DisplayName == ListOrder.Member)
+            // The arrow appears when this column's display name, spaces aside, matches the sorted
+            // member ("Alert Id" is the column of AlertId).
+            if (ListOrder != null && DisplayName.Replace(" ", "") == ListOrder.Member?.Replace(" ", ""))
             {
                 builder.OpenComponent<SortHeader>(0);
                 builder.AddComponentParameter(1, "Text", DisplayName);
