@@ -1,0 +1,230 @@
+using System.Net;
+using System.Net.Http.Json;
+using AngleSharp.Dom;
+using Bunit;
+using Bunit.TestDoubles;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Authorization;
+using Microsoft.AspNetCore.WebUtilities;
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
+using VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Schwab;
+using VELREVEL.WealthAdvisor.Client.Shared.AldaLor;
+using VELREVEL.WealthAdvisor.Shared;
+using VELREVEL.WealthAdvisor.Shared.SingleSignOn;
+using WealthAdvisor.Server;
+
+namespace VELREVEL.WealthAdvisor.Tests;
+
+public class CompanyAlertsTests : PortalContext, IAsyncLifetime
+{
+    private const string OAuthFlag = "GARVOLIN-477-Schwab-Enrollment-OAuth-Api-Migration";
+
+    public CompanyAlertsTests()
+    {
+        Services.AddTransient<IAuthorizationService, DefaultAuthorizationService>();
+        Render<MudPopoverProvider>();
+    }
+
+    public Task InitializeAsync() => Task.CompletedTask;
+
+    Task IAsyncLifetime.DisposeAsync() => DisposeAsync().AsTask();
+
+    private BunitNavigationManager Navigation => Services.GetRequiredService<BunitNavigationManager>();
+
+    private SchwabEnrollmentState Jordan => AlertEndpoints.Data(Host.Store).SchwabEnrollments.Single(e => e.UserId == Guid.Parse(PortalHost.IasAdvisor));
+
+    [Fact]
+    public async Task The_dashboard_shows_a_card_per_alert_company_with_counts_and_links()
+    {
+        var cut = await RenderSummary(PortalHost.Advisor);
+
+        cut.WaitForAssertion(() => Assert.Equal(["Pershing 2 Day 17 Month", "New Accounts 4 Day 16 Month", "Service Requests 0 Needs Attention 0 Open 0 Closed"],
+            cut.FindAll("#alert-summary-grid .mud-paper").Select(Text)), TimeSpan.FromSeconds(10));
+
+        await cut.InvokeAsync(() => cut.Find($"#alert-summary-grid-item-{SingleSignOnProviders.Pershing.Id} a").Click());
+        cut.WaitForAssertion(() => Assert.EndsWith("/alertdetails/Pershing", Navigation.Uri));
+        await cut.InvokeAsync(() => Click(cut, "button", "Closed"));
+        cut.WaitForAssertion(() => Assert.EndsWith("/bifsworkflow?tab=Closed", Navigation.Uri));
+    }
+
+    [Fact]
+    public async Task Alert_details_show_the_ticker_then_the_chosen_subscriptions_grid_sorted_paged_with_deep_links()
+    {
+        await Host.SignInAsync(PortalHost.IasAdvisor);
+        lock (Host.Store.Sync) Jordan.AccessGranted = true;
+
+        var cut = RenderDetails("schwab");
+        cut.WaitForAssertion(() => Assert.Equal("16", cut.Find("[title='Account Change'] [data-testid=alert-ticker-item-count]").TextContent), TimeSpan.FromSeconds(10));
+        await cut.InvokeAsync(() => cut.Find("[title='Account Change']").Click());
+
+        cut.WaitForAssertion(() => Assert.Equal("1 - 14 of 16 items", cut.Find(".k-pager-info").TextContent.Trim()), TimeSpan.FromSeconds(10));
+        Assert.Equal(14, cut.FindAll(".k-grid-content tbody tr").Count);
+        await cut.InvokeAsync(() => cut.FindAll("th").Single(t => t.TextContent.Contains("Master Account")).Click());
+        cut.WaitForAssertion(() => Assert.NotNull(cut.FindAll("th").Single(t => t.TextContent.Contains("Master Account")).QuerySelector(".k-i-arrow-60-up")));
+
+        await cut.InvokeAsync(() => cut.Find(".k-grid-content tbody tr a").Click());
+        cut.WaitForAssertion(() => JSInterop.VerifyInvoke("SsoFunctions.SubmitFormNewTab"));
+        var post = JSInterop.VerifyInvoke("SsoFunctions.SubmitFormNewTab");
+        Assert.Equal("/partner/Schwab/sso", post.Arguments[0]);
+        Assert.Contains("alertId", ((Dictionary<string, string>)post.Arguments[1]!).Keys);
+    }
+
+    [Theory]
+    [InlineData(true, "SsoFunctions.SubmitFormBasic")]
+    [InlineData(false, "SsoFunctions.SubmitFormFrame")]
+    public async Task The_custodian_link_posts_pershings_form_as_the_netx360_flag_says(bool newSsoLogin, string function)
+    {
+        Host.SetFlag("GARVOLIN-490-NetX360-SSO-Login", newSsoLogin);
+        await Host.SignInAsync(PortalHost.Advisor);
+
+        var cut = RenderDetails("Pershing");
+        cut.WaitForAssertion(() => Click(cut, "a", "Custodian"), TimeSpan.FromSeconds(10));
+
+        cut.WaitForAssertion(() => JSInterop.VerifyInvoke(function));
+        var post = JSInterop.VerifyInvoke(function);
+        Assert.Equal("/partner/Pershing/sso", post.Arguments[1]);
+        Assert.Equal("BROKERSFIN", post.Arguments[4]);
+    }
+
+    [Fact]
+    public async Task Docupace_details_open_on_all_work_items_and_a_work_item_opens_its_task()
+    {
+        await Host.SignInAsync(PortalHost.Advisor);
+
+        var cut = RenderDetails("Docupace");
+        cut.WaitForAssertion(() => Assert.Equal("1 - 14 of 16 items", cut.Find(".k-pager-info").TextContent.Trim()), TimeSpan.FromSeconds(10));
+        Assert.Empty(cut.FindAll("[data-testid=alert-ticker-item]"));
+
+        var workItem = cut.Find(".k-grid-content tbody tr a");
+        var taskId = AlertEndpoints.Data(Host.Store).Docupace.Single(d => d.WorkItemId.ToString() == workItem.TextContent.Trim()).TaskId;
+        await cut.InvokeAsync(() => cut.Find(".k-grid-content tbody tr a").Click());
+        cut.WaitForAssertion(() => Assert.Equal($"request=OpenTask&id={taskId}", JSInterop.VerifyInvoke("SsoFunctions.SubmitFormBasic").Arguments[3]));
+    }
+
+    [Fact]
+    public async Task Old_flow_enroll_now_opens_schwabs_window_then_the_passcode_window_unlocks_the_counts()
+    {
+        Host.SetFlag(OAuthFlag, false);
+        var cut = await RenderSchwabCard();
+        cut.WaitForAssertion(() => Click(cut, "button", "Enroll Now"), TimeSpan.FromSeconds(10));
+
+        cut.WaitForAssertion(() => JSInterop.VerifyInvoke("SchwabApiFunctions.OpenWindow"));
+        var window = JSInterop.VerifyInvoke("SchwabApiFunctions.OpenWindow");
+        var page = await Host.CreateBrowserClient().PostAsync((string)window.Arguments[0]!, new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["sourceData"] = (string)window.Arguments[1]!, ["digitalSignature"] = (string)window.Arguments[2]!, ["consent"] = "yes",
+        }));
+        Assert.Contains("is enrolled", await page.Content.ReadAsStringAsync());
+
+        cut = await RenderSchwabCard();
+        cut.WaitForAssertion(() => Click(cut, "button", "Enter OTP Code"), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => cut.Find("#otpcode").Change(Jordan.Passcode));
+        cut.WaitForAssertion(() => Click(cut, ".k-window button", "Submit"));
+        cut.WaitForAssertion(() => Assert.Equal("Schwab 8 Day 33 Month", Text(cut.Find(".mud-paper"))), TimeSpan.FromSeconds(10));
+    }
+
+    [Fact]
+    public async Task The_details_page_asks_for_the_passcode_and_shows_the_alerts_once_it_is_given()
+    {
+        Host.SetFlag(OAuthFlag, false);
+        await Host.SignInAsync(PortalHost.IasAdvisor);
+        lock (Host.Store.Sync) Jordan.Enrolled = true;
+
+        var cut = Render<SchwabEnrollmentNotice>(p => p.Add(x => x.SingleSignOnProviderId, SingleSignOnProviders.Schwab.Id)
+            .AddChildContent("<p id=\"alerts\">alerts</p>"));
+        cut.WaitForAssertion(() => cut.Find(".k-window #otpcode").Change(Jordan.Passcode), TimeSpan.FromSeconds(10));
+        await cut.InvokeAsync(() => cut.Find(".k-window button.btn").Click());
+
+        cut.WaitForAssertion(() => cut.Find("#alerts"), TimeSpan.FromSeconds(10));
+        Assert.True(Jordan.PasscodeVerified);
+    }
+
+    [Fact]
+    public async Task OAuth_flow_grants_access_through_schwabs_consent_and_clear_cache_takes_it_back()
+    {
+        await Host.SignInAsync(PortalHost.IasAdvisor);
+        var enrollment = Render<SchwabEnrollment>();
+        enrollment.WaitForAssertion(() => Click(enrollment, "button", "Enroll Now"), TimeSpan.FromSeconds(10));
+        enrollment.WaitForAssertion(() => Assert.Contains("/partner/Schwab/consent?state=", Navigation.Uri));
+
+        var browser = Host.CreateBrowserClient();
+        var consentUrl = new Uri(Navigation.Uri);
+        Assert.Contains("Jordan Lee", await browser.GetStringAsync(consentUrl.PathAndQuery));
+        var allowed = await browser.PostAsync("/partner/Schwab/consent", new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["state"] = QueryHelpers.ParseQuery(consentUrl.Query)["state"]!, ["decision"] = "allow",
+        }));
+        Assert.Equal(HttpStatusCode.Redirect, allowed.StatusCode);
+
+        Navigation.NavigateTo(allowed.Headers.Location!.ToString());
+        var callback = Render<SchwabAuthorizationCallback>();
+        callback.WaitForAssertion(() => Assert.Equal(Host.BaseAddress.ToString(), Navigation.Uri), TimeSpan.FromSeconds(15));
+        Assert.True(Jordan.AccessGranted);
+
+        Navigation.NavigateTo("/schwab/authorization/enrollment?clearCache=true");
+        var cleared = Render<SchwabEnrollment>();
+        cleared.WaitForAssertion(() => Assert.False(Jordan.AccessGranted), TimeSpan.FromSeconds(10));
+    }
+
+    [Theory]
+    [InlineData(true, false, false, false, "Enroll Now")]
+    [InlineData(true, true, true, true, "Schwab 8 Day 33 Month")]
+    [InlineData(false, false, false, true, "Enroll Now")]
+    [InlineData(false, true, false, true, "Enter OTP Code")]
+    [InlineData(false, true, true, false, "Schwab 8 Day 33 Month")]
+    public async Task The_schwab_card_follows_the_users_status(bool oauth, bool enrolled, bool passcodeGiven, bool granted, string shown)
+    {
+        Host.SetFlag(OAuthFlag, oauth);
+        lock (Host.Store.Sync)
+        {
+            Jordan.Enrolled = enrolled;
+            Jordan.PasscodeVerified = passcodeGiven;
+            Jordan.AccessGranted = granted;
+        }
+
+        var cut = await RenderSchwabCard();
+
+        cut.WaitForAssertion(() => Assert.EndsWith(shown, Text(cut.Find(".mud-paper"))), TimeSpan.FromSeconds(10));
+    }
+
+    [Theory]
+    [InlineData(PortalHost.Advisor, "AB1,AB2", "Pershing|New Accounts|Service Requests")]
+    [InlineData(PortalHost.Advisor, "", "New Accounts|Service Requests")]
+    [InlineData(PortalHost.IasAdvisor, null, "Schwab|New Accounts|Service Requests")]
+    public async Task A_card_shows_for_each_alert_company_of_the_user_pershing_only_with_rep_codes_and_zenvevel_last(string userId, string pershingRepCodes, string cards)
+    {
+        lock (Host.Store.Sync)
+        {
+            Host.Store.FindUser(userId).SsoAccounts.Where(a => a.SingleSignOnProviderId == SingleSignOnProviders.Pershing.Id)
+                .ToList().ForEach(a => a.RepCodesCommaSeparated = pershingRepCodes);
+        }
+
+        var cut = await RenderSummary(userId);
+
+        cut.WaitForAssertion(() => Assert.Equal(cards.Split('|'), cut.FindAll(".mud-typography-subtitle1").Select(t => t.TextContent)), TimeSpan.FromSeconds(10));
+    }
+
+    private async Task<IRenderedComponent<AlertSummaryComponent>> RenderSummary(string userId)
+    {
+        await Host.SignInAsync(userId);
+        var account = await Services.GetRequiredService<HttpClient>().GetFromJsonAsync<UserAccount>("User/Account");
+        return Render<AlertSummaryComponent>(p => p.Add(x => x.UserAccount, account));
+    }
+
+    private async Task<IRenderedComponent<AlertSummaryItem>> RenderSchwabCard()
+    {
+        await Host.SignInAsync(PortalHost.IasAdvisor);
+        return Render<AlertSummaryItem>(p => p.Add(x => x.SingleSignOnProvider, SingleSignOnProviders.Schwab));
+    }
+
+    private IRenderedComponent<CascadingAuthenticationState> RenderDetails(string company) =>
+        Render<CascadingAuthenticationState>(p => p.AddChildContent<AlertDetails>(d => d.Add(x => x.Company, company)));
+
+    private static void Click<T>(IRenderedComponent<T> cut, string css, string text) where T : IComponent => cut.FindAll(css).Single(e => e.TextContent.Trim() == text).Click();
+
+    /// <summary>The texts of the element's innermost elements, one space apart.</summary>
+    private static string Text(IElement element) => string.Join(" ", element.QuerySelectorAll("*")
+        .Where(e => e.ChildElementCount == 0 && e.LocalName != "style").Select(e => e.TextContent.Trim()).Where(t => t != ""));
+}
