@@ -60,6 +60,7 @@ app.MapFmpEndpoints();
 app.MapAnnouncementEndpoints();
 app.MapSsoEndpoints();
 app.MapDashboardEndpoints();
+app.MapAlertEndpoints();
 
 // Unknown api routes are 404s, not the client's index.html.
 app.MapFallback("/api/{**path}", () => Results.NotFound());
