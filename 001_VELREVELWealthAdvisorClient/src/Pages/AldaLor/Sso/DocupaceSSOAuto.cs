@@ -18,9 +18,7 @@ public class DocupaceSSOAuto : ComponentBase
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<SSOAuto>(0);
-        // The SSO type is passed as a literal string, so it must exactly match the value the
-        // shared component expects.
-        __builder.AddComponentParameter(1, "SsoType", "BIFSSSOType.DOCUPACE");
+        __builder.AddComponentParameter(1, "SingleSignOnProvider", SingleSignOnProviders.Docupace);
         __builder.AddComponentParameter(2, "Context", Context);
         __builder.AddComponentParameter(3, "Id", Id);
         __builder.CloseComponent();

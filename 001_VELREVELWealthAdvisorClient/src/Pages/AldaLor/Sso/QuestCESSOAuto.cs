@@ -15,8 +15,7 @@ public class QuestCESSOAuto : ComponentBase
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<SSOAuto>(0);
-        // This literal string must exactly match the type name recognized by the shared component.
-        __builder.AddComponentParameter(1, "SsoType", "BIFSSSOType.QUESTCE");
+        __builder.AddComponentParameter(1, "SingleSignOnProvider", SingleSignOnProviders.QuestCe);
         __builder.CloseComponent();
     }
 }

@@ -17,9 +17,7 @@ public class RedOakSSOAuto : ComponentBase
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<SSOAuto>(0);
-        // The type is a literal string and must exactly match what the shared component
-        // recognizes.
-        __builder.AddComponentParameter(1, "SsoType", "BIFSSSOType.REDOAK");
+        __builder.AddComponentParameter(1, "SingleSignOnProvider", SingleSignOnProviders.RedOak);
         __builder.AddComponentParameter(2, "Context", Context);
         __builder.CloseComponent();
     }
