@@ -34,6 +34,7 @@ public class AlertsMenu : ComponentBase, IDisposable
             }
         }
         ));
+        __builder.AddComponentParameter(7, "ExpandSubMenu", _expandSubMenu);
         __builder.CloseComponent();
     }
 
