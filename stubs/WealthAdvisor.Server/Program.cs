@@ -61,6 +61,7 @@ app.MapAnnouncementEndpoints();
 app.MapSsoEndpoints();
 app.MapDashboardEndpoints();
 app.MapAlertEndpoints();
+app.MapPortalEndpoints();
 
 // Unknown api routes are 404s, not the client's index.html.
 app.MapFallback("/api/{**path}", () => Results.NotFound());

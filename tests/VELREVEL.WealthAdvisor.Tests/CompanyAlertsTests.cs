@@ -17,19 +17,14 @@ using WealthAdvisor.Server;
 
 namespace VELREVEL.WealthAdvisor.Tests;
 
-public class CompanyAlertsTests : PortalContext, IAsyncLifetime
+public class CompanyAlertsTests : PortalContext
 {
     private const string OAuthFlag = "GARVOLIN-477-Schwab-Enrollment-OAuth-Api-Migration";
 
     public CompanyAlertsTests()
     {
-        Services.AddTransient<IAuthorizationService, DefaultAuthorizationService>();
         Render<MudPopoverProvider>();
     }
-
-    public Task InitializeAsync() => Task.CompletedTask;
-
-    Task IAsyncLifetime.DisposeAsync() => DisposeAsync().AsTask();
 
     private BunitNavigationManager Navigation => Services.GetRequiredService<BunitNavigationManager>();
 

@@ -11,6 +11,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
 using BIUsers.Authorization.Blazor;
 using Blazored.Toast;
+using Microsoft.FeatureManagement;
 using MudBlazor.Services;
 using VELREVEL.WealthAdvisor.Client;
 using VELREVEL.WealthAdvisor.Client.Auth;
@@ -129,6 +130,7 @@ public class PortalContext : BunitContext, IAsyncLifetime
         services.AddHttpClient<IZenvevelApiService, ZenvevelApiService>(client => client.BaseAddress = new Uri(baseAddress));
         AddClient<IGarvolinSsoService, GarvolinSsoService>("api/SSO/");
 
+        services.AddFeatureManagement();
         services.AddScoped<JourneyGuide>();
         services.AddScoped<IBrowserWindowService, BrowserWindowService>();
         services.AddTransient<IGetPrimaryRoleService, GetPrimaryRoleService>();
