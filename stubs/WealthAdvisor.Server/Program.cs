@@ -57,6 +57,7 @@ app.MapFeatureFlagEndpoints();
 app.MapPermissionsEndpoints();
 app.MapUserEndpoints();
 app.MapFmpEndpoints();
+app.MapZenvevelEndpoints();
 
 // Unknown api routes are 404s, not the client's index.html.
 app.MapFallback("/api/{**path}", () => Results.NotFound());
