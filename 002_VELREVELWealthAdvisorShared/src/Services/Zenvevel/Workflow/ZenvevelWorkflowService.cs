@@ -232,14 +232,14 @@ public class ZenvevelWorkflowService : ZenvevelServiceBase, IZenvevelWorkflowSer
 
         try
         {
-            int totalPages = await GetClosedTicketPageAsync(result, username);
+            int totalPages = await GetClosedTicketPageAsync(result, username, currentPage);
 
             // totalPages of -1 (missing pagination) or 1 means only the first page is kept. A
             // later page that returns -1 stops the loop, and the tickets already collected are
             // still returned.
             while (currentPage < totalPages)
             {
-                if (await GetClosedTicketPageAsync(result, username) == -1)
+                if (await GetClosedTicketPageAsync(result, username, currentPage + 1) == -1)
                 {
                     break;
                 }
@@ -262,7 +262,7 @@ public class ZenvevelWorkflowService : ZenvevelServiceBase, IZenvevelWorkflowSer
         return result;
     }
 
-    private async Task<int> GetClosedTicketPageAsync(List<TicketDto> tickets, string username)
+    private async Task<int> GetClosedTicketPageAsync(List<TicketDto> tickets, string username, int page)
     {
         var response = await _zenvevelApiService.SendRequestAsync(
             username,
@@ -272,6 +272,7 @@ public class ZenvevelWorkflowService : ZenvevelServiceBase, IZenvevelWorkflowSer
             {
                 { "begin_date", DateTime.Now.AddDays(-30).ToString(YyyyMmDdDateFormat) },
                 { "end_date", DateTime.Now.ToString(YyyyMmDdDateFormat) },
+                { "page", page },
             });
         await LogTicketResponse(response, "Closed", username);
 

@@ -17,7 +17,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Alerts.Zenvevel
             Id                  = ticketDto.Id;
             Workgroup           = ticketDto.Workgroup;
             TicketType          = ticketDto.TicketType;
-            Opened              = ticketDto.Opened;
+            Opened              = DateTime.TryParse(ticketDto.Opened, out var opened) ? opened : ticketDto.Opened;
             Closed              = ticketDto.Closed;
             Priority            = ticketDto.Priority;
             Details             = ticketDto.Details;
