@@ -1,8 +1,11 @@
+using System.Text;
 using Bunit;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
+using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
 using VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Alerts.Zenvevel;
 using WealthAdvisor.Server;
 
@@ -14,7 +17,7 @@ namespace VELREVEL.WealthAdvisor.Tests;
 /// </summary>
 public class ServiceRequestTests : PortalContext, IAsyncLifetime
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
 
     // AuthorizeView asks the real authorization service, not bUnit's placeholder.
     public ServiceRequestTests() => Services.AddSingleton<IAuthorizationService, DefaultAuthorizationService>();
@@ -47,6 +50,12 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
     private static Task Expand(IRenderedComponent<GarvolinWorkflow> page, int ticketId) => page.InvokeAsync(() =>
         page.FindAll("tr.k-master-row").Single(r => r.TextContent.Contains(ticketId.ToString())).QuerySelector("a[aria-label=Expand]")!.Click());
 
+    private static Task Click<T>(IRenderedComponent<T> cut, string selector, string text) where T : IComponent => cut.InvokeAsync(() =>
+        cut.FindAll(selector).Single(e => e.TextContent.Trim() == text).Click());
+
+    private static InputFileContent File(string name, string contentType) =>
+        InputFileContent.CreateFromBinary(Encoding.ASCII.GetBytes("%PDF-1.4 " + name), name, contentType: contentType);
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -66,5 +75,61 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
         var closed = RenderWorkflow(7, "Closed");
         Assert.Equal(["310428", "310422", "310417", "310411", "310405", "310402", "310398"],
             closed.FindAll("tr.k-master-row").Select(r => r.QuerySelectorAll("td")[1].TextContent));
+    }
+
+    [Fact]
+    public async Task A_ticket_document_downloads_with_its_name_and_bytes()
+    {
+        await SignInAsync();
+        JSInterop.SetupVoid("DocumentFunctions.DownloadFileV2", _ => true).SetVoidResult();
+        var page = RenderWorkflow(6);
+        await Expand(page, 310458);
+
+        await Click(page, ".mud-chip", "Okafor_Distribution_Form.pdf");
+
+        page.WaitForAssertion(() => Assert.Single(JSInterop.Invocations, i => i.Identifier == "DocumentFunctions.DownloadFileV2"), Wait);
+        var download = JSInterop.Invocations.Single(i => i.Identifier == "DocumentFunctions.DownloadFileV2");
+        Assert.Equal("Okafor_Distribution_Form.pdf", download.Arguments[0]);
+        Assert.Contains("(IRA Distribution Request)", Encoding.ASCII.GetString(Convert.FromBase64String((string)download.Arguments[1]!)));
+    }
+
+    [Fact]
+    public async Task A_note_is_added_with_the_files_chosen_for_it_and_an_empty_note_is_refused()
+    {
+        await SignInAsync(direct: true);
+        var dialogs = Render<MudDialogProvider>();
+        var page = RenderWorkflow(6);
+        await Expand(page, 310463);
+
+        await Click(page, "button", "Add Note");
+        dialogs.WaitForElement("textarea");
+        Assert.True(dialogs.FindAll("button").Single(b => b.TextContent.Trim() == "Add").HasAttribute("disabled"));
+        dialogs.FindComponent<InputFile>().UploadFiles(File("trade ticket.pdf", "application/pdf"));
+        dialogs.Find("textarea").Input("Client confirmed the original sell order.");
+        dialogs.WaitForAssertion(() => Assert.False(dialogs.FindAll("button").Single(b => b.TextContent.Trim() == "Add").HasAttribute("disabled")), Wait);
+        await Click(dialogs, "button", "Add");
+
+        const string note = "Client confirmed the original sell order. Documents: trade_ticket.pdf";
+        page.WaitForAssertion(() => Assert.Contains(note, page.Markup), Wait);
+        Assert.Equal(note, Ticket(310463).Notes.Single().Note);
+        Assert.Equal("trade_ticket.pdf", Ticket(310463).Documents.Single().Name);
+    }
+
+    [Fact]
+    public async Task Documents_are_added_to_an_open_ticket()
+    {
+        await SignInAsync();
+        var dialogs = Render<MudDialogProvider>();
+        var page = RenderWorkflow(6);
+        await Expand(page, 310466);
+
+        await Click(page, "button", "Add Documents");
+        dialogs.WaitForElement("input[type=file]");
+        Assert.Equal(".pdf, .jpg, .jpeg, .png", dialogs.Find("input[type=file]").GetAttribute("accept"));
+        dialogs.FindComponent<InputFile>().UploadFiles(File("new address.pdf", "application/pdf"), File("id card.png", "image/png"));
+        await Click(dialogs, "button", "Add");
+
+        page.WaitForAssertion(() => Assert.Contains("id_card.png", page.Markup), Wait);
+        Assert.Equal(["new_address.pdf", "id_card.png"], Ticket(310466).Documents.Select(d => d.Name));
     }
 }

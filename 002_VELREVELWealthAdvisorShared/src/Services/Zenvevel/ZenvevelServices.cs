@@ -57,9 +57,9 @@ public static partial class ZenvevelServices
     ];
 
     /// <summary>
-    /// This is never set here, so it stays null until some caller assigns it.
+    /// The extensions of the AllowedMimeTypes, as the upload inputs take them.
     /// </summary>
-    public static List<string> AllowedFileExtensions { get; set; }
+    public static List<string> AllowedFileExtensions { get; set; } = [".pdf", ".jpg", ".jpeg", ".png"];
     public static class NoteType
     {
         public const string NoteAdded = "note added";
