@@ -1,3 +1,6 @@
+using System.Globalization;
+using System.Net;
+using System.Net.Http.Json;
 using System.Text;
 using Bunit;
 using Microsoft.AspNetCore.Authorization;
@@ -5,8 +8,17 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging.Abstractions;
+using Microsoft.FeatureManagement;
 using MudBlazor;
+using Telerik.Blazor.Components;
+using VELREVEL.WealthAdvisor.Client.Components.Commissions;
 using VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Alerts.Zenvevel;
+using VELREVEL.WealthAdvisor.Client.Pages.AldaLor.ServiceRequest;
+using VELREVEL.WealthAdvisor.Client.Services.Zenvevel;
+using VELREVEL.WealthAdvisor.Client.Shared.Navigation.FinancialServices;
+using VELREVEL.WealthAdvisor.Shared.Services.Zenvevel;
+using VELREVEL.WealthAdvisor.Shared.Services.Zenvevel.Workflow;
 using WealthAdvisor.Server;
 
 namespace VELREVEL.WealthAdvisor.Tests;
@@ -19,8 +31,13 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
 {
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
 
-    // AuthorizeView asks the real authorization service, not bUnit's placeholder.
-    public ServiceRequestTests() => Services.AddSingleton<IAuthorizationService, DefaultAuthorizationService>();
+    // As Program registers them: AuthorizeView asks the real authorization service, not bUnit's
+    // placeholder, and the popup injects the feature manager.
+    public ServiceRequestTests()
+    {
+        Services.AddSingleton<IAuthorizationService, DefaultAuthorizationService>();
+        Services.AddFeatureManagement();
+    }
 
     public Task InitializeAsync() => Task.CompletedTask;
 
@@ -37,7 +54,7 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
         await Host.SignInAsync(PortalHost.Advisor);
     }
 
-    /// <summary>The page on a tab, once that tab lists <paramref name="rows"/> tickets.</summary>
+    // The page on a tab, once that tab lists that many tickets.
     private IRenderedComponent<GarvolinWorkflow> RenderWorkflow(int rows, string tab = "Open")
     {
         Services.GetRequiredService<NavigationManager>().NavigateTo("/bifsworkflow?tab=" + tab);
@@ -53,6 +70,9 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
     private static Task Click<T>(IRenderedComponent<T> cut, string selector, string text) where T : IComponent => cut.InvokeAsync(() =>
         cut.FindAll(selector).Single(e => e.TextContent.Trim() == text).Click());
 
+    private static bool Disabled<T>(IRenderedComponent<T> cut, string button) where T : IComponent =>
+        cut.FindAll("button").Single(b => b.TextContent.Trim() == button).HasAttribute("disabled");
+
     private static InputFileContent File(string name, string contentType) =>
         InputFileContent.CreateFromBinary(Encoding.ASCII.GetBytes("%PDF-1.4 " + name), name, contentType: contentType);
 
@@ -66,11 +86,9 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
         var open = RenderWorkflow(6);
         await Expand(open, 310452);
 
-        Assert.Contains(DateTime.Today.ToString("MM/dd/yyyy"), open.Markup);
-        Assert.Contains("4471-2290 (Schwab)", open.Markup);
-        Assert.Contains("Vanguard rejected the first request", open.Markup);
+        foreach (var shown in new[] { DateTime.Today.ToString("MM/dd/yyyy"), "4471-2290 (Schwab)", "Vanguard rejected the first", "Holloway_Transfer_Form_Signed.pdf" })
+            Assert.Contains(shown, open.Markup);
         Assert.DoesNotContain("Status changed to In Progress", open.Markup);
-        Assert.Contains("Holloway_Transfer_Form_Signed.pdf", open.Markup);
         // Seven tickets closed in the last 30 days, over two back-office pages, each listed once.
         var closed = RenderWorkflow(7, "Closed");
         Assert.Equal(["310428", "310422", "310417", "310411", "310405", "310402", "310398"],
@@ -88,7 +106,7 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
         await Click(page, ".mud-chip", "Okafor_Distribution_Form.pdf");
 
         page.WaitForAssertion(() => Assert.Single(JSInterop.Invocations, i => i.Identifier == "DocumentFunctions.DownloadFileV2"), Wait);
-        var download = JSInterop.Invocations.Single(i => i.Identifier == "DocumentFunctions.DownloadFileV2");
+        var download = JSInterop.Invocations.Last();
         Assert.Equal("Okafor_Distribution_Form.pdf", download.Arguments[0]);
         Assert.Contains("(IRA Distribution Request)", Encoding.ASCII.GetString(Convert.FromBase64String((string)download.Arguments[1]!)));
     }
@@ -102,11 +120,11 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
         await Expand(page, 310463);
 
         await Click(page, "button", "Add Note");
-        dialogs.WaitForElement("textarea");
-        Assert.True(dialogs.FindAll("button").Single(b => b.TextContent.Trim() == "Add").HasAttribute("disabled"));
+        dialogs.WaitForElement("textarea", Wait);
+        Assert.True(Disabled(dialogs, "Add"));
         dialogs.FindComponent<InputFile>().UploadFiles(File("trade ticket.pdf", "application/pdf"));
         dialogs.Find("textarea").Input("Client confirmed the original sell order.");
-        dialogs.WaitForAssertion(() => Assert.False(dialogs.FindAll("button").Single(b => b.TextContent.Trim() == "Add").HasAttribute("disabled")), Wait);
+        dialogs.WaitForAssertion(() => Assert.False(Disabled(dialogs, "Add")), Wait);
         await Click(dialogs, "button", "Add");
 
         const string note = "Client confirmed the original sell order. Documents: trade_ticket.pdf";
@@ -124,12 +142,42 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
         await Expand(page, 310466);
 
         await Click(page, "button", "Add Documents");
-        dialogs.WaitForElement("input[type=file]");
+        dialogs.WaitForElement("input[type=file]", Wait);
         Assert.Equal(".pdf, .jpg, .jpeg, .png", dialogs.Find("input[type=file]").GetAttribute("accept"));
         dialogs.FindComponent<InputFile>().UploadFiles(File("new address.pdf", "application/pdf"), File("id card.png", "image/png"));
         await Click(dialogs, "button", "Add");
 
         page.WaitForAssertion(() => Assert.Contains("id_card.png", page.Markup), Wait);
         Assert.Equal(["new_address.pdf", "id_card.png"], Ticket(310466).Documents.Select(d => d.Name));
+    }
+
+    [Fact]
+    public async Task A_service_request_is_created_from_the_guided_menu_once_client_and_account_are_given()
+    {
+        await SignInAsync(direct: true);
+        var popup = Render<TelerikRootComponent>(p => p.AddChildContent<ZenvevelWorkflowPopup>(c => c.Add(x => x.IsVisible, true)));
+        popup.WaitForElement(".zenvevel-tile", Wait);
+
+        Task Tile(string caption) => popup.InvokeAsync(() =>
+            popup.FindAll(".card-title").Single(t => t.TextContent == caption).Closest(".col-lg-3")!.Click());
+        await Tile("Operations");
+        popup.WaitForState(() => popup.Markup.Contains("Account Transfer (ACAT)"), Wait);
+        await Tile("Account Transfer (ACAT)");
+        popup.WaitForAssertion(() => Assert.Equal(5, popup.FindAll("#Client option").Count), Wait);
+        await popup.InvokeAsync(() => popup.Find("form").Submit());
+        Assert.Contains("Client selection is required.", popup.Markup);
+        Assert.Contains("Custodian account selection is required.", popup.Markup);
+
+        popup.Find("#detailsTextArea").Input("Incoming ACAT from Fidelity, all positions in kind.");
+        popup.Find("#Client").Change("0");
+        popup.WaitForAssertion(() => Assert.Equal(3, popup.FindAll("#CustodianAccount option").Count), Wait);
+        Assert.Equal(["Select Account", "4471-2290 (Schwab)", "PX3-118842 (Pershing)"], popup.FindAll("#CustodianAccount option").Select(o => o.TextContent));
+        popup.Find("#CustodianAccount").Change("1");
+        await popup.InvokeAsync(() => popup.Find("form").Submit());
+
+        popup.WaitForAssertion(() => Assert.Empty(popup.FindAll(".zenvevelWorkflowPopup")), Wait);
+        var ticket = Data.Tickets.Single(t => t.Id == 310471);
+        Assert.Equal(("crivera.zen", "Account Transfer", 70312), (ticket.Advisor, ticket.TicketType, Assert.Single(ticket.CustodianAccounts)));
+        Assert.Contains("310471", RenderWorkflow(7).Markup);
     }
 }

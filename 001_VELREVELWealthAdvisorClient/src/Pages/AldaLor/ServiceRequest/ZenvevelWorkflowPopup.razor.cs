@@ -484,7 +484,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.ServiceRequest
 
         private void ValidateClient()
         {
-            if (_currentItem?.SelectClient == "Required" && _requestModel.ClientId == 0)
+            if (_currentItem?.SelectClient == "Required" && _requestModel.ClientId is null)
             {
                 _messageStore.Add(() => _requestModel.ClientId, "Client selection is required.  Please select a client.");
             }
@@ -492,7 +492,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.ServiceRequest
 
         private void ValidateCustodianAccount()
         {
-            if (_currentItem?.SelectAccount == "Required" && _requestModel.CustodianAccountId == 0)
+            if (_currentItem?.SelectAccount == "Required" && _requestModel.CustodianAccountId is null)
             {
                 _messageStore.Add(() => _requestModel.CustodianAccountId, "Custodian account selection is required.  Please select a custodian account.");
             }
