@@ -180,4 +180,32 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
         Assert.Equal(("crivera.zen", "Account Transfer", 70312), (ticket.Advisor, ticket.TicketType, Assert.Single(ticket.CustodianAccounts)));
         Assert.Contains("310471", RenderWorkflow(7).Markup);
     }
+
+    [Fact]
+    public async Task The_dashboard_shows_revenue_pending_and_the_last_statement_or_the_unavailable_notice()
+    {
+        await SignInAsync(direct: true);
+        var lastSaturday = DateTime.Today.AddDays(-1 - (int)DateTime.Today.DayOfWeek);
+        var net = Data.Commissions.Where(c => c.Advisor == "crivera.zen" && c.Paid >= lastSaturday.AddDays(-6) && c.Paid < lastSaturday.AddDays(1))
+            .Sum(c => c.Gross - c.TicketCharges - c.FirmRetention + c.Overrides - c.Adjustments);
+
+        var commissions = Render<CommissionsDashboard>();
+
+        commissions.WaitForAssertion(() =>
+        {
+            Assert.Contains("$" + net.ToString("N2", CultureInfo.InvariantCulture), commissions.Markup);
+            Assert.Contains("$2,210.75", commissions.Markup);
+            Assert.EndsWith("api/Zenvevel/commissions/statements/compensation", commissions.Find("a").GetAttribute("href"));
+        }, Wait);
+        var client = Host.CreateBrowserClient();
+        client.DefaultRequestHeaders.Add("X-CSRF", "1");
+        var statement = await client.GetAsync(commissions.Find("a").GetAttribute("href"));
+        Assert.Equal($"CompensationStatement_{lastSaturday:yyyy-MM-dd}.pdf", statement.Content.Headers.ContentDisposition!.FileName);
+        Assert.Contains("(Compensation Statement)", await statement.Content.ReadAsStringAsync());
+
+        await Host.SignInAsync(PortalHost.Admin);
+        var unavailable = Render<CommissionsDashboard>();
+        unavailable.WaitForAssertion(() => Assert.Empty(unavailable.FindAll("[data-testid=commissions-dashboard]")), Wait);
+        Assert.Contains("Unavailable", unavailable.Markup);
+    }
 }

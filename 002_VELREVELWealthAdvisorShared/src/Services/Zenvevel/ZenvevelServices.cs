@@ -21,14 +21,11 @@ public static partial class ZenvevelServices
     public const string NexusGetDateRanges = "nexus/get_date_ranges";
     public const string NexusGetDownloadLink = "nexus/get_download_link";
 
-    /// <summary>
-    /// The two nexus constants are not in this list, so IsValidService rejects them.
-    /// </summary>
     private static readonly List<string> AllServices =
     [
         FormsForms, FormsDownloadForm, CustomFormCrs, WorkflowTickets, WorkflowStatus, WorkflowDocuments, WorkflowClients,
         WorkflowCustodianAccounts, WorkflowClosedTickets, WorkflowNotes, CommissionsRevenue, CommissionsPendingCommissions,
-        CommissionsTransactions, DocumentsStatements
+        CommissionsTransactions, DocumentsStatements, NexusGetDateRanges, NexusGetDownloadLink
     ];
 
     /// <summary>
