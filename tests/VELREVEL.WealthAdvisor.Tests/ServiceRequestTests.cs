@@ -208,4 +208,24 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
         unavailable.WaitForAssertion(() => Assert.Empty(unavailable.FindAll("[data-testid=commissions-dashboard]")), Wait);
         Assert.Contains("Unavailable", unavailable.Markup);
     }
+
+    [Fact]
+    public async Task A_form_crs_delivery_request_is_recorded_and_a_malformed_address_is_refused()
+    {
+        await SignInAsync();
+        var dialogs = Render<MudDialogProvider>();
+        var menu = Render<ComplianceBlottersMenu>();
+
+        await Click(menu, ".mud-nav-link", "Form CRS Delivery Request");
+        dialogs.WaitForElement("#form-crs-email-text-field", Wait).Input("margaret.holloway@example");
+        dialogs.WaitForAssertion(() => Assert.Contains("Enter a valid e-mail address.", dialogs.Markup), Wait);
+        Assert.True(Disabled(dialogs, "Send"));
+        dialogs.Find("#form-crs-email-text-field").Input("margaret.holloway@example.com");
+        dialogs.WaitForAssertion(() => Assert.False(Disabled(dialogs, "Send")), Wait);
+        await Click(dialogs, "button", "Send");
+
+        dialogs.WaitForAssertion(() => Assert.Empty(dialogs.FindAll("#form-crs-email-text-field")), Wait);
+        var request = Assert.Single(Data.FormCrsRequests);
+        Assert.Equal(("crivera.zen", "margaret.holloway@example.com", "BrokersIFS"), (request.Advisor, request.Email, request.Configuration));
+    }
 }

@@ -217,7 +217,7 @@ public class ClientZenvevelService : IClientZenvevelService
     #region FormCrs
 
     /// <summary>
-    /// IAS advisors get the "Integrity" configuration and everyone else gets "NortaLin".
+    /// IAS advisors get the "Integrity" configuration and everyone else gets "BrokersIFS".
     /// </summary>
     private async Task<string> GetFormCrsConfigurationAsync()
     {
@@ -225,7 +225,7 @@ public class ClientZenvevelService : IClientZenvevelService
 
         var isUserIAS = await this.rolesService.IsUserInIasAdvisorRoleAsync(user.UserId.ToString());
 
-        return isUserIAS ? "Integrity" : "NortaLin";
+        return isUserIAS ? "Integrity" : "BrokersIFS";
     }
 
     public async Task<bool> SendCrsDeliveryRequest(string email)
