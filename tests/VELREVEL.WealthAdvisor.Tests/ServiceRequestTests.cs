@@ -228,4 +228,54 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
         var request = Assert.Single(Data.FormCrsRequests);
         Assert.Equal(("crivera.zen", "margaret.holloway@example.com", "BrokersIFS"), (request.Advisor, request.Email, request.Configuration));
     }
+
+    private sealed record BrowserFile(string Name, long Size) : IBrowserFile
+    {
+        public DateTimeOffset LastModified => DateTimeOffset.Now;
+        public string ContentType => "application/pdf";
+
+        public Stream OpenReadStream(long maxAllowedSize = 512000, CancellationToken cancellationToken = default) =>
+            Size > maxAllowedSize ? throw new IOException("The file is too large.") : new MemoryStream(new byte[Size]);
+    }
+
+    // A back office that confirms only the first file of each attach request.
+    private sealed class OneFilePerRound : IZenvevelApiService
+    {
+        public List<List<string>> Rounds { get; } = new();
+
+        public Task<HttpResponseMessage> SendRequestAsync(string username, string service, string method, Dictionary<string, object>? parameters = null)
+        {
+            var files = ((List<AttachDocumentApiRequestFile>)parameters!["data"]).Select(f => f.file_name).ToList();
+            Rounds.Add(files);
+            var documents = files.Select((f, i) => new { filename = f, success = i == 0 ? "true" : "false" });
+            return Task.FromResult(new HttpResponseMessage(HttpStatusCode.OK) { Content = JsonContent.Create(new { success = true, data = new { documents } }) });
+        }
+
+        public Task<Stream> GetFileStreamAsync(string url) => throw new NotSupportedException();
+    }
+
+    [Fact]
+    public async Task Attaching_resends_only_the_files_not_yet_confirmed()
+    {
+        var backOffice = new OneFilePerRound();
+        var service = new ZenvevelWorkflowService(backOffice, NullLogger<ZenvevelWorkflowService>.Instance, null!, null!);
+        IBrowserFile[] files = [new BrowserFile("a.pdf", 3), new BrowserFile("b.pdf", 3), new BrowserFile("c.pdf", 3)];
+
+        var result = await service.AttachDocumentsAsync(new() { SingleSignOnUsername = "crivera.zen" }, new AttachBrowserFilesDocumentRequest { TicketId = "310466", Files = files });
+
+        Assert.True(result.Success);
+        Assert.Equal([["a.pdf", "b.pdf", "c.pdf"], ["b.pdf", "c.pdf"], ["c.pdf"]], backOffice.Rounds);
+    }
+
+    [Fact]
+    public async Task A_file_too_large_to_read_is_reported_failed_and_nothing_is_sent()
+    {
+        await SignInAsync();
+
+        var result = await Services.GetRequiredService<IClientZenvevelService>().AttachDocumentsAsync(310466, [new BrowserFile("scan.pdf", 30_000_001)]);
+
+        Assert.False(result!.Success);
+        Assert.False(Assert.Single(result.Documents).Success);
+        Assert.Empty(Ticket(310466).Documents);
+    }
 }
