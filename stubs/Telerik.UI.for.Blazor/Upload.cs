@@ -77,7 +77,9 @@ namespace Telerik.Blazor.Components
 
         async Task Choose(InputFileChangeEventArgs e)
         {
-            var batch = _batch++;
+            // The batch number moves on only after its files are kept: the OnSelect handler's re-render
+            // must still show this batch's input, or the chosen files can no longer be read.
+            var batch = _batch;
             var entries = e.GetMultipleFiles(int.MaxValue).Select(f => new Entry(f, Check(f), batch)).ToList();
             var args = new UploadSelectEventArgs { Files = entries.Select(x => x.Info).ToList() };
             await OnSelect.InvokeAsync(args);
@@ -89,6 +91,7 @@ namespace Telerik.Blazor.Components
                 if (!i.InvalidExtension && !i.InvalidMaxFileSize && !i.InvalidMinFileSize) _files.Add(entry);
                 else _rejected.Add($"{i.Name}: " + (i.InvalidExtension ? "file type not allowed" : "file too large"));
             }
+            _batch++;
             if (AutoUpload) UploadFiles();
         }
 

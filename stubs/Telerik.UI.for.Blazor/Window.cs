@@ -41,7 +41,7 @@ namespace Telerik.Blazor.Components
             builder.AddAttribute(4, "class", "k-window " + Class);
             builder.AddAttribute(5, "role", "dialog");
             builder.AddAttribute(6, "style", "position:fixed;top:50%;left:50%;transform:translate(-50%,-50%);z-index:1351;"
-                + "display:flex;flex-direction:column;max-width:100vw;max-height:100vh;background:#fff;border-radius:4px;"
+                + "display:flex;flex-direction:column;max-width:100vw;max-height:100vh;background:#fff;color:#424242;border-radius:4px;"
                 + "box-shadow:0 4px 16px rgba(0,0,0,.3);" + size);
             builder.OpenElement(7, "div");
             builder.AddAttribute(8, "class", "k-window-titlebar");
