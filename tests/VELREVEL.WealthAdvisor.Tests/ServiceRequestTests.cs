@@ -14,8 +14,9 @@ using MudBlazor;
 using Telerik.Blazor.Components;
 using VELREVEL.WealthAdvisor.Client.Components.Commissions;
 using VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Alerts.Zenvevel;
-using VELREVEL.WealthAdvisor.Client.Pages.AldaLor.ServiceRequest;
+using VELREVEL.WealthAdvisor.Client.Services;
 using VELREVEL.WealthAdvisor.Client.Services.Zenvevel;
+using VELREVEL.WealthAdvisor.Client.Shared.Navigation;
 using VELREVEL.WealthAdvisor.Client.Shared.Navigation.FinancialServices;
 using VELREVEL.WealthAdvisor.Shared.Services.Zenvevel;
 using VELREVEL.WealthAdvisor.Shared.Services.Zenvevel.Workflow;
@@ -155,7 +156,10 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
     public async Task A_service_request_is_created_from_the_guided_menu_once_client_and_account_are_given()
     {
         await SignInAsync(direct: true);
-        var popup = Render<TelerikRootComponent>(p => p.AddChildContent<ZenvevelWorkflowPopup>(c => c.Add(x => x.IsVisible, true)));
+        JSInterop.Setup<BrowserWindowDimensions>("getBrowserWindowDimensions").SetResult(new() { Width = 1280, Height = 900 });
+        var popup = Render<TelerikRootComponent>(p => p.AddChildContent<RequestServicesMenu>());
+        await Click(popup, ".k-menu-link", "Service Requests \u25BE");
+        await Click(popup, ".k-menu-link", "Request Services");
         popup.WaitForElement(".zenvevel-tile", Wait);
 
         Task Tile(string caption) => popup.InvokeAsync(() =>

@@ -79,10 +79,10 @@ public class RequestServicesMenu : ComponentBase, IDisposable
         {
             PopupIsVisible = true;
         }
-        else
+        else if (item.Url is not null)
         {
-            // Every other item, including the label-only top item, navigates to its Url. The child
-            // "Manage Service Requests" goes to "bifsworkflow".
+            // Every other item with a Url navigates to it; the label-only top item only opens its
+            // children. The child "Manage Service Requests" goes to "bifsworkflow".
             Navigation.NavigateTo(item.Url);
         }
     }
