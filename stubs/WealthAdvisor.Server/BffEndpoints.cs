@@ -14,12 +14,15 @@ public static class BffEndpoints
 {
     public const string MfaSetupPath = "/mfa-setup";
 
+    /// <summary>Metadata of an endpoint the browser opens as a plain link, so without X-CSRF (a file download).</summary>
+    public sealed class PlainLink;
+
     /// <summary>401 for a request to /bff/user, /api/... or /permissions-api/... without X-CSRF: 1.</summary>
     public static IApplicationBuilder UseCsrfHeaderCheck(this IApplicationBuilder app) => app.Use(async (context, next) =>
     {
         var path = context.Request.Path;
         var guarded = path.StartsWithSegments("/bff/user") || path.StartsWithSegments("/api") || path.StartsWithSegments("/permissions-api");
-        if (guarded && context.Request.Headers["X-CSRF"] != "1")
+        if (guarded && context.Request.Headers["X-CSRF"] != "1" && context.GetEndpoint()?.Metadata.GetMetadata<PlainLink>() is null)
         {
             context.Response.StatusCode = StatusCodes.Status401Unauthorized;
             return;

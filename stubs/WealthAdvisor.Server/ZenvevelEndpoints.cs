@@ -92,7 +92,7 @@ public static class ZenvevelEndpoints
         {
             var statement = await zen.Commissions.GetLastCommissionStatementAsync(sso);
             return Results.File(statement.FileStream!, "application/pdf", statement.FileName);
-        }));
+        })).WithMetadata(new BffEndpoints.PlainLink());
 
         api.MapPost("/formcrsdeliveryrequest", (FormCrsDeliveryRequest request, HttpContext http, Store store) =>
             Call(http, store, async (sso, zen) => (await zen.Crs.SendDeliveryRequestAsync(sso, request)).Success ? Results.Ok() : Results.BadRequest()));
@@ -386,7 +386,10 @@ public static class ZenvevelEndpoints
         return $"Note {id} added to ticket {ticket.Id}.";
     }
 
-    /// <summary>A new ticket of a type the guided menu offers, with the client and account that type asks for.</summary>
+    /// <summary>
+    /// A new ticket of a type the guided menu offers, with the client and account that type asks for;
+    /// the advisor's phone and e-mail stand in for those not given.
+    /// </summary>
     private static object CreateTicket(ZenvevelArea data, string user, JsonObject d)
     {
         var type = data.Menu.FirstOrDefault(i => i.ZenvevelGroupName == Str(d["workgroup"]) && i.ZenvevelTypeName == Str(d["ticket_type"]))
@@ -408,7 +411,8 @@ public static class ZenvevelEndpoints
         {
             Id = data.Tickets.Max(t => t.Id) + 1, Advisor = user, Department = type.ZenvevelGroupName!, DepartmentId = type.ZenvevelGroupId ?? 0,
             TicketType = type.ZenvevelTypeName!, TicketTypeId = type.ZenvevelTypeId ?? 0, Priority = Str(d["priority"]) ?? "Normal",
-            Phone = Str(d["phone"]), Ext = Str(d["ext"]), Email = Str(d["email"]), Details = Str(d["details"])!, Opened = DateTime.Now,
+            Phone = Str(d["phone"]) ?? Advisor(data, user).Phone, Ext = Str(d["ext"]), Email = Str(d["email"]) ?? Advisor(data, user).Email,
+            Details = Str(d["details"])!, Opened = DateTime.Now,
             CustodianAccounts = account is null ? [] : [account.Id],
         };
         data.Tickets.Add(ticket);
@@ -536,7 +540,7 @@ public sealed class ZenvevelArea
     public List<ZenFormCrsRequest> FormCrsRequests { get; set; } = new();
 }
 
-public sealed record ZenAdvisor(string Username, int RepId, string Name);
+public sealed record ZenAdvisor(string Username, int RepId, string Name, string Phone, string Email);
 
 public sealed record ZenClient(int NexusAccountId, string Advisor, string FirstName, string LastName, string Owner, string OwnerReg,
     string RegistrationType, string AccountNumber, string SsnOrTin, string? Entity, List<ZenCustodianAccount> CustodianAccounts);

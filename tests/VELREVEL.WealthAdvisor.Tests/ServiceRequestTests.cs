@@ -201,9 +201,8 @@ public class ServiceRequestTests : PortalContext, IAsyncLifetime
             Assert.Contains("$2,210.75", commissions.Markup);
             Assert.EndsWith("api/Zenvevel/commissions/statements/compensation", commissions.Find("a").GetAttribute("href"));
         }, Wait);
-        var client = Host.CreateBrowserClient();
-        client.DefaultRequestHeaders.Add("X-CSRF", "1");
-        var statement = await client.GetAsync(commissions.Find("a").GetAttribute("href"));
+        // Opened as a plain link: no X-CSRF header.
+        var statement = await Host.CreateBrowserClient().GetAsync(commissions.Find("a").GetAttribute("href"));
         Assert.Equal($"CompensationStatement_{lastSaturday:yyyy-MM-dd}.pdf", statement.Content.Headers.ContentDisposition!.FileName);
         Assert.Contains("(Compensation Statement)", await statement.Content.ReadAsStringAsync());
 
