@@ -62,6 +62,7 @@ app.MapSsoEndpoints();
 app.MapDashboardEndpoints();
 app.MapAlertEndpoints();
 app.MapPortalEndpoints();
+app.MapZenvevelEndpoints();
 
 // Unknown api routes are 404s, not the client's index.html.
 app.MapFallback("/api/{**path}", () => Results.NotFound());

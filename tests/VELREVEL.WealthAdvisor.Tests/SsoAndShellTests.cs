@@ -208,14 +208,17 @@ public class SsoAndShellTests : PortalContext
     {
         await Host.SignInAsync(PortalHost.IasAdvisor);
         var cut = Render<Token>();
-        cut.WaitForAssertion(() => Assert.Contains("Expires:", cut.Markup), Wait);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("Expires:", cut.Markup);
+            Assert.Contains(cut.FindAll("tr"), r => r.TextContent.Contains("given_name") && r.TextContent.Contains("Jordan"));
+            Assert.Contains(cut.FindAll("tr"), r => r.TextContent.Contains(".expires"));
+        }, Wait);
 
         cut.Find("button").Click();
 
         var token = cut.FindAll("p")[1].TextContent;
         Assert.Equal(token, Assert.Single(Calls("clipboardCopy.copyText")).Arguments[0]);
-        Assert.Contains(cut.FindAll("tr"), r => r.TextContent.Contains("given_name") && r.TextContent.Contains("Jordan"));
-        Assert.Contains(cut.FindAll("tr"), r => r.TextContent.Contains(".expires"));
     }
 
     [Fact]

@@ -21,14 +21,11 @@ public static partial class ZenvevelServices
     public const string NexusGetDateRanges = "nexus/get_date_ranges";
     public const string NexusGetDownloadLink = "nexus/get_download_link";
 
-    /// <summary>
-    /// The two nexus constants are not in this list, so IsValidService rejects them.
-    /// </summary>
     private static readonly List<string> AllServices =
     [
         FormsForms, FormsDownloadForm, CustomFormCrs, WorkflowTickets, WorkflowStatus, WorkflowDocuments, WorkflowClients,
         WorkflowCustodianAccounts, WorkflowClosedTickets, WorkflowNotes, CommissionsRevenue, CommissionsPendingCommissions,
-        CommissionsTransactions, DocumentsStatements
+        CommissionsTransactions, DocumentsStatements, NexusGetDateRanges, NexusGetDownloadLink
     ];
 
     /// <summary>
@@ -57,9 +54,9 @@ public static partial class ZenvevelServices
     ];
 
     /// <summary>
-    /// This is never set here, so it stays null until some caller assigns it.
+    /// The extensions of the AllowedMimeTypes, as the upload inputs take them.
     /// </summary>
-    public static List<string> AllowedFileExtensions { get; set; }
+    public static List<string> AllowedFileExtensions { get; set; } = [".pdf", ".jpg", ".jpeg", ".png"];
     public static class NoteType
     {
         public const string NoteAdded = "note added";
