@@ -1,10 +1,11 @@
 // Stand-in for the portal's backend (not part of this project): the sign-in contract the client
 // expects from its BFF. /bff/login lists the seeded users and signs the chosen one in with a
 // cookie, /bff/user returns the claims as [{type,value}], /bff/logout signs out; requests to
-// /bff/user, /api/ and /permissions-api/ must carry X-CSRF: 1.
+// /bff/user, /api/ and /permissions-api/ must carry X-CSRF: 1, except links the browser opens itself.
 using System.Security.Claims;
 using System.Text;
 using System.Text.Encodings.Web;
+using Microsoft.AspNetCore.Antiforgery;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authentication.Cookies;
 
@@ -14,11 +15,15 @@ public static class BffEndpoints
 {
     public const string MfaSetupPath = "/mfa-setup";
 
-    /// <summary>401 for a request to /bff/user, /api/... or /permissions-api/... without X-CSRF: 1.</summary>
+    /// <summary>
+    /// 401 for a request to /bff/user, /api/... or /permissions-api/... without X-CSRF: 1, except
+    /// at endpoints marked DisableAntiforgery() (links the browser opens itself).
+    /// </summary>
     public static IApplicationBuilder UseCsrfHeaderCheck(this IApplicationBuilder app) => app.Use(async (context, next) =>
     {
         var path = context.Request.Path;
-        var guarded = path.StartsWithSegments("/bff/user") || path.StartsWithSegments("/api") || path.StartsWithSegments("/permissions-api");
+        var guarded = (path.StartsWithSegments("/bff/user") || path.StartsWithSegments("/api") || path.StartsWithSegments("/permissions-api"))
+            && context.GetEndpoint()?.Metadata.GetMetadata<IAntiforgeryMetadata>() is not { RequiresValidation: false };
         if (guarded && context.Request.Headers["X-CSRF"] != "1")
         {
             context.Response.StatusCode = StatusCodes.Status401Unauthorized;

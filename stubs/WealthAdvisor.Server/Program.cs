@@ -58,6 +58,7 @@ app.MapPermissionsEndpoints();
 app.MapUserEndpoints();
 app.MapFmpEndpoints();
 app.MapAnnouncementEndpoints();
+app.MapDocumentEndpoints();
 
 // Unknown api routes are 404s, not the client's index.html.
 app.MapFallback("/api/{**path}", () => Results.NotFound());

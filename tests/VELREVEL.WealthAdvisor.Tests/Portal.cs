@@ -9,6 +9,7 @@ using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
+using Microsoft.FeatureManagement;
 using BIUsers.Authorization.Blazor;
 using Blazored.Toast;
 using MudBlazor.Services;
@@ -152,6 +153,7 @@ public class PortalContext : BunitContext, IAsyncLifetime
         services.AddScoped<IZenvevelWorkflowService, ZenvevelWorkflowService>();
         services.AddScoped<IZenvevelFormCrsService, ZenvevelFormCrsService>();
         services.AddScoped<IZenvevelCommissionsService, ZenvevelCommissionsService>();
+        services.AddFeatureManagement();
         services.AddTelerikBlazor();
         services.AddMudServices();
         services.AddTransient(typeof(Lazy<>), typeof(Lazier<>));

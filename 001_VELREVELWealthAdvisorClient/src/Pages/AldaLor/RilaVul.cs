@@ -156,9 +156,8 @@ public class RilaVul : ComponentBase
         }
         else
         {
-            // With forceLoad false the app navigates without a full page reload, which matters
-            // when the URL falls within the app's own routes.
-            NavigationManager.NavigateTo(DocupaceConfig.LoginUrl, forceLoad: false);
+            // A full page load, so a login URL on this site is served by the server, not the router.
+            NavigationManager.NavigateTo(DocupaceConfig.LoginUrl, forceLoad: true);
         }
     }
 }

@@ -49,7 +49,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Portfolios.SoldeNia
             }
             else
             {
-                NavigationManager.NavigateTo(DocupaceConfig.LoginUrl, forceLoad: false);
+                NavigationManager.NavigateTo(DocupaceConfig.LoginUrl, forceLoad: true);
             }
         }
         
