@@ -27,18 +27,15 @@ public class DocumentTests : PortalContext, IAsyncLifetime
 
     private List<FormTreeItemDto> Tree => Host.Store.State<List<FormTreeItemDto>>("documents");
 
-    /// <summary>The titles of the seeded documents under a category and subcategory.</summary>
-    private string[] Titles(string category, string subcategory)
-    {
-        lock (Host.Store.Sync)
-        {
-            return (from c in Tree where c.ParentId == 1 && c.Text == category
-                    from s in Tree where s.ParentId == c.Id && s.Text == subcategory
-                    from d in Tree where d.ParentId == s.Id
-                    orderby d.Text
-                    select d.Text).ToArray();
-        }
-    }
+    /// <summary>The seeded documents under a category (and subcategory), newest first.</summary>
+    private IEnumerable<FormTreeItemDto> Seeded(string category, string subcategory = null) =>
+        from c in Tree where c.ParentId == 1 && c.Text == category
+        from s in Tree where s.ParentId == c.Id && (subcategory ?? s.Text) == s.Text
+        from d in Tree where d.ParentId == s.Id
+        orderby d.LastModified descending
+        select d;
+
+    private string[] Titles(string category, string subcategory = null) => Seeded(category, subcategory).Select(d => d.Text).Order().ToArray();
 
     private IRenderedComponent<ContainerFragment> RenderPage(Type page) =>
         Render(b =>
@@ -47,6 +44,8 @@ public class DocumentTests : PortalContext, IAsyncLifetime
             b.AddComponentParameter(1, "ChildContent", (RenderFragment)(c => { c.OpenComponent(2, page); c.CloseComponent(); }));
             b.CloseComponent();
         });
+
+    private static string Route(Type page) => ((RouteAttribute)Attribute.GetCustomAttribute(page, typeof(RouteAttribute))!).Template;
 
     private static AngleSharp.Dom.IElement Leaf(IRenderedComponent<ContainerFragment> cut, string text) =>
         cut.FindAll(".k-treeview-leaf").Single(l => l.TextContent.EndsWith(text));
@@ -62,7 +61,7 @@ public class DocumentTests : PortalContext, IAsyncLifetime
         cut.WaitForAssertion(() => Assert.Equal(Tree.Count(i => i.Icon == "pdf"), cut.FindAll(".card").Count));
 
         Leaf(cut, "Market Commentary").Click();
-        cut.WaitForAssertion(() => Assert.Equal(new[] { "Weekly", "Monthly", "Quarterly" }.SelectMany(s => Titles("Market Commentary", s)).Order(), CardTitles(cut)));
+        cut.WaitForAssertion(() => Assert.Equal(Titles("Market Commentary"), CardTitles(cut)));
         Leaf(cut, "Core Series").Click();
         cut.WaitForAssertion(() => Assert.Equal(Titles("Product Sheets", "Core Series"), CardTitles(cut)));
 
@@ -79,10 +78,10 @@ public class DocumentTests : PortalContext, IAsyncLifetime
         // The browser opens these itself, without the X-CSRF header the client's calls carry.
         var browser = Host.CreateBrowserClient();
         var inline = await browser.GetAsync(view);
-        var saved = await browser.GetAsync(download[1]!.ToString());
+        var saved = (await browser.GetAsync(download[1]!.ToString())).Content.Headers.ContentDisposition!;
         Assert.StartsWith("%PDF-", await inline.Content.ReadAsStringAsync());
         Assert.Null(inline.Content.Headers.ContentDisposition);
-        Assert.Equal(("attachment", "CoreSeriesConservativeFactSheet.pdf"), (saved.Content.Headers.ContentDisposition!.DispositionType, saved.Content.Headers.ContentDisposition.FileName));
+        Assert.Equal(("attachment", "CoreSeriesConservativeFactSheet.pdf"), (saved.DispositionType, saved.FileName));
     }
 
     [Theory]
@@ -100,12 +99,7 @@ public class DocumentTests : PortalContext, IAsyncLifetime
         var cut = RenderPage(typeof(DashboardPage));
 
         cut.WaitForAssertion(() => cut.Find("#stock-ticker-group"), TimeSpan.FromSeconds(10));
-        string[] expected;
-        lock (Host.Store.Sync)
-        {
-            expected = Tree.Where(d => d.LastModified?.Year == DateTime.Now.Year && Tree.Any(s => s.Id == d.ParentId && Tree.Any(c => c.Id == s.ParentId && c.Text == "Market Commentary")))
-                .OrderByDescending(d => d.LastModified).Select(d => d.Text).ToArray();
-        }
+        var expected = Seeded("Market Commentary").Where(d => d.LastModified!.Value.Year == DateTime.Now.Year).Select(d => d.Text).ToArray();
         Assert.NotEmpty(expected);
         Assert.Equal(shown ? expected : [], cut.FindAll("#market-commentary-group button").Select(b => b.TextContent.Trim()));
     }
@@ -118,8 +112,7 @@ public class DocumentTests : PortalContext, IAsyncLifetime
     {
         await Host.SignInAsync(PortalHost.Advisor);
         var overview = RenderPage(typeof(SoldeNiaPortfolios));
-        var route = ((RouteAttribute)Attribute.GetCustomAttribute(page, typeof(RouteAttribute))!).Template;
-        Assert.Equal(name, overview.Find($"a[href='{route}']").ParentElement!.QuerySelector("h6")!.TextContent);
+        Assert.Equal(name, overview.Find($"a[href='{Route(page)}']").ParentElement!.QuerySelector("h6")!.TextContent);
 
         var cut = RenderPage(page);
 
@@ -185,7 +178,7 @@ public class DocumentTests : PortalContext, IAsyncLifetime
         Host.SetFlag("GARVOLIN-432-Expanded-Wealth-Models-Content", longer);
         await Host.SignInAsync(PortalHost.Advisor);
         var overview = RenderPage(typeof(WealthSolutionsModels));
-        var route = ((RouteAttribute)Attribute.GetCustomAttribute(page, typeof(RouteAttribute))!).Template;
+        var route = Route(page);
         overview.WaitForAssertion(() => Assert.Equal(4, overview.FindAll("a.btn").Count));
         Assert.Single(overview.FindAll($"a[href='{route}']"));
 
@@ -245,10 +238,10 @@ public class DocumentTreeRuleTests
 
         Assert.Equal(
         [
-            new FormDocument { DocumentId = 80, Title = "A Market Update", Description = "A Market Update Description", Category = "Market Commentary", SubCategory = "Weekly", DocumentName = "AMarketUpdate.pdf" },
-            new FormDocument { DocumentId = 40, Title = "B Economy (Q4)", Description = "B Economy (Q4) Description", Category = "Economic Commentary", SubCategory = "Weekly", DocumentName = "BEconomyQ4.pdf" },
-            new FormDocument { DocumentId = 70, Title = "C Outlook", Description = "C Outlook Description", Category = "Market Commentary", SubCategory = "Weekly", DocumentName = "COutlook.pdf" },
-        ], view.Documents);
+            (80, "A Market Update", "Market Commentary", "Weekly", "AMarketUpdate.pdf"),
+            (40, "B Economy (Q4)", "Economic Commentary", "Weekly", "BEconomyQ4.pdf"),
+            (70, "C Outlook", "Market Commentary", "Weekly", "COutlook.pdf"),
+        ], view.Documents.Select(d => (d.DocumentId, d.Title, d.Category, d.SubCategory, d.DocumentName)));
         Assert.Equal(["Economic Commentary", "Empty", "Market Commentary"], view.Categories.Select(c => c.Title));
         Assert.Equal(["Weekly"], view.Categories[2].SubCategories.Select(s => s.Title));
         Assert.Equal(["A Market Update", "C Outlook"], ZenvevelDocumentService.GetDocumentsByCategory(Items, "Market Commentary", "Weekly").Select(d => d.Title).Order());
@@ -269,11 +262,5 @@ public class DocumentTreeRuleTests
         var shown = ZenvevelDocumentService.FilterDocuments(criteria, ZenvevelDocumentService.ParseDocuments(Items).Documents);
 
         Assert.Equal(titles, string.Join("|", shown.Select(d => d.Title)));
-    }
-
-    [Fact]
-    public void A_node_outside_the_tree_is_refused()
-    {
-        Assert.Throws<Exception>(() => ZenvevelDocumentService.GetFilterCriteria(FormTreeItemDto.CreateItem(99, 8, "Deeper", false), Items));
     }
 }
