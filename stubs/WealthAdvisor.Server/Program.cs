@@ -63,6 +63,7 @@ app.MapDashboardEndpoints();
 app.MapAlertEndpoints();
 app.MapPortalEndpoints();
 app.MapZenvevelEndpoints();
+app.MapDocumentEndpoints();
 
 // Unknown api routes are 404s, not the client's index.html.
 app.MapFallback("/api/{**path}", () => Results.NotFound());

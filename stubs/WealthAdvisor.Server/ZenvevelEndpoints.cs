@@ -92,7 +92,7 @@ public static class ZenvevelEndpoints
         {
             var statement = await zen.Commissions.GetLastCommissionStatementAsync(sso);
             return Results.File(statement.FileStream!, "application/pdf", statement.FileName);
-        })).WithMetadata(new BffEndpoints.PlainLink());
+        })).DisableAntiforgery();
 
         api.MapPost("/formcrsdeliveryrequest", (FormCrsDeliveryRequest request, HttpContext http, Store store) =>
             Call(http, store, async (sso, zen) => (await zen.Crs.SendDeliveryRequestAsync(sso, request)).Success ? Results.Ok() : Results.BadRequest()));

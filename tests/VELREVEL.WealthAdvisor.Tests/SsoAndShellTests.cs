@@ -217,8 +217,7 @@ public class SsoAndShellTests : PortalContext
 
         cut.Find("button").Click();
 
-        var token = cut.FindAll("p")[1].TextContent;
-        Assert.Equal(token, Assert.Single(Calls("clipboardCopy.copyText")).Arguments[0]);
+        cut.WaitForAssertion(() => Assert.Equal(cut.FindAll("p")[1].TextContent, Assert.Single(Calls("clipboardCopy.copyText")).Arguments[0]), Wait);
     }
 
     [Fact]
