@@ -81,17 +81,11 @@ public static class AlertEndpoints
     {
         var gateway = app.MapGroup("/api/Gateway").RequireAuthorization();
 
-        gateway.MapGet("/retrievealertsummary", (Guid singleSignOnProviderId, bool restrictByDate, ClaimsPrincipal caller, Store store, TimeProvider clock) =>
-            Answer(caller, store, singleSignOnProviderId, (user, account, data) =>
+        gateway.MapGet("/retrievealertsummary", async (Guid singleSignOnProviderId, bool restrictByDate, HttpContext http, Store store, TimeProvider clock) =>
+            // The Zenvevel card counts the user's service-request tickets in the back office.
+            singleSignOnProviderId == SingleSignOnProviders.Zenvevel.Id ? await ZenvevelEndpoints.AlertSummaryAsync(http, store) :
+            Answer(http.User, store, singleSignOnProviderId, (user, account, data) =>
             {
-                if (singleSignOnProviderId == SingleSignOnProviders.Zenvevel.Id)
-                {
-                    // The Zenvevel card counts the user's service-request tickets (the rules of
-                    // ZenvevelWorkflowService.GetAlertSummaryAsync). Until the back office's tickets
-                    // are joined here there are none, and with no open tickets every count is 0.
-                    return new AlertSummary { HttpStatusCode = HttpStatusCode.OK };
-                }
-
                 var alerts = Alerts(data, user, account, clock, restrictByDate);
                 return Faulted(store, data, user, singleSignOnProviderId, new AlertSummary
                 {

@@ -115,6 +115,10 @@ public static class ZenvevelEndpoints
         };
     }
 
+    /// <summary>The caller's ticket counts, as the shared workflow service makes them from the back office.</summary>
+    public static Task<IResult> AlertSummaryAsync(HttpContext http, Store store) =>
+        Call(http, store, async (account, services) => Results.Ok(await services.Workflow.GetAlertSummaryAsync(account)));
+
     /// <summary>Runs a proxied call for the caller's account; a refusal of the back office is a 400 with its message.</summary>
     private static async Task<IResult> Call(HttpContext http, Store store, Func<SingleSignOnAccountDto, Services, Task<IResult>> call)
     {

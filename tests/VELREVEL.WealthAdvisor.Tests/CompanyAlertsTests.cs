@@ -34,8 +34,12 @@ public class CompanyAlertsTests : PortalContext
     public async Task The_dashboard_shows_a_card_per_alert_company_with_counts_and_links()
     {
         var cut = await RenderSummary(PortalHost.Advisor);
+        // The service-request card counts the user's tickets in the back office.
+        var tickets = await Services.GetRequiredService<IGarvolinGateway>().RetrieveAlertSummary(SingleSignOnProviders.Zenvevel.Id);
+        Assert.True(tickets.NumAlertsOpen > 0 && tickets.NumAlertsClosed > 0);
+        var serviceRequests = $"Service Requests {tickets.NumAlertsNeedsAttention} Needs Attention {tickets.NumAlertsOpen} Open {tickets.NumAlertsClosed} Closed";
 
-        cut.WaitForAssertion(() => Assert.Equal(["Pershing 2 Day 17 Month", "New Accounts 4 Day 16 Month", "Service Requests 0 Needs Attention 0 Open 0 Closed"],
+        cut.WaitForAssertion(() => Assert.Equal(["Pershing 2 Day 17 Month", "New Accounts 4 Day 16 Month", serviceRequests],
             cut.FindAll("#alert-summary-grid .mud-paper").Select(Text)), TimeSpan.FromSeconds(10));
 
         await cut.InvokeAsync(() => cut.Find($"#alert-summary-grid-item-{SingleSignOnProviders.Pershing.Id} a").Click());
