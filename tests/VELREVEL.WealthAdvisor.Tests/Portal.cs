@@ -35,6 +35,9 @@ using VELREVEL.WealthAdvisor.Shared.Services.Zenvevel.Crs;
 using VELREVEL.WealthAdvisor.Shared.Services.Zenvevel.Workflow;
 using WealthAdvisor.Server;
 
+// Each test hosts its own server; run one at a time so their waits are not starved on a small machine.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace VELREVEL.WealthAdvisor.Tests;
 
 /// <summary>
