@@ -40,7 +40,7 @@ public class CompanyAlertsTests : PortalContext
         var serviceRequests = $"Service Requests {tickets.NumAlertsNeedsAttention} Needs Attention {tickets.NumAlertsOpen} Open {tickets.NumAlertsClosed} Closed";
 
         cut.WaitForAssertion(() => Assert.Equal(["Pershing 2 Day 17 Month", "New Accounts 4 Day 16 Month", serviceRequests],
-            cut.FindAll("#alert-summary-grid .mud-paper").Select(Text)), TimeSpan.FromSeconds(10));
+            cut.FindAll("#alert-summary-grid .mud-paper").Select(Text)));
 
         await cut.InvokeAsync(() => cut.Find($"#alert-summary-grid-item-{SingleSignOnProviders.Pershing.Id} a").Click());
         cut.WaitForAssertion(() => Assert.EndsWith("/alertdetails/Pershing", Navigation.Uri));
@@ -55,10 +55,10 @@ public class CompanyAlertsTests : PortalContext
         lock (Host.Store.Sync) Jordan.AccessGranted = true;
 
         var cut = RenderDetails("schwab");
-        cut.WaitForAssertion(() => Assert.Equal("16", cut.Find("[title='Account Change'] [data-testid=alert-ticker-item-count]").TextContent), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => Assert.Equal("16", cut.Find("[title='Account Change'] [data-testid=alert-ticker-item-count]").TextContent));
         await cut.InvokeAsync(() => cut.Find("[title='Account Change']").Click());
 
-        cut.WaitForAssertion(() => Assert.Equal("1 - 14 of 16 items", cut.Find(".k-pager-info").TextContent.Trim()), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => Assert.Equal("1 - 14 of 16 items", cut.Find(".k-pager-info").TextContent.Trim()));
         Assert.Equal(14, cut.FindAll(".k-grid-content tbody tr").Count);
         await cut.InvokeAsync(() => cut.FindAll("th").Single(t => t.TextContent.Contains("Master Account")).Click());
         cut.WaitForAssertion(() => Assert.NotNull(cut.FindAll("th").Single(t => t.TextContent.Contains("Master Account")).QuerySelector(".k-i-arrow-60-up")));
@@ -79,7 +79,7 @@ public class CompanyAlertsTests : PortalContext
         await Host.SignInAsync(PortalHost.Advisor);
 
         var cut = RenderDetails("Pershing");
-        cut.WaitForAssertion(() => Click(cut, "a", "Custodian"), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => Click(cut, "a", "Custodian"));
 
         cut.WaitForAssertion(() => JSInterop.VerifyInvoke(function));
         var post = JSInterop.VerifyInvoke(function);
@@ -93,7 +93,7 @@ public class CompanyAlertsTests : PortalContext
         await Host.SignInAsync(PortalHost.Advisor);
 
         var cut = RenderDetails("Docupace");
-        cut.WaitForAssertion(() => Assert.Equal("1 - 14 of 16 items", cut.Find(".k-pager-info").TextContent.Trim()), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => Assert.Equal("1 - 14 of 16 items", cut.Find(".k-pager-info").TextContent.Trim()));
         Assert.Empty(cut.FindAll("[data-testid=alert-ticker-item]"));
 
         var workItem = cut.Find(".k-grid-content tbody tr a");
@@ -107,7 +107,7 @@ public class CompanyAlertsTests : PortalContext
     {
         Host.SetFlag(OAuthFlag, false);
         var cut = await RenderSchwabCard();
-        cut.WaitForAssertion(() => Click(cut, "button", "Enroll Now"), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => Click(cut, "button", "Enroll Now"));
 
         cut.WaitForAssertion(() => JSInterop.VerifyInvoke("SchwabApiFunctions.OpenWindow"));
         var window = JSInterop.VerifyInvoke("SchwabApiFunctions.OpenWindow");
@@ -118,10 +118,10 @@ public class CompanyAlertsTests : PortalContext
         Assert.Contains("is enrolled", await page.Content.ReadAsStringAsync());
 
         cut = await RenderSchwabCard();
-        cut.WaitForAssertion(() => Click(cut, "button", "Enter OTP Code"), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => Click(cut, "button", "Enter OTP Code"));
         cut.WaitForAssertion(() => cut.Find("#otpcode").Change(Jordan.Passcode));
         cut.WaitForAssertion(() => Click(cut, ".k-window button", "Submit"));
-        cut.WaitForAssertion(() => Assert.Equal("Schwab 8 Day 33 Month", Text(cut.Find(".mud-paper"))), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => Assert.Equal("Schwab 8 Day 33 Month", Text(cut.Find(".mud-paper"))));
     }
 
     [Fact]
@@ -133,10 +133,10 @@ public class CompanyAlertsTests : PortalContext
 
         var cut = Render<SchwabEnrollmentNotice>(p => p.Add(x => x.SingleSignOnProviderId, SingleSignOnProviders.Schwab.Id)
             .AddChildContent("<p id=\"alerts\">alerts</p>"));
-        cut.WaitForAssertion(() => cut.Find(".k-window #otpcode").Change(Jordan.Passcode), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => cut.Find(".k-window #otpcode").Change(Jordan.Passcode));
         await cut.InvokeAsync(() => cut.Find(".k-window button.btn").Click());
 
-        cut.WaitForAssertion(() => cut.Find("#alerts"), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => cut.Find("#alerts"));
         Assert.True(Jordan.PasscodeVerified);
     }
 
@@ -145,7 +145,7 @@ public class CompanyAlertsTests : PortalContext
     {
         await Host.SignInAsync(PortalHost.IasAdvisor);
         var enrollment = Render<SchwabEnrollment>();
-        enrollment.WaitForAssertion(() => Click(enrollment, "button", "Enroll Now"), TimeSpan.FromSeconds(10));
+        enrollment.WaitForAssertion(() => Click(enrollment, "button", "Enroll Now"));
         enrollment.WaitForAssertion(() => Assert.Contains("/partner/Schwab/consent?state=", Navigation.Uri));
 
         var browser = Host.CreateBrowserClient();
@@ -159,12 +159,12 @@ public class CompanyAlertsTests : PortalContext
 
         Navigation.NavigateTo(allowed.Headers.Location!.ToString());
         var callback = Render<SchwabAuthorizationCallback>();
-        callback.WaitForAssertion(() => Assert.Equal(Host.BaseAddress.ToString(), Navigation.Uri), TimeSpan.FromSeconds(15));
+        callback.WaitForAssertion(() => Assert.Equal(Host.BaseAddress.ToString(), Navigation.Uri));
         Assert.True(Jordan.AccessGranted);
 
         Navigation.NavigateTo("/schwab/authorization/enrollment?clearCache=true");
         var cleared = Render<SchwabEnrollment>();
-        cleared.WaitForAssertion(() => Assert.False(Jordan.AccessGranted), TimeSpan.FromSeconds(10));
+        cleared.WaitForAssertion(() => Assert.False(Jordan.AccessGranted));
     }
 
     [Theory]
@@ -185,7 +185,7 @@ public class CompanyAlertsTests : PortalContext
 
         var cut = await RenderSchwabCard();
 
-        cut.WaitForAssertion(() => Assert.EndsWith(shown, Text(cut.Find(".mud-paper"))), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => Assert.EndsWith(shown, Text(cut.Find(".mud-paper"))));
     }
 
     [Theory]
@@ -202,7 +202,7 @@ public class CompanyAlertsTests : PortalContext
 
         var cut = await RenderSummary(userId);
 
-        cut.WaitForAssertion(() => Assert.Equal(cards.Split('|'), cut.FindAll(".mud-typography-subtitle1").Select(t => t.TextContent)), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => Assert.Equal(cards.Split('|'), cut.FindAll(".mud-typography-subtitle1").Select(t => t.TextContent)));
     }
 
     private async Task<IRenderedComponent<AlertSummaryComponent>> RenderSummary(string userId)

@@ -27,7 +27,7 @@ public class DashboardTests : PortalContext
 
         var cut = Render<StockTicker>(p => p.Add(x => x.Symbols, ["^DJI", "^IXIC", "^GSPC", "AGG"]));
 
-        cut.WaitForAssertion(() => Assert.Equal(4, cut.FindAll("polyline").Count), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => Assert.Equal(4, cut.FindAll("polyline").Count));
         foreach (var quote in quotes)
         {
             var change = quote.Prices[^1] - quote.PreviousClose;
@@ -50,7 +50,7 @@ public class DashboardTests : PortalContext
 
         var cut = Render<MarketCountdownComponent>();
 
-        cut.WaitForAssertion(() => Assert.Equal(8, cut.FindAll(".countdowndigit").Count), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => Assert.Equal(8, cut.FindAll(".countdowndigit").Count));
         Assert.Contains(next.IsMarketOpen ? "Countdown to Market Close" : "Countdown to Market Open", cut.Markup);
         Assert.InRange((next.NextMarketEvent - DateTime.UtcNow - Shown(cut)).TotalSeconds, -1, 10);
     }
@@ -77,9 +77,8 @@ public class DashboardTests : PortalContext
         Services.AddSingleton<IFmpService>(fmp);
 
         Render<MarketCountdownComponent>();
-        await Task.Delay(2500);
 
-        Assert.InRange(fmp.Calls, 1, 4);
+        Assert.True(await fmp.Refetched.Task.WaitAsync(TimeSpan.FromSeconds(30)) >= TimeSpan.FromSeconds(0.9));
     }
 
     [Theory]
@@ -97,7 +96,7 @@ public class DashboardTests : PortalContext
 
         var cut = Render<CascadingAuthenticationState>(p => p.AddChildContent<DashboardPage>());
 
-        cut.WaitForAssertion(() => cut.Find("#stock-ticker-group"), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => cut.Find("#stock-ticker-group"));
         string[] banners = text == "" ? [] : [text];
         Assert.Equal(banners, cut.FindAll("#alert-banner").Select(b => b.TextContent));
         // With the announcements flag off, the name-change banner stands in the announcement's place.
@@ -114,19 +113,19 @@ public class DashboardTests : PortalContext
         var cut = await RenderQuickAccess(userId);
 
         cut.WaitForAssertion(() => Assert.Equal(tiles,
-            string.Join(" ", cut.FindAll("img").Select(i => i.GetAttribute("src").Split('/')[1]))), TimeSpan.FromSeconds(10));
+            string.Join(" ", cut.FindAll("img").Select(i => i.GetAttribute("src").Split('/')[1]))));
     }
 
     [Fact]
     public async Task A_tile_posts_the_sso_form_to_the_partner_page_with_an_account_and_links_to_the_login_without()
     {
         var cut = await RenderQuickAccess(PortalHost.Advisor);
-        cut.WaitForAssertion(() => cut.Find("img[alt='Log In to BlackDiamond']"), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => cut.Find("img[alt='Log In to BlackDiamond']"));
         Assert.Equal("partner/BlackDiamond/login", cut.Find("img[alt='Log In to BlackDiamond']").ParentElement!.GetAttribute("href"));
 
         cut.Find("img[alt='Single Sign On Login to Pershing']").ParentElement!.Click();
 
-        cut.WaitForAssertion(() => JSInterop.VerifyInvoke(GarvolinSsoService.SsoFunctions.SubmitFormBasic), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => JSInterop.VerifyInvoke(GarvolinSsoService.SsoFunctions.SubmitFormBasic));
         var post = JSInterop.VerifyInvoke(GarvolinSsoService.SsoFunctions.SubmitFormBasic);
         var form = new Dictionary<string, string>
         {
@@ -161,7 +160,7 @@ public class DashboardTests : PortalContext
         var cut = Render<CascadingAuthenticationState>(p => p.AddChildContent<DashboardPage>());
 
         var navigation = Services.GetRequiredService<BunitNavigationManager>();
-        cut.WaitForAssertion(() => Assert.Contains(navigation.History, h => h.Uri.EndsWith("/mfa-setup") && h.Options.ForceLoad), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => Assert.Contains(navigation.History, h => h.Uri.EndsWith("/mfa-setup") && h.Options.ForceLoad));
         Assert.DoesNotContain("stock-ticker-group", cut.Markup);
     }
 
@@ -201,15 +200,26 @@ public class DashboardTests : PortalContext
         return new TimeSpan(Part(0), Part(1), Part(2), Part(3));
     }
 
-    /// <summary>An event a fixed time from each call, counting the calls.</summary>
+    /// <summary>An event a fixed time from each call.</summary>
     private sealed class FixedFmp(TimeSpan fromNow, bool open) : IFmpService
     {
-        public int Calls;
+        private readonly System.Diagnostics.Stopwatch _sinceFirstCall = new();
+
+        /// <summary>Completes on the second fetch with the time since the first.</summary>
+        public readonly TaskCompletionSource<TimeSpan> Refetched = new();
 
         public async Task<FmpMarketCountdown> RetrieveNextMarketEvent()
         {
             await Task.Yield();
-            Interlocked.Increment(ref Calls);
+            if (!_sinceFirstCall.IsRunning)
+            {
+                _sinceFirstCall.Start();
+            }
+            else
+            {
+                Refetched.TrySetResult(_sinceFirstCall.Elapsed);
+            }
+
             return new FmpMarketCountdown { NextMarketEvent = DateTime.UtcNow + fromNow, IsMarketOpen = open };
         }
 

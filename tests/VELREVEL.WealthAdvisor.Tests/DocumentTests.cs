@@ -101,7 +101,7 @@ public class DocumentTests : PortalContext, IAsyncLifetime
         await Host.SignInAsync(userId);
         var cut = RenderPage(typeof(DashboardPage));
 
-        cut.WaitForAssertion(() => cut.Find("#stock-ticker-group"), TimeSpan.FromSeconds(10));
+        cut.WaitForAssertion(() => cut.Find("#stock-ticker-group"));
         var expected = Seeded("Market Commentary").Where(d => d.LastModified!.Value.Year == DateTime.Now.Year).Select(d => d.Text).ToArray();
         Assert.NotEmpty(expected);
         cut.WaitForAssertion(() => Assert.Equal(shown ? expected : [], cut.FindAll("#market-commentary-group button").Select(b => b.TextContent.Trim())));

@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Net;
 using System.Net.Http.Json;
+using System.Reflection;
 using System.Text;
 using Bunit;
 using Microsoft.AspNetCore.Authorization;
@@ -14,6 +15,7 @@ using MudBlazor;
 using Telerik.Blazor.Components;
 using VELREVEL.WealthAdvisor.Client.Components.Commissions;
 using VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Alerts.Zenvevel;
+using VELREVEL.WealthAdvisor.Client.Pages.AldaLor.ServiceRequest;
 using VELREVEL.WealthAdvisor.Client.Services;
 using VELREVEL.WealthAdvisor.Client.Services.Zenvevel;
 using VELREVEL.WealthAdvisor.Client.Shared.Navigation;
@@ -145,6 +147,11 @@ public class ServiceRequestTests : PortalContext
         await SignInAsync(direct: true);
         JSInterop.Setup<BrowserWindowDimensions>("getBrowserWindowDimensions").SetResult(new() { Width = 1280, Height = 900 });
         var popup = Render<TelerikRootComponent>(p => p.AddChildContent<RequestServicesMenu>());
+        // As a user does, let the page's hidden popup load its menu before opening it, so the
+        // tiles clicked are those of the load that opening starts.
+        var hidden = popup.FindComponent<ZenvevelWorkflowPopup>();
+        var loaded = typeof(ZenvevelWorkflowPopup).GetField("_isLoaded", BindingFlags.NonPublic | BindingFlags.Instance)!;
+        hidden.WaitForState(() => (bool)loaded.GetValue(hidden.Instance)!, Wait);
         await Click(popup, ".k-menu-link", "Service Requests \u25BE");
         await Click(popup, ".k-menu-link", "Request Services");
         popup.WaitForElement(".zenvevel-tile", Wait);

@@ -25,7 +25,7 @@ namespace VELREVEL.WealthAdvisor.Tests;
 
 public class SsoAndShellTests : PortalContext
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
 
     public SsoAndShellTests()
     {

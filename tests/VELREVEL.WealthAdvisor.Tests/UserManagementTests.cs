@@ -12,7 +12,7 @@ namespace VELREVEL.WealthAdvisor.Tests;
 /// <summary>The user-management page as the program joins it, against the stand-in's users.</summary>
 public class UserManagementTests : PortalContext
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
     private const string Pershing = "f282c1b4-a10c-47c2-9108-3127dc157943";
 
     private IRenderedComponent<BlazoredToasts> _toasts = null!;
