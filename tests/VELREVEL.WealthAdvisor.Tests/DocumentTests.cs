@@ -256,7 +256,7 @@ public class DocumentTreeRuleTests
     [InlineData(1, "A Market Update|B Economy (Q4)|C Outlook")]
     [InlineData(5, "A Market Update|C Outlook")]
     [InlineData(9, "")]
-    [InlineData(6, "A Market Update|B Economy (Q4)|C Outlook")] // a subcategory matches its name in every category
+    [InlineData(6, "A Market Update|C Outlook")]
     [InlineData(7, "C Outlook")]
     public void Choosing_a_tree_node_filters_the_documents(int id, string titles)
     {

@@ -142,6 +142,32 @@ public class ServiceRequestTests : PortalContext
     }
 
     [Fact]
+    public async Task A_partly_refused_attach_is_reported_as_partial_and_the_note_names_the_attached_file()
+    {
+        await SignInAsync(direct: true);
+        var dialogs = Render<MudDialogProvider>();
+        var snackbars = Render<MudSnackbarProvider>();
+        var page = RenderWorkflow(6);
+        await Expand(page, 310463);
+
+        await Click(page, "button", "Add Documents");
+        dialogs.WaitForElement("input[type=file]", Wait);
+        dialogs.FindComponent<InputFile>().UploadFiles(File("wire.pdf", "application/pdf"), File("wire.txt", "text/plain"));
+        await Click(dialogs, "button", "Add");
+        snackbars.WaitForAssertion(() => Assert.Contains("Some documents failed to attach", snackbars.Markup), Wait);
+
+        await Click(page, "button", "Add Note");
+        dialogs.WaitForElement("textarea", Wait);
+        dialogs.FindComponent<InputFile>().UploadFiles(File("form.png", "image/png"), File("form.exe", "application/octet-stream"));
+        dialogs.Find("textarea").Input("Signed forms.");
+        dialogs.WaitForAssertion(() => Assert.False(Disabled(dialogs, "Add")), Wait);
+        await Click(dialogs, "button", "Add");
+
+        page.WaitForAssertion(() => Assert.Contains("Signed forms. Documents: form.png", page.Markup), Wait);
+        Assert.Equal(["wire.pdf", "form.png"], Ticket(310463).Documents.Select(d => d.Name));
+    }
+
+    [Fact]
     public async Task A_service_request_is_created_from_the_guided_menu_once_client_and_account_are_given()
     {
         await SignInAsync(direct: true);

@@ -112,6 +112,21 @@ public class SharedLibraryTests
     }
 
     [Fact]
+    public async Task Alert_summary_keeps_the_closed_count_when_nothing_is_open()
+    {
+        var (service, _) = CreateService((name, _) => name switch
+        {
+            "workflow/tickets" => Array.Empty<object>(),
+            "workflow/closed_tickets" => new { pagination = new { current_page = 1, total_pages = 1 }, tickets = new[] { Ticket("3"), Ticket("4") } },
+            _ => throw new InvalidOperationException(name),
+        });
+
+        var summary = await service.GetAlertSummaryAsync(User);
+
+        Assert.Equal((0, 2), (summary.NumAlertsOpen, summary.NumAlertsClosed));
+    }
+
+    [Fact]
     public async Task A_refused_request_throws_with_the_back_office_error()
     {
         var (service, _) = CreateService((_, _) => new Exception("Permission denied."));

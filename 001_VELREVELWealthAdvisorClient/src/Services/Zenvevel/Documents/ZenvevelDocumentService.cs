@@ -66,10 +66,9 @@ public static class ZenvevelDocumentService
             {
                 if (item.Id == subCat.Id)
                 {
-                    // Only SubCategory is set here, so subcategories with the same name in other
-                    // categories also match.
                     return new DocumentFilterCriteria
                     {
+                        Category = cat.Text,
                         SubCategory = subCat.Text
                     };
                 }

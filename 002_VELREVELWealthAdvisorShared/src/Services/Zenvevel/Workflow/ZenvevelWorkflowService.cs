@@ -163,13 +163,12 @@ public class ZenvevelWorkflowService : ZenvevelServiceBase, IZenvevelWorkflowSer
 
     private static AlertSummary CreateAlertSummary(List<TicketDto> openTickets, List<TicketDto> closedTickets)
     {
-        // With no open tickets, every count is left at its default, including NumAlertsClosed,
-        // even if closed tickets exist.
         if (openTickets.Count <= 0)
         {
             return new()
             {
-                HttpStatusCode = HttpStatusCode.OK
+                HttpStatusCode = HttpStatusCode.OK,
+                NumAlertsClosed = closedTickets.Count
             };
         }
 

@@ -57,9 +57,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Alerts.Zenvevel
 
                     var result = await ClientZenvevelService.AttachDocumentsAsync(TicketId, _files);
 
-                    // A failed overall call is treated as zero successes rather than reading its
-                    // document list.
-                    results = result.Success ? result.Documents : [];
+                    results = result.Documents ?? [];
                 }
 
                 var successes = results.Where(x => x.Success).ToList();

@@ -160,7 +160,7 @@ public class AddZenvevelNoteDialog : ComponentBase
             {
                 Snackbar.Configuration.PositionClass = "mud-snackbar-location-top-center";
                 var result = await ClientZenvevelService.AttachDocumentsAsync(TicketId, _files);
-                docs = result.Success ? result.Documents : new List<AttachDocumentItemDto>();
+                docs = result.Documents ?? new List<AttachDocumentItemDto>();
             }
             
             // Documents the service reports as failed are dropped here, and the note names only

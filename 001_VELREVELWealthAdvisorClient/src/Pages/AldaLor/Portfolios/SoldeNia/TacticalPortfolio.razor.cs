@@ -25,13 +25,14 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Portfolios.SoldeNia
             builder.AddAttribute(8, "ChildContent", (RenderFragment)(page =>
             {
                 // Each start number clears the block before it. AddHeading uses four numbers and
-                // AddParagraph uses three, so 9, 14, 18, 23, 27 and 31 never overlap.
+                // AddParagraph uses three, so 9, 14, 18, 23, 27, 31 and 34 never overlap.
                 AddHeading(page, 9, "Tactical Growth Portfolio Management");
                 AddParagraph(page, 14, Description);
                 AddHeading(page, 18, "Tactical Growth Portfolio Characteristics");
                 AddParagraph(page, 23, "The Strategic Plus Tactical Growth portfolio has an active equity approach. Our portfolio manager seeks high-quality ETFs and Stocks with above-average earnings per share growth that are trading at a reasonable long-term earnings potential.");
                 AddParagraph(page, 27, "A traditional buy-and-hold approach can potentially expose assets to unwarranted risks. By understanding risk-reward relationships and monitoring investment behavior proxies, we can adjust portfolios accordingly. We evaluate macro- and micro-economic trends, the global interest rate environment and changes in investor risk perception.");
-                AddParagraph(page, 31, "Core Series portfolios invest primarily ETFs. The ETF positions allow the portfolio to be managed for a low overall internal expense cost for the clients (usually between .10 percent aIn varying market conditions, this portfolio may hold as much as 98 percent in global equities or as much as 50 percent in cash. This strategy strives to outperform a 90 percent equity/10 percent fixed income benchmark over the course of a full market cycle.nd .20 percent). The Core Series models are 100 percent invested at all times.");
+                AddParagraph(page, 31, "Core Series portfolios invest primarily ETFs. The ETF positions allow the portfolio to be managed for a low overall internal expense cost for the clients (usually between .10 percent and .20 percent). The Core Series models are 100 percent invested at all times.");
+                AddParagraph(page, 34, "In varying market conditions, this portfolio may hold as much as 98 percent in global equities or as much as 50 percent in cash. This strategy strives to outperform a 90 percent equity/10 percent fixed income benchmark over the course of a full market cycle.");
             }));
             builder.CloseComponent();
         }
