@@ -12,7 +12,7 @@ public class ObjectToInferredTypesConverter : JsonConverter<object>
 {
     /// <summary>
     /// Maps each JSON token to a bool, long, double, DateTime, string, Dictionary or List instead
-    /// of a JsonElement.
+    /// of a JsonElement. Only ISO 8601 strings become DateTime; other strings stay as they are.
     /// </summary>
     public override object Read(
         ref Utf8JsonReader reader,
@@ -23,7 +23,7 @@ public class ObjectToInferredTypesConverter : JsonConverter<object>
         JsonTokenType.False => false,
         JsonTokenType.Number when reader.TryGetInt64(out long l) => l,
         JsonTokenType.Number => reader.GetDouble(),
-        JsonTokenType.String when DateTime.TryParse(reader.GetString(), out DateTime datetime) => datetime,
+        JsonTokenType.String when reader.TryGetDateTime(out DateTime datetime) => datetime,
         JsonTokenType.String => reader.GetString(),
         JsonTokenType.StartObject => ReadObject(ref reader, typeToConvert, options),
         JsonTokenType.StartArray => ReadArray(ref reader, typeToConvert, options),

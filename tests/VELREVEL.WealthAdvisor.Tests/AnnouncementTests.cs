@@ -1,6 +1,8 @@
 using Bunit;
+using Microsoft.Extensions.DependencyInjection;
 using MudBlazor;
 using VELREVEL.WealthAdvisor.Client.Announcements;
+using VELREVEL.WealthAdvisor.Client.Services;
 using VELREVEL.WealthAdvisor.Client.Shared.Navigation.FinancialServices;
 using VELREVEL.WealthAdvisor.Shared.Announcements;
 
@@ -31,6 +33,14 @@ public class AnnouncementTests : PortalContext
         });
         var reloaded = Render<ManageAnnouncement>();
         reloaded.WaitForAssertion(() => Assert.Equal("<p>Markets close early on Friday.</p>", reloaded.Find("textarea").GetAttribute("value") ?? reloaded.Find("textarea").TextContent));
+    }
+
+    [Fact]
+    public async Task An_update_the_server_refuses_is_an_error_not_a_save()
+    {
+        // Signed out, so the server refuses the change.
+        await Assert.ThrowsAsync<HttpRequestException>(() =>
+            Services.GetRequiredService<IAnnouncementsService>().UpdateAnnouncementAsync(new AnnouncementDto { AnnouncementHtml = "<p>Draft</p>" }));
     }
 
     [Theory]

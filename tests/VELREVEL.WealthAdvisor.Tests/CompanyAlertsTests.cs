@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Http.Json;
+using System.Reflection;
 using AngleSharp.Dom;
 using Bunit;
 using Bunit.TestDoubles;
@@ -162,9 +163,111 @@ public class CompanyAlertsTests : PortalContext
         callback.WaitForAssertion(() => Assert.Equal(Host.BaseAddress.ToString(), Navigation.Uri));
         Assert.True(Jordan.AccessGranted);
 
+        // A fresh page, as when the address is opened: the pages above are gone.
+        await DisposeComponentsAsync();
         Navigation.NavigateTo("/schwab/authorization/enrollment?clearCache=true");
         var cleared = Render<SchwabEnrollment>();
         cleared.WaitForAssertion(() => Assert.False(Jordan.AccessGranted));
+        cleared.WaitForAssertion(() => Assert.DoesNotContain("already granted", cleared.Markup));
+    }
+
+    [Fact]
+    public async Task A_schwab_summary_with_another_error_shows_the_error_button()
+    {
+        Host.SetFlag(OAuthFlag, false);
+        Intercept = request => Task.FromResult(request.RequestUri!.AbsolutePath.EndsWith("/retrievealertsummary")
+            ? new HttpResponseMessage(HttpStatusCode.OK) { Content = JsonContent.Create(new { errorCode = "SYS-500", errorDescription = "Schwab is unavailable." }) }
+            : null);
+
+        var cut = await RenderSchwabCard();
+
+        cut.WaitForAssertion(() => Assert.Equal("Schwab Error", Text(cut.Find(".mud-paper"))));
+    }
+
+    [Fact]
+    public async Task Setting_a_card_again_ends_the_polling_it_had_under_way()
+    {
+        var held = new Held();
+        Intercept = request => request.RequestUri!.AbsolutePath.EndsWith("/retrievealertsummary") ? held.Hold(request) : NotHeld;
+        await Host.SignInAsync(PortalHost.Advisor);
+        var card = Render<AlertSummaryItem>(p => p.Add(x => x.SingleSignOnProvider, SingleSignOnProviders.Pershing));
+        PollAtOnce(card.Instance, "_updateInterval");
+        WaitUntil(() => held.Count == 1);
+        held.Release(0);
+        WaitUntil(() => held.Count == 2);
+
+        card.Render(p => p.Add(x => x.SingleSignOnProvider, SingleSignOnProviders.Pershing));
+        WaitUntil(() => held.Count == 3);
+        var renders = card.RenderCount;
+        held.Release(1);
+        card.WaitForState(() => card.RenderCount > renders);
+        await card.InvokeAsync(() => { });
+
+        // The earlier loop drew its last answer and stopped; only the new loop's poll is waiting.
+        Assert.Equal(3, held.Count);
+    }
+
+    [Fact]
+    public async Task The_ticker_polls_only_the_provider_it_was_last_given_a_known_one()
+    {
+        var held = new Held();
+        Intercept = request => request.RequestUri!.AbsolutePath.EndsWith("/retrievealertsummarybysubscription") ? held.Hold(request) : NotHeld;
+        await Host.SignInAsync(PortalHost.Advisor);
+        var ticker = Render<AlertTicker>();
+        PollAtOnce(ticker.Instance, "_checkInterval");
+        ticker.Render(p => p.Add(x => x.SingleSignOnProviderId, SingleSignOnProviders.Pershing.Id));
+        WaitUntil(() => held.Count == 1);
+        held.Release(0);
+        WaitUntil(() => held.Count == 2);
+
+        ticker.Render(p => p.Add(x => x.SingleSignOnProviderId, SingleSignOnProviders.Docupace.Id));
+        WaitUntil(() => held.Count == 3);
+        var renders = ticker.RenderCount;
+        held.Release(1);
+        ticker.WaitForState(() => ticker.RenderCount > renders);
+        await ticker.InvokeAsync(() => { });
+        Assert.Equal(3, held.Count);
+
+        // A provider without an alert ticker leaves Docupace's polling as it is.
+        ticker.Render(p => p.Add(x => x.SingleSignOnProviderId, SingleSignOnProviders.Zenvevel.Id));
+        held.Release(2);
+        WaitUntil(() => held.Count == 4);
+        Assert.Contains(SingleSignOnProviders.Docupace.Id.ToString(), held.Query(3));
+    }
+
+    private static readonly Task<HttpResponseMessage?> NotHeld = Task.FromResult<HttpResponseMessage?>(null);
+
+    /// <summary>The component polls again as soon as an answer comes, so each poll waits only on its held request.</summary>
+    private static void PollAtOnce(object component, string interval) =>
+        component.GetType().GetField(interval, BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(component, TimeSpan.Zero);
+
+    /// <summary>Holds each request given to it, in order of arrival, until the test lets it through.</summary>
+    private sealed class Held
+    {
+        private readonly List<(string Query, TaskCompletionSource Gate)> _requests = new();
+
+        public int Count
+        {
+            get { lock (_requests) return _requests.Count; }
+        }
+
+        public string Query(int index)
+        {
+            lock (_requests) return _requests[index].Query;
+        }
+
+        public void Release(int index)
+        {
+            lock (_requests) _requests[index].Gate.SetResult();
+        }
+
+        public async Task<HttpResponseMessage?> Hold(HttpRequestMessage request)
+        {
+            var gate = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+            lock (_requests) _requests.Add((request.RequestUri!.Query, gate));
+            await gate.Task;
+            return null;
+        }
     }
 
     [Theory]

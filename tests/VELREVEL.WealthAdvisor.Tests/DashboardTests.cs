@@ -7,6 +7,8 @@ using Bunit.TestDoubles;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
+using MudBlazor.Services;
 using VELREVEL.WealthAdvisor.Client.Components;
 using VELREVEL.WealthAdvisor.Client.Pages.Dashboard;
 using VELREVEL.WealthAdvisor.Client.Services;
@@ -40,6 +42,18 @@ public class DashboardTests : PortalContext
         Assert.Contains("#e74c3c", cut.Find("a[href$='%5EIXIC'] polyline").GetAttribute("stroke"));
         Assert.NotNull(cut.Find("a[href$='%5EIXIC'] .stockinfochangedown"));
         Assert.NotNull(cut.Find("a[href$='%5EDJI'] .stockinfochangeup"));
+    }
+
+    [Fact]
+    public async Task A_single_symbol_ticker_renders_at_the_two_per_row_breakpoint()
+    {
+        await Host.SignInAsync(PortalHost.Advisor);
+        var cut = Render<StockTicker>(p => p.Add(x => x.Symbols, ["AGG"]));
+
+        await cut.InvokeAsync(() => ((IBrowserViewportObserver)cut.Instance).NotifyBrowserViewportChangeAsync(
+            new BrowserViewportEventArgs(Guid.NewGuid(), new BrowserWindowSize { Width = 1000, Height = 800 }, Breakpoint.Md)));
+
+        cut.WaitForAssertion(() => Assert.Single(cut.FindAll("polyline")));
     }
 
     [Fact]
@@ -101,6 +115,19 @@ public class DashboardTests : PortalContext
         Assert.Equal(banners, cut.FindAll("#alert-banner").Select(b => b.TextContent));
         // With the announcements flag off, the name-change banner stands in the announcement's place.
         Assert.Single(cut.FindAll("#name-change-banner"));
+    }
+
+    [Fact]
+    public async Task An_unreachable_alert_address_leaves_out_only_the_banner()
+    {
+        Intercept = request => request.RequestUri!.AbsolutePath.EndsWith("/garvolin")
+            ? throw new HttpRequestException("No route to the alert address.") : Task.FromResult<HttpResponseMessage?>(null);
+        await Host.SignInAsync(PortalHost.Advisor);
+
+        var cut = Render<CascadingAuthenticationState>(p => p.AddChildContent<DashboardPage>());
+
+        cut.WaitForAssertion(() => cut.Find("#stock-ticker-group"));
+        Assert.Empty(cut.FindAll("#alert-banner"));
     }
 
     [Theory]

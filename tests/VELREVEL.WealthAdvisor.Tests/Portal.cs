@@ -100,7 +100,8 @@ public class PortalContext : BunitContext, IAsyncLifetime
         var services = Services;
         services.AddSingleton<IConfiguration>(configuration);
         services.AddSingleton<IWebAssemblyHostEnvironment>(new TestHostEnvironment(baseAddress));
-        services.ConfigureHttpClientDefaults(client => client.ConfigurePrimaryHttpMessageHandler(Host.CreateBrowserHandler));
+        services.ConfigureHttpClientDefaults(client => client.ConfigurePrimaryHttpMessageHandler(Host.CreateBrowserHandler)
+            .AddHttpMessageHandler(() => new Interceptor(this)));
 
         services.AddSingleton<IMemoryCache, MemoryCache>();
         services.AddScoped<AuthenticationStateProvider, BffAuthenticationStateProvider>();
@@ -164,6 +165,30 @@ public class PortalContext : BunitContext, IAsyncLifetime
         services.AddTelerikBlazor();
         services.AddMudServices();
         services.AddTransient(typeof(Lazy<>), typeof(Lazier<>));
+    }
+
+    /// <summary>
+    /// Lets a test answer (or hold) a request of the client's HttpClients before it reaches the
+    /// server; a null answer passes it on.
+    /// </summary>
+    public Func<HttpRequestMessage, Task<HttpResponseMessage?>> Intercept { get; set; } = _ => Task.FromResult<HttpResponseMessage?>(null);
+
+    private sealed class Interceptor(PortalContext context) : DelegatingHandler
+    {
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) =>
+            await context.Intercept(request) ?? await base.SendAsync(request, cancellationToken);
+    }
+
+    /// <summary>Waits for a condition that no render signals.</summary>
+    protected static void WaitUntil(Func<bool> condition)
+    {
+        var end = DateTime.UtcNow + TimeSpan.FromSeconds(30);
+        while (!condition() && DateTime.UtcNow < end)
+        {
+            Thread.Sleep(100);
+        }
+
+        Assert.True(condition());
     }
 
     public Task InitializeAsync() => Task.CompletedTask;

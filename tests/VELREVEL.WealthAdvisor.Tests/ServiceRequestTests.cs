@@ -124,6 +124,41 @@ public class ServiceRequestTests : PortalContext
     }
 
     [Fact]
+    public async Task A_note_whose_save_failed_is_sent_again_without_attaching_its_files_twice()
+    {
+        var noteCalls = 0;
+        Intercept = request => Task.FromResult(request.RequestUri!.AbsolutePath.EndsWith("/addworkflownote") && Interlocked.Increment(ref noteCalls) == 1
+            ? new HttpResponseMessage(HttpStatusCode.ServiceUnavailable) : null);
+        await SignInAsync();
+        var dialogs = Render<MudDialogProvider>();
+        var page = RenderWorkflow(6);
+        await Expand(page, 310463);
+
+        await Click(page, "button", "Add Note");
+        dialogs.WaitForElement("textarea", Wait);
+        dialogs.FindComponent<InputFile>().UploadFiles(File("trade ticket.pdf", "application/pdf"));
+        dialogs.Find("textarea").Input("Client confirmed the original sell order.");
+        dialogs.WaitForAssertion(() => Assert.False(Disabled(dialogs, "Add")), Wait);
+        await Click(dialogs, "button", "Add");
+        dialogs.WaitForAssertion(() => Assert.True(noteCalls == 1 && !Disabled(dialogs, "Add")), Wait);
+        await Click(dialogs, "button", "Add");
+
+        const string note = "Client confirmed the original sell order. Documents: trade_ticket.pdf";
+        page.WaitForAssertion(() => Assert.Contains(note, page.Markup), Wait);
+        Assert.Equal(note, Ticket(310463).Notes.Single().Note);
+        Assert.Equal("trade_ticket.pdf", Ticket(310463).Documents.Single().Name);
+    }
+
+    [Fact]
+    public async Task A_document_the_proxy_refuses_is_an_error_not_its_content()
+    {
+        await SignInAsync();
+
+        await Assert.ThrowsAsync<HttpRequestException>(() =>
+            Services.GetRequiredService<IClientZenvevelService>().GetDocumentAsync(310463, 99999, "missing.pdf"));
+    }
+
+    [Fact]
     public async Task Documents_are_added_to_an_open_ticket()
     {
         await SignInAsync();

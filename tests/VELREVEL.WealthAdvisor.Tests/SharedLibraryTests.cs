@@ -2,10 +2,13 @@ using System.Net;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Logging.Abstractions;
 using VELREVEL.WealthAdvisor.Shared;
 using VELREVEL.WealthAdvisor.Shared.Extensions;
 using VELREVEL.WealthAdvisor.Shared.Schwab;
+using VELREVEL.WealthAdvisor.Shared.Services;
 using VELREVEL.WealthAdvisor.Shared.Services.Zenvevel;
 using VELREVEL.WealthAdvisor.Shared.Services.Zenvevel.Workflow;
 using VELREVEL.WealthAdvisor.Shared.SingleSignOn;
@@ -124,6 +127,82 @@ public class SharedLibraryTests
         var summary = await service.GetAlertSummaryAsync(User);
 
         Assert.Equal((0, 2), (summary.NumAlertsOpen, summary.NumAlertsClosed));
+    }
+
+    [Fact]
+    public async Task A_file_read_in_pieces_is_sent_whole()
+    {
+        JsonNode? sent = null;
+        var (service, _) = CreateService((_, parameters) => { sent = parameters; return new { message = "Ticket 9 created.", ticket_id = "9" }; });
+        var bytes = Encoding.ASCII.GetBytes("%PDF-1.4 signed transfer form");
+
+        var result = await service.CreateTicketAsync(User, new CreateTicketRequest
+        {
+            workgroup = "Operations", ticket_type = "Address Change", Files = [new FormFile(new TrickleStream(bytes), 0, bytes.Length, "files", "form.pdf")],
+        });
+
+        Assert.Equal("9", result.TicketId);
+        Assert.Equal(Convert.ToBase64String(bytes), (string)sent!["data"]!["documents"]![0]!["file_contents"]!);
+    }
+
+    /// <summary>Gives at most four bytes a read, as a network stream may.</summary>
+    private sealed class TrickleStream(byte[] bytes) : MemoryStream(bytes)
+    {
+        public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 4));
+
+        public override int Read(Span<byte> buffer) => base.Read(buffer[..Math.Min(buffer.Length, 4)]);
+    }
+
+    [Fact]
+    public async Task Two_callers_missing_the_same_key_at_once_share_one_creation()
+    {
+        var wrapper = new LazyCacheWrapper(new MissTogether());
+        var created = 0;
+        Task<int> Get() => Task.Run(() => wrapper.GetOrCreateAsync("quotes", async () =>
+        {
+            Interlocked.Increment(ref created);
+            await Task.Yield();
+            return 1;
+        }));
+
+        await Task.WhenAll(Get(), Get());
+
+        Assert.Equal(1, created);
+    }
+
+    /// <summary>
+    /// A memory cache whose lookup waits (up to a second) for a second lookup, so two callers miss
+    /// together unless one waits for the other.
+    /// </summary>
+    private sealed class MissTogether : IMemoryCache
+    {
+        private readonly MemoryCache _cache = new(new MemoryCacheOptions());
+        private int _lookups;
+
+        public bool TryGetValue(object key, out object? value)
+        {
+            var found = _cache.TryGetValue(key, out value);
+            Interlocked.Increment(ref _lookups);
+            SpinWait.SpinUntil(() => Volatile.Read(ref _lookups) >= 2, TimeSpan.FromSeconds(1));
+            return found;
+        }
+
+        public ICacheEntry CreateEntry(object key) => _cache.CreateEntry(key);
+
+        public void Remove(object key) => _cache.Remove(key);
+
+        public void Dispose() => _cache.Dispose();
+    }
+
+    [Fact]
+    public void Inferred_types_turn_only_iso_dates_into_dates()
+    {
+        var options = new JsonSerializerOptions { Converters = { new ObjectToInferredTypesConverter() } };
+
+        var values = JsonSerializer.Deserialize<Dictionary<string, object>>("""{"account":"1.2","opened":"2024-03-01T09:30:00"}""", options)!;
+
+        Assert.Equal("1.2", values["account"]);
+        Assert.Equal(new DateTime(2024, 3, 1, 9, 30, 0), values["opened"]);
     }
 
     [Fact]

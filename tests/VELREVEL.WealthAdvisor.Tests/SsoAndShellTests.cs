@@ -285,6 +285,10 @@ public class SsoAndShellTests : PortalContext
     public void Internal_users_hold_an_associates_or_super_admin_role_in_their_role_claim(string type, string value, bool internalUser) =>
         Assert.Equal(internalUser, new IsInternalUserService().IsInternalUser(new ClaimsIdentity([new Claim(type, value)])));
 
+    [Fact]
+    public void An_internal_role_in_any_of_several_role_claims_counts() =>
+        Assert.True(new IsInternalUserService().IsInternalUser(new ClaimsIdentity([new Claim("role", "Advisor"), new Claim("role", "BB_SUPERADMIN")])));
+
     public static TheoryData<string> Providers => new(SingleSignOnProviders.All.Select(p => p.Name));
 
     [Theory]
@@ -306,17 +310,6 @@ public class SsoAndShellTests : PortalContext
 
         Assert.Equal("/", logout.Headers.Location!.OriginalString);
         Assert.Equal(System.Net.HttpStatusCode.Unauthorized, user.StatusCode);
-    }
-
-    private static void WaitUntil(Func<bool> condition)
-    {
-        var end = DateTime.UtcNow + Wait;
-        while (!condition() && DateTime.UtcNow < end)
-        {
-            Thread.Sleep(100);
-        }
-
-        Assert.True(condition());
     }
 
     private static JsonElement Assertion(string encoded) => JsonDocument.Parse(Convert.FromBase64String(encoded)).RootElement;

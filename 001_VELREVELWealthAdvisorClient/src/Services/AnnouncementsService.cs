@@ -30,7 +30,7 @@ public class AnnouncementsService : IAnnouncementsService
 
     public async Task UpdateAnnouncementAsync(AnnouncementDto announcementDto)
     {
-        // The response is not checked, so a failed update raises no error here.
-        await _httpClient.PatchAsJsonAsync("", announcementDto);
+        // A failed update throws, so the caller does not report it as saved.
+        (await _httpClient.PatchAsJsonAsync("", announcementDto)).EnsureSuccessStatusCode();
     }
 }

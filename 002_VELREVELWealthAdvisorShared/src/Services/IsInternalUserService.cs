@@ -9,16 +9,16 @@ public class IsInternalUserService : IIsInternalUserService
 {
     public bool IsInternalUser(ClaimsIdentity identity)
     {
-        // Only the first claim of either role type is read.
-        var roleClaim = identity.Claims.FirstOrDefault(c => c.Type == "http://schemas.microsoft.com/ws/2008/06/identity/claims/role" || c.Type == "role");
+        // Every claim of either role type is read.
+        var roleClaims = identity.Claims.Where(c => c.Type == "http://schemas.microsoft.com/ws/2008/06/identity/claims/role" || c.Type == "role").ToList();
 
-        if (roleClaim == null)
+        if (roleClaims.Count == 0)
         {
             return false;
         }
 
         // A value that is not a JSON array, e.g. a plain role name, is treated as a single role.
-        var roles = ToJson(roleClaim.Value) ?? new List<string> { roleClaim.Value };
+        var roles = roleClaims.SelectMany(roleClaim => ToJson(roleClaim.Value) ?? new List<string> { roleClaim.Value });
 
         // Comparison ignores case, so all-associates also counts as internal.
         var internalRoles = new HashSet<string>(StringComparer.OrdinalIgnoreCase)

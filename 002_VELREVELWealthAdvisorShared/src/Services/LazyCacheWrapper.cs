@@ -26,6 +26,7 @@ namespace VELREVEL.WealthAdvisor.Shared.Services
     public class LazyCacheWrapper : ILazyCacheWrapper
     {
         private readonly IMemoryCache _memoryCache;
+        private readonly object _createLock = new();
 
         public LazyCacheWrapper(IMemoryCache memoryCache)
         {
@@ -55,16 +56,20 @@ namespace VELREVEL.WealthAdvisor.Shared.Services
                 throw new ArgumentNullException("createItem");
 
             // Caching the Lazy rather than the result lets concurrent callers share one pending
-            // task. An entry of another type under the same key counts as a miss and is
-            // overwritten.
-            if (!_memoryCache.TryGetValue(key, out Lazy<Task<T>> lazy))
+            // task; the lock makes the miss and the Set one step, so two callers cannot both miss.
+            // An entry of another type under the same key counts as a miss and is overwritten.
+            Lazy<Task<T>> lazy;
+            lock (_createLock)
             {
-                // A faulted task or thrown exception is cached too, so callers get the same
-                // failure until expiry or Remove.
-                lazy = new Lazy<Task<T>>(createItem, mode);
-                // Without options the entry expires five seconds after being set: created at t=0,
-                // it is rebuilt by the first call after t=5s.
-                _memoryCache.Set(key, lazy, options ?? new MemoryCacheEntryOptions().SetAbsoluteExpiration(TimeSpan.FromSeconds(5)));
+                if (!_memoryCache.TryGetValue(key, out lazy))
+                {
+                    // A faulted task or thrown exception is cached too, so callers get the same
+                    // failure until expiry or Remove.
+                    lazy = new Lazy<Task<T>>(createItem, mode);
+                    // Without options the entry expires five seconds after being set: created at
+                    // t=0, it is rebuilt by the first call after t=5s.
+                    _memoryCache.Set(key, lazy, options ?? new MemoryCacheEntryOptions().SetAbsoluteExpiration(TimeSpan.FromSeconds(5)));
+                }
             }
 
             // The cached Lazy<Task<T>> guarantees the item is created only once; awaiting its value unwraps the result.

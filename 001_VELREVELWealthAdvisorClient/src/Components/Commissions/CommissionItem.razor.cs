@@ -96,7 +96,7 @@ namespace VELREVEL.WealthAdvisor.Client.Components.Commissions
                         __builder3.CloseComponent();
                         __builder3.AddMarkupContent(31, "\n            ");
                         __builder3.OpenComponent<global::MudBlazor.MudText>(32);
-                        __builder3.AddComponentParameter(33, "Style", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>("font-color: #051d43"));
+                        __builder3.AddComponentParameter(33, "Style", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>("color: #051d43"));
                         __builder3.AddComponentParameter(34, "Typo", (object)global::MudBlazor.Typo.subtitle1);
                         __builder3.AddAttribute(35, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) =>
                         {

@@ -70,7 +70,7 @@ public class CommissionUnavailable : ComponentBase
 
         builder.OpenComponent<MudText>(26);
         builder.AddComponentParameter(27, "Typo", Typo.h6);
-        builder.AddComponentParameter(28, "Style", "font-color: #051d43");
+        builder.AddComponentParameter(28, "Style", "color: #051d43");
         builder.AddAttribute(29, "ChildContent", (RenderFragment)(textBuilder =>
         {
             textBuilder.AddMarkupContent(30, "\n            Unavailable\n        ");

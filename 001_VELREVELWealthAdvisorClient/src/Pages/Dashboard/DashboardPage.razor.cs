@@ -305,18 +305,18 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.Dashboard
             _userSingleSignOnProvidersWithAlerts = userSingleSignOnProvidersWithAlerts;
             // Set last, after every awaited call has returned, so the grid never renders with
             // partly loaded state. If any await above throws, _isVisible stays false and the
-            // loader dots keep showing.
+            // loader dots keep showing; the alert text alone is allowed to fail.
             _isVisible = true;
         }
 
         /// <summary>
         /// Fetches the dashboard alert text from the configured base URL plus "/garvolin". A
-        /// non-success status leaves _alertMessage unchanged. A transport error is not caught, so
-        /// it propagates and stops initialization.
+        /// non-success status or a transport error leaves _alertMessage unchanged, so the
+        /// dashboard shows without the banner.
         /// </summary>
         private async Task UpdateAlertMessage()
         {
-            var alertRequest = new HttpRequestMessage(HttpMethod.Get, Configuration["DashboardAlertUrl"] + "/garvolin");
+            using var alertRequest = new HttpRequestMessage(HttpMethod.Get, Configuration["DashboardAlertUrl"] + "/garvolin");
             // Asks caches along the way to revalidate rather than serve a stored alert. Because
             // NoCache is set, the five-minute max-age does not let a stale copy through.
             alertRequest.Headers.CacheControl = new()
@@ -326,10 +326,17 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.Dashboard
                 MaxAge = TimeSpan.FromMinutes(5),
                 MustRevalidate = true
             };
-            var alertResponse = await HttpClient.SendAsync(alertRequest);
-            if (alertResponse.IsSuccessStatusCode)
+            try
             {
-                _alertMessage = await alertResponse.Content.ReadAsStringAsync();
+                using var alertResponse = await HttpClient.SendAsync(alertRequest);
+                if (alertResponse.IsSuccessStatusCode)
+                {
+                    _alertMessage = await alertResponse.Content.ReadAsStringAsync();
+                }
+            }
+            catch (HttpRequestException exception)
+            {
+                Console.WriteLine(exception);
             }
         }
 

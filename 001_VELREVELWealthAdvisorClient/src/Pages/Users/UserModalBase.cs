@@ -123,10 +123,10 @@ public abstract class UserModalBase : ComponentBase
         if (success)
         {
             // After a successful reset the row is rebuilt from the DTO so the parent grid shows
-            // two-factor as disabled.
+            // two-factor as disabled; the accounts are the saved ones, not unsaved edits.
             UserModelItem.TwoFactorEnabled = false;
 
-            var dto = UserHelper.ConvertToDto(UserModelItem, SsoAccounts);
+            var dto = UserHelper.ConvertToDto(UserModelItem, UserModelItem.SingleSignOnAccountDtos);
 
             SubmitUserCallback(new GARVOLINGridRow(dto));
             IsResettingMfa = false;

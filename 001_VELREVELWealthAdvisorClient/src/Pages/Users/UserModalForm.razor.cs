@@ -53,7 +53,7 @@ public partial class UserModalForm
         // With no handler attached, a valid submit does nothing.
         if (OnValidSubmit.HasDelegate)
         {
-            await OnValidSubmit.InvokeAsync();
+            await OnValidSubmit.InvokeAsync(UserModelItem);
         }
     }
 

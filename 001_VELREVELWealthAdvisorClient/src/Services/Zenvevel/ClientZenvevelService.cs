@@ -304,7 +304,7 @@ public class ClientZenvevelService : IClientZenvevelService
         // Gathers only the files that failed to open. These are returned only when no file could
         // be added at all.
         List<AttachDocumentItemDto> attachDocumentsResults = new();
-        var content = new MultipartFormDataContent();
+        using var content = new MultipartFormDataContent();
         bool anyFilesUploaded = false;
 
         foreach (var file in files)
@@ -376,8 +376,8 @@ public class ClientZenvevelService : IClientZenvevelService
         {
             var response = await this.httpClient.GetAsync($"workflow/tickets/{ticketId}/documents/{documentId}");
 
-            // Reads the body whatever the status code, so an error body would be encoded as if it
-            // were the document.
+            // A non-success status throws rather than encoding the error body as the document.
+            response.EnsureSuccessStatusCode();
             var base64 = Convert.ToBase64String(await response.Content.ReadAsByteArrayAsync());
 
             return new WorkflowDocument

@@ -368,7 +368,7 @@ public class AlertSummaryItem : ComponentBase, IDisposable
         if (!IsSchwabCompany) return string.Empty;
         if (EnrollmentNeeded) return EnrollNow;
         if (OtpNeeded) return EnterOtpCode;
-        // The error label depends on _isError, not on the fetched status.
+        // _isError is set when the fetched status is another error or the fetch failed.
         return _isError ? Error : string.Empty;
     }
 
@@ -385,19 +385,22 @@ public class AlertSummaryItem : ComponentBase, IDisposable
     {
         TryCancelAndDisposeCancellationTokenSource();
         _cancellationTokenSource = new CancellationTokenSource();
+        // Each loop keeps the token it started with, so a loop that a restart cancelled ends even
+        // if it was awaiting a fetch at the time.
+        var cancellationToken = _cancellationTokenSource.Token;
 
         // Polls every five minutes while updates succeed. A false result ends the loop, so a
         // Schwab card showing an enrollment, passcode or error state stays as it is until
         // something calls this method again. Callers that await this method do not resume until
         // the loop ends.
-        while (!_cancellationTokenSource.Token.IsCancellationRequested)
+        while (!cancellationToken.IsCancellationRequested)
         {
             try
             {
                 var updateSuccessful = await UpdateAlertSummary();
                 if (updateSuccessful)
                 {
-                    await Task.Delay(_updateInterval, _cancellationTokenSource.Token);
+                    await Task.Delay(_updateInterval, cancellationToken);
                     continue;
                 }
 
@@ -411,8 +414,9 @@ public class AlertSummaryItem : ComponentBase, IDisposable
             catch (Exception exception)
             {
                 // On any other failure the skeleton is dropped so the card renders with whatever
-                // summary it last held, and polling stops.
+                // summary it last held, a Schwab card shows its error button, and polling stops.
                 Console.WriteLine(exception);
+                _isError = true;
                 _hasInitialLoad = true;
                 StateHasChanged();
                 break;
@@ -469,20 +473,25 @@ public class AlertSummaryItem : ComponentBase, IDisposable
     private async Task EnrollNowAsync()
     {
         _isLoading = true;
-        if (_isNewSchwabEnabled)
+        try
         {
-            var enrollmentUrl = NavigationManager.ToAbsoluteUri("/schwab/authorization/enrollment").ToString();
-            await JsRuntime.InvokeVoidAsync(SchwabApiFunctionsOpenInNewTab, enrollmentUrl);
+            if (_isNewSchwabEnabled)
+            {
+                var enrollmentUrl = NavigationManager.ToAbsoluteUri("/schwab/authorization/enrollment").ToString();
+                await JsRuntime.InvokeVoidAsync(SchwabApiFunctionsOpenInNewTab, enrollmentUrl);
+            }
+            else
+            {
+                var enrollmentPage = await SchwabService.RetrieveEnrollmentPage();
+                await JsRuntime.InvokeAsync<bool>(SchwabApiFunctionsOpenWindow,
+                    enrollmentPage.EnrollmentUrl, enrollmentPage.SourceDataEncoded, enrollmentPage.DigitalSignatureEncoded, 630,
+                    660);
+            }
         }
-        else
+        finally
         {
-            var enrollmentPage = await SchwabService.RetrieveEnrollmentPage();
-            await JsRuntime.InvokeAsync<bool>(SchwabApiFunctionsOpenWindow,
-                enrollmentPage.EnrollmentUrl, enrollmentPage.SourceDataEncoded, enrollmentPage.DigitalSignatureEncoded, 630,
-                660);
+            _isLoading = false;
         }
-
-        _isLoading = false;
     }
 
     /// <summary>
@@ -506,6 +515,7 @@ public class AlertSummaryItem : ComponentBase, IDisposable
         try
         {
             _alertSummary = await GarvolinGateway.RetrieveAlertSummary(SingleSignOnProvider.Id);
+            _isError = ApiStatus.Equals(UserApiStatus.OtherError);
             _extraClass = AlertsNavMenuClickable;
         }
         finally
@@ -558,12 +568,20 @@ public class AlertSummaryItem : ComponentBase, IDisposable
 
     /// <summary>
     /// Closes the dialog and clears the entered code before restarting polling. The restart is
-    /// needed because the loop stops whenever Schwab reports a status other than Normal.
+    /// needed because the loop stops whenever Schwab reports a status other than Normal; a failed
+    /// submit restarts it too, and the fetched status then asks for the passcode again.
     /// </summary>
     private async Task SubmitOtpForm()
     {
         _showOtpDialog = false;
-        await GarvolinGateway.RetrieveUserStatus(SingleSignOnProvider.Id, _otpCode);
+        try
+        {
+            await GarvolinGateway.RetrieveUserStatus(SingleSignOnProvider.Id, _otpCode);
+        }
+        catch (Exception exception)
+        {
+            Console.WriteLine(exception);
+        }
         _otpCode = string.Empty;
         await StartUpdateAlertSummaryTimer();
     }

@@ -142,8 +142,6 @@ public class AlertTicker : ComponentBase, IDisposable
     // restarting the polling loop each time.
     if (SingleSignOnProviderId == _currentProviderId)
       return;
-    
-    _currentProviderId = SingleSignOnProviderId;
 
     // An unrecognised provider maps to null and leaves the current state and any running loop as
     // they are.
@@ -160,6 +158,7 @@ public class AlertTicker : ComponentBase, IDisposable
     if (alertSubscriptions == null)
       return;
 
+    _currentProviderId = SingleSignOnProviderId;
     _currentAlertSubscriptions = alertSubscriptions;
     // Hiding the old cards and clearing the error brings the spinner back while the new provider
     // loads.
@@ -167,6 +166,10 @@ public class AlertTicker : ComponentBase, IDisposable
     ErrorMessage = null;
 
     StateHasChanged();
+
+    // The previous provider's loop is cancelled, so only the new provider is polled.
+    CancellationTokenSource.Cancel();
+    CancellationTokenSource = new CancellationTokenSource();
     
     // This await lasts as long as the polling loop, so the method only completes after an error or
     // cancellation.
@@ -177,9 +180,9 @@ public class AlertTicker : ComponentBase, IDisposable
 
   private async Task RetrieveAlertSummaryInterval()
   {
-    // A change of provider starts a second loop on the same token, so an earlier loop keeps
-    // running until disposal or an error.
-    while (!CancellationTokenSource.IsCancellationRequested)
+    // Each loop keeps the token it started with, which a change of provider or disposal cancels.
+    var cancellationToken = CancellationTokenSource.Token;
+    while (!cancellationToken.IsCancellationRequested)
     {
       try
       {
@@ -191,9 +194,12 @@ public class AlertTicker : ComponentBase, IDisposable
 
         StateHasChanged();
 
-        // Cancellation makes this delay throw, and the catch below then sets the error message on
-        // the way out.
-        await Task.Delay(_checkInterval, CancellationTokenSource.Token);
+        // Cancellation makes this delay throw, and the loop ends without touching the state.
+        await Task.Delay(_checkInterval, cancellationToken);
+      }
+      catch (TaskCanceledException)
+      {
+        break;
       }
       catch (Exception)
       {
@@ -212,7 +218,7 @@ public class AlertTicker : ComponentBase, IDisposable
   private async Task RetrieveAlerts()
   {
     AlertSummaryBySubscription = await GarvolinGateway.RetrieveAlertSummaryBySubscription(
-      SingleSignOnProviderId,
+      _currentProviderId,
       _currentAlertSubscriptions);
   }
 

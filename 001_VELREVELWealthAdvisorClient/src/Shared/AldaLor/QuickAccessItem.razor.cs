@@ -61,7 +61,7 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
         }
 
         /// <summary>
-        /// Shows the overlay while the sign-on or redirect runs; the flag is not reset if a call
+        /// Shows the overlay while the sign-on or redirect runs; the flag is reset even if a call
         /// throws.
         /// </summary>
         private async Task HandleSso()
@@ -70,23 +70,29 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
 
             if (!string.IsNullOrEmpty(_overrideUrl))
             {
-                // Opens the override address in a new browser tab through window.open.
-                await JsRuntime.InvokeAsync<object>("open", _overrideUrl, "_blank");
+                // Opens the override address in a new browser tab through window.open; the
+                // window it returns is not read back.
+                await JsRuntime.InvokeVoidAsync("open", _overrideUrl, "_blank");
                 _isLoading = false;
                 return;
             }
 
-            if (SubmitFrame)
+            try
             {
-                // Frame submission gets a fresh random identifier on every click.
-                await SsoService.SubmitFormFrameAsync(SingleSignOnProvider.Id, _formElementReference, Guid.NewGuid().ToString(), ProductCode);
+                if (SubmitFrame)
+                {
+                    // Frame submission gets a fresh random identifier on every click.
+                    await SsoService.SubmitFormFrameAsync(SingleSignOnProvider.Id, _formElementReference, Guid.NewGuid().ToString(), ProductCode);
+                }
+                else
+                {
+                    await SsoService.SubmitFormBasicAsync(SingleSignOnProvider.Id, _formElementReference, null, null, ProductCode);
+                }
             }
-            else
+            finally
             {
-                await SsoService.SubmitFormBasicAsync(SingleSignOnProvider.Id, _formElementReference, null, null, ProductCode);
+                _isLoading = false;
             }
-
-            _isLoading = false;
         }
     }
 }

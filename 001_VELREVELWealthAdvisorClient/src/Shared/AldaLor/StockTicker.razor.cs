@@ -56,8 +56,8 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
         Task IBrowserViewportObserver.NotifyBrowserViewportChangeAsync(BrowserViewportEventArgs browserViewportEventArgs)
         {
             // The two flags exclude each other because both come from one breakpoint value. At any
-            // breakpoint other than Md or Xs, the default rule applies.
-            _hideSecondBorder = browserViewportEventArgs.Breakpoint.Equals(Breakpoint.Md);
+            // breakpoint other than Sm, Md or Xs, the default rule applies.
+            _hideSecondBorder = browserViewportEventArgs.Breakpoint is Breakpoint.Sm or Breakpoint.Md;
             _hideAllBorders = browserViewportEventArgs.Breakpoint.Equals(Breakpoint.Xs);
 
             // InvokeAsync runs the re-render on the renderer's context, since the notification may
@@ -69,7 +69,7 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
 
         /// <summary>
         /// Matching is by value, so a duplicate symbol equal to Symbols[1] or the last item loses
-        /// its border wherever it appears. Symbols[1] needs at least two symbols to be present.
+        /// its border wherever it appears.
         /// </summary>
         private bool NeedSeparator(string symbol)
         {
@@ -80,9 +80,9 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
             
             if (_hideSecondBorder)
             {
-                // At Md, items are 6 wide and sit two per row, so the second item and the last
-                // item end their rows and get no border.
-                return symbol != Symbols[1] && symbol != Symbols.Last();
+                // At Sm and Md, items are 6 wide and sit two per row, so the second item and the
+                // last item end their rows and get no border.
+                return symbol != Symbols.ElementAtOrDefault(1) && symbol != Symbols.Last();
             }
 
             return symbol != Symbols.Last();

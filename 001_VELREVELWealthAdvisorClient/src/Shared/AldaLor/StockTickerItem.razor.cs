@@ -349,12 +349,12 @@ public class StockTickerItem : ComponentBase, IDisposable
         // A null or empty response leaves the existing chart points and width untouched.
         if( pricingData is { Count: > 0 } )
         {
-            this.Data.Clear();
-
-            // With 5 or fewer points the list has already been cleared, so the line is emptied and
-            // the width keeps its previous value.
+            // With 5 or fewer points the existing chart points and the width keep their previous
+            // values.
             if( pricingData.Count > 5 )
             {
+                this.Data.Clear();
+
                 foreach( var data in pricingData )
                 {
                     this.Data.Add( data );

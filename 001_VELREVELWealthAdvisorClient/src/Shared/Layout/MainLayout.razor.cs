@@ -104,11 +104,12 @@ public class MainLayout : LayoutComponentBase, IBrowserViewportObserver, IAsyncD
     };
 
     /// <summary>
-    /// Only an exact MdAndUp report docks the drawer; every other breakpoint value clips it always.
+    /// The service reports the concrete breakpoint: Md and wider dock the drawer, Xs and Sm clip it
+    /// always.
     /// </summary>
     Task IBrowserViewportObserver.NotifyBrowserViewportChangeAsync(BrowserViewportEventArgs browserViewportEventArgs)
     {
-        _clipMode = browserViewportEventArgs.Breakpoint.Equals(Breakpoint.MdAndUp) ? MudBlazor.DrawerClipMode.Docked : MudBlazor.DrawerClipMode.Always;
+        _clipMode = browserViewportEventArgs.Breakpoint is Breakpoint.Md or Breakpoint.Lg or Breakpoint.Xl or Breakpoint.Xxl ? MudBlazor.DrawerClipMode.Docked : MudBlazor.DrawerClipMode.Always;
         // The callback can come from outside the renderer's context, so the re-render is
         // marshalled through InvokeAsync.
         return InvokeAsync(StateHasChanged);

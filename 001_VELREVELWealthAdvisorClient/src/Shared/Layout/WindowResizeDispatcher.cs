@@ -24,16 +24,18 @@ public static class WindowResizeDispatcher
 		// Size is stored before handlers run so they can read the new values.
 		WindowWidth = width;
 		WindowHeight = height;
-		// Exceptions from any handler are swallowed so a failing subscriber never reaches the JS
-		// caller.
-		try
+		// Each handler is awaited in turn, and its exceptions are swallowed so a failing subscriber
+		// neither stops the others nor reaches the JS caller.
+		foreach (var handler in WindowResize?.GetInvocationList().Cast<Func<Task>>() ?? [])
 		{
-			if (WindowResize is not null)
-				await WindowResize();
-		}
-		catch
-		{
-			//Ignore exceptions
+			try
+			{
+				await handler();
+			}
+			catch
+			{
+				//Ignore exceptions
+			}
 		}
 	}
 }

@@ -97,19 +97,24 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Documents
 
             var documentUrl = ClientZenvevelService.BuildDocumentUrl(Item.DocumentId, download);
 
-            if (download)
+            try
             {
-                // The element reference is only set once the hidden div has rendered, so this
-                // depends on at least one render having completed.
-                await JsRuntime.InvokeVoidAsync("DocumentFunctions.DownloadFile", _documentElementReference, documentUrl, Item.DocumentName);
+                if (download)
+                {
+                    // The element reference is only set once the hidden div has rendered, so this
+                    // depends on at least one render having completed.
+                    await JsRuntime.InvokeVoidAsync("DocumentFunctions.DownloadFile", _documentElementReference, documentUrl, Item.DocumentName);
+                }
+                else
+                {
+                    await JsRuntime.InvokeVoidAsync("open", documentUrl, "_blank");
+                }
             }
-            else
+            finally
             {
-                await JsRuntime.InvokeVoidAsync("open", documentUrl, "_blank");
+                // Reset even if an interop call throws, so the buttons are enabled again.
+                _isLoading = false;
             }
-
-            // If an interop call throws, this line is skipped and the buttons stay disabled.
-            _isLoading = false;
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)

@@ -113,7 +113,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Schwab
 
         /// <summary>
         /// Runs once per component instance, so the already-granted notice reflects the status at
-        /// page load. It does not refresh after the cache is cleared.
+        /// page load; clearing the cache reads it again.
         /// </summary>
         protected override async Task OnInitializedAsync()
         {
@@ -126,11 +126,12 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Schwab
         /// </summary>
         protected override async Task OnParametersSetAsync()
         {
-            // OnInitializedAsync runs before this, so the access check can read state from before
-            // the cache was cleared.
+            // OnInitializedAsync runs before this, so the access status is read again once the
+            // cache is cleared.
             if (ClearCache)
             {
                 await SchwabAuthService.ClearCacheAsync();
+                _isAccessGranted = await SchwabAuthService.HasUserGrantedAccessAsync();
             }
         }
 

@@ -112,7 +112,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.ServiceRequest
                     ? _guidedSupportMenuTreeItems.Single(i => i.Id == currentItem.ParentId) 
                     : null;
 
-                _activeMenuItems = _guidedSupportMenuTreeItems.FindAll(i => i.ParentId == _currentParent.Id);
+                _activeMenuItems = _guidedSupportMenuTreeItems.FindAll(i => i.ParentId == _currentParent?.Id);
                 // When the popup opens on a preset item, the breadcrumbs are hidden, so the user
                 // cannot navigate away from it.
                 _showBreadcrumbs = false;

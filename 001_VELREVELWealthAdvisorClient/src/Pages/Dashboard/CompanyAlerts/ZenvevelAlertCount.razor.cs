@@ -48,7 +48,7 @@ public class ZenvevelAlertCount : ComponentBase
             tooltipContent.OpenComponent<MudStack>(5);
             tooltipContent.AddComponentParameter(6, "Style", "width: 100px");
             // The stack and the button both carry OnClick, so clicking the count text navigates as
-            // well, not just the button.
+            // well, not just the button, unless the tile is disabled.
             tooltipContent.AddComponentParameter(7, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClick));
             tooltipContent.AddAttribute(8, "ChildContent", (RenderFragment)(stackContent =>
             {
@@ -69,8 +69,7 @@ public class ZenvevelAlertCount : ComponentBase
                 stackContent.AddComponentParameter(20, "Color", _buttonColor);
                 stackContent.AddComponentParameter(21, "Variant", Variant.Filled);
                 stackContent.AddComponentParameter(22, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClick));
-                // Disabled applies only to the button; the stack's own click handler is not gated
-                // by it, so a disabled tile still navigates when the count is clicked.
+                // Disabled greys out the button; OnClick checks it for the stack's click too.
                 stackContent.AddComponentParameter(23, "Disabled", Disabled);
                 stackContent.AddAttribute(24, "ChildContent", (RenderFragment)(buttonContent =>
                 {
@@ -92,8 +91,8 @@ public class ZenvevelAlertCount : ComponentBase
     }
 
     /// <summary>
-    /// Colors only ever switch to the attention scheme; once NeedsAttention has been true, setting
-    /// it back to false keeps the error colors because nothing restores the defaults.
+    /// NeedsAttention switches the button to the error colors, and back to the defaults when it is
+    /// set to false again.
     /// </summary>
     protected override void OnParametersSet()
     {
@@ -102,10 +101,20 @@ public class ZenvevelAlertCount : ComponentBase
             _buttonColor = Color.Error;
             _buttonTextColor = Color.Secondary;
         }
+        else
+        {
+            _buttonColor = Color.Secondary;
+            _buttonTextColor = Color.Dark;
+        }
     }
 
     private void OnClick()
     {
+        if (Disabled)
+        {
+            return;
+        }
+
         // forceLoad false keeps navigation inside the client router instead of reloading the app
         // from the server.
         NavigationManager.NavigateTo(OnClickPath, forceLoad: false);

@@ -63,12 +63,18 @@ public partial class NavMenuSsoLink : ComponentBase
 	private async Task LoginToSso()
 	{
 		_isLoading = true;
-		await SsoService.SubmitFormBasicAsync(
-			SingleSignOnProviderId,
-			formElementReference: _formElementReference,
-			request: Request,
-			taskId: TaskId);
-		// Not reached if the submit throws, which leaves the spinner on.
-		_isLoading = false;
+		try
+		{
+			await SsoService.SubmitFormBasicAsync(
+				SingleSignOnProviderId,
+				formElementReference: _formElementReference,
+				request: Request,
+				taskId: TaskId);
+		}
+		finally
+		{
+			// Reset even if the submit throws, so the link can be used again.
+			_isLoading = false;
+		}
 	}
 }

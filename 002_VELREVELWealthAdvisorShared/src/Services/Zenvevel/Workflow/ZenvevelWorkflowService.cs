@@ -125,9 +125,10 @@ public class ZenvevelWorkflowService : ZenvevelServiceBase, IZenvevelWorkflowSer
                 {
                     await using var stream = file.OpenReadStream();
                     var memoryStream = new byte[stream.Length];
-                    // A single ReadAsync may return fewer bytes than requested. Only bytesRead
-                    // bytes are encoded. The cast to int limits a file to about 2 GB.
-                    int bytesRead = await stream.ReadAsync(memoryStream.AsMemory(0, (int)stream.Length));
+                    // Reads until the buffer is full or the stream ends, since a single read may
+                    // return fewer bytes. Only bytesRead bytes are encoded. The cast to int limits
+                    // a file to about 2 GB.
+                    int bytesRead = await stream.ReadAtLeastAsync(memoryStream.AsMemory(0, (int)stream.Length), (int)stream.Length, throwOnEndOfStream: false);
 
                     var apiFile = new AttachDocumentApiRequestFile
                     {

@@ -36,6 +36,7 @@ public class AddZenvevelNoteDialog : ComponentBase
     private string _note = "";
     private bool _isSubmitting;
     private readonly IList<IBrowserFile> _files = new List<IBrowserFile>();
+    private readonly List<AttachDocumentItemDto> _attachedDocs = new();
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
@@ -148,37 +149,36 @@ public class AddZenvevelNoteDialog : ComponentBase
     /// <summary>
     /// Files are attached before the note is saved so that only the names of documents the service
     /// accepted end up in the note. If the whole attach call fails, the note is still saved, just
-    /// without a document list.
+    /// without a document list. Each picked file is attached once: when saving the note fails and
+    /// the user presses Add again, only files picked since are attached.
     /// </summary>
     private async Task Submit()
     {
         if (_isValid)
         {
             _isSubmitting = true;
-            var docs = new List<AttachDocumentItemDto>();
             if (_files.Any())
             {
                 Snackbar.Configuration.PositionClass = "mud-snackbar-location-top-center";
                 var result = await ClientZenvevelService.AttachDocumentsAsync(TicketId, _files);
-                docs = result.Documents ?? new List<AttachDocumentItemDto>();
+                _attachedDocs.AddRange(result.Documents ?? new List<AttachDocumentItemDto>());
+                _files.Clear();
             }
             
             // Documents the service reports as failed are dropped here, and the note names only
             // the successful ones.
-            var successDocs = docs.Where(x => x.Success).ToList();
+            var successDocs = _attachedDocs.Where(x => x.Success).ToList();
+            var note = _note;
             if (successDocs.Any())
             {
                 var docsString = string.Join(", ", successDocs.Select(x => x.Filename));
-                // This rewrites _note itself, so if saving the note fails and the user presses Add
-                // again, the document list is appended a second time and the files are attached
-                // again.
-                _note = $"{_note} Documents: {docsString}";
+                note = $"{_note} Documents: {docsString}";
             }
-            var noteResult = await ClientZenvevelService.AddWorkflowNoteAsync(TicketId, _note);
+            var noteResult = await ClientZenvevelService.AddWorkflowNoteAsync(TicketId, note);
             if (noteResult)
             {
                 Snackbar.Add("Note Added", Severity.Success);
-                MudDialog.Close(DialogResult.Ok(_note));
+                MudDialog.Close(DialogResult.Ok(note));
             }
             else
             {

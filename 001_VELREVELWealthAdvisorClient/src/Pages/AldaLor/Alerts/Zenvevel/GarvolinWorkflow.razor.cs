@@ -140,12 +140,12 @@ public class GarvolinWorkflow : ComponentBase
         .ToList();
 
     /// <summary>
-    /// This flags the closed grid as loading, not the open one, even though the button lives on the
-    /// open tab and the reload below refreshes open requests.
+    /// Flags the open grid as loading, since the button lives on the open tab and the reload below
+    /// refreshes open requests.
     /// </summary>
     private async Task OnClickAddDocumentHandler(int ticketId)
     {
-        _isClosedTicketsLoading = true;
+        _isOpenTicketsLoading = true;
         StateHasChanged();
             
         var parameters = new DialogParameters
@@ -160,7 +160,7 @@ public class GarvolinWorkflow : ComponentBase
         // The loading flag is cleared as soon as the dialog has been shown, not when it closes.
         // ShowAsync returns once the dialog is displayed, and ret.Result is what waits for the
         // user.
-        _isClosedTicketsLoading = false;
+        _isOpenTicketsLoading = false;
         StateHasChanged();
             
         var result = await ret.Result;

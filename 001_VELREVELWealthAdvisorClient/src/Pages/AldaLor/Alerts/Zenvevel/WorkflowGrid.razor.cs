@@ -81,11 +81,17 @@ public partial class WorkflowGrid : ComponentBase
     private async Task DownloadFile(int ticketId, int documentId, string documentName)
     {
         // The chip stays disabled with a spinner from here until the file has been handed to the
-        // browser.
+        // browser or the fetch has failed.
         _isFetchingDocument[documentId] = true;
-        var response = await ClientZenvevelService.GetDocumentAsync(ticketId, documentId, documentName);
-        await JsRuntime.InvokeVoidAsync("DocumentFunctions.DownloadFileV2", response.Name, response.Base64);
-        _isFetchingDocument[documentId] = false;
+        try
+        {
+            var response = await ClientZenvevelService.GetDocumentAsync(ticketId, documentId, documentName);
+            await JsRuntime.InvokeVoidAsync("DocumentFunctions.DownloadFileV2", response.Name, response.Base64);
+        }
+        finally
+        {
+            _isFetchingDocument[documentId] = false;
+        }
     }
 }
 

@@ -153,16 +153,16 @@ public class ZenvevelUploadDocuments : ComponentBase
         StateHasChanged();
     }
 
-    private void OnInputFileChanged(InputFileChangeEventArgs e)
+    private async Task OnInputFileChanged(InputFileChangeEventArgs e)
     {
         // A drop does not fire dragleave on the zone, so the highlight is reset here.
         ClearDragClass();
-        // The cap here counts only the files from this one change event. GetMultipleFiles throws
-        // if more than MaxFiles arrive at once.
-        foreach (var file in e.GetMultipleFiles(MaxFiles).ToList())
+        // GetMultipleFiles throws if more than MaxFiles arrive at once; of those, only as many as
+        // the files already held leave room for are kept.
+        foreach (var file in e.GetMultipleFiles(MaxFiles).Take(MaxFiles - _files.Count).ToList())
         {
             _files.Add(file);
-            OnFilesChanged.InvokeAsync(file);
+            await OnFilesChanged.InvokeAsync(file);
         }
     }
     #endregion
