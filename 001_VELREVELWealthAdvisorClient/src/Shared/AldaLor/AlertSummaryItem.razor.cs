@@ -488,10 +488,13 @@ public class AlertSummaryItem : ComponentBase, IDisposable
                     660);
             }
         }
-        finally
+        catch (Exception exception)
         {
-            _isLoading = false;
+            // A failure is logged and not rethrown, so the card and button are enabled again.
+            Console.WriteLine(exception);
         }
+
+        _isLoading = false;
     }
 
     /// <summary>

@@ -61,8 +61,8 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
         }
 
         /// <summary>
-        /// Shows the overlay while the sign-on or redirect runs; the flag is reset even if a call
-        /// throws.
+        /// Shows the overlay while the sign-on or redirect runs; a failed sign-on is logged and the
+        /// overlay cleared.
         /// </summary>
         private async Task HandleSso()
         {
@@ -89,10 +89,12 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
                     await SsoService.SubmitFormBasicAsync(SingleSignOnProvider.Id, _formElementReference, null, null, ProductCode);
                 }
             }
-            finally
+            catch (Exception exception)
             {
-                _isLoading = false;
+                Console.WriteLine(exception);
             }
+
+            _isLoading = false;
         }
     }
 }

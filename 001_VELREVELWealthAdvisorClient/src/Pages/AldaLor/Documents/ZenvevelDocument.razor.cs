@@ -110,11 +110,14 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Documents
                     await JsRuntime.InvokeVoidAsync("open", documentUrl, "_blank");
                 }
             }
-            finally
+            catch (Exception exception)
             {
-                // Reset even if an interop call throws, so the buttons are enabled again.
-                _isLoading = false;
+                // A failed interop call is logged and not rethrown, so the buttons are enabled
+                // again.
+                Console.WriteLine(exception);
             }
+
+            _isLoading = false;
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)

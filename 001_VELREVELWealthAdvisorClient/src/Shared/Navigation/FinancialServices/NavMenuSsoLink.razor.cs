@@ -71,10 +71,12 @@ public partial class NavMenuSsoLink : ComponentBase
 				request: Request,
 				taskId: TaskId);
 		}
-		finally
+		catch (Exception exception)
 		{
-			// Reset even if the submit throws, so the link can be used again.
-			_isLoading = false;
+			// A failed submit is logged and not rethrown, so the link can be used again.
+			Console.WriteLine(exception);
 		}
+
+		_isLoading = false;
 	}
 }

@@ -88,10 +88,13 @@ public partial class WorkflowGrid : ComponentBase
             var response = await ClientZenvevelService.GetDocumentAsync(ticketId, documentId, documentName);
             await JsRuntime.InvokeVoidAsync("DocumentFunctions.DownloadFileV2", response.Name, response.Base64);
         }
-        finally
+        catch (Exception exception)
         {
-            _isFetchingDocument[documentId] = false;
+            // A failed fetch is logged and not rethrown, so the chip is enabled again.
+            Console.WriteLine(exception);
         }
+
+        _isFetchingDocument[documentId] = false;
     }
 }
 
