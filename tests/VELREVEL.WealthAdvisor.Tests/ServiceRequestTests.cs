@@ -101,10 +101,15 @@ public class ServiceRequestTests : PortalContext
         Assert.Contains("(IRA Distribution Request)", Encoding.ASCII.GetString(Convert.FromBase64String((string)download.Arguments[1]!)));
     }
 
-    [Fact]
-    public async Task A_note_is_added_with_the_files_chosen_for_it_and_an_empty_note_is_refused()
+    [Theory]
+    [InlineData(true, false)]
+    [InlineData(false, true)]
+    public async Task A_note_is_added_with_its_files_attached_once_even_after_a_failed_save_and_an_empty_note_is_refused(bool direct, bool firstSaveFails)
     {
-        await SignInAsync(direct: true);
+        var noteCalls = 0;
+        Intercept = request => Task.FromResult(firstSaveFails && request.RequestUri!.AbsolutePath.EndsWith("/addworkflownote") && Interlocked.Increment(ref noteCalls) == 1
+            ? new HttpResponseMessage(HttpStatusCode.ServiceUnavailable) : null);
+        await SignInAsync(direct);
         var dialogs = Render<MudDialogProvider>();
         var page = RenderWorkflow(6);
         await Expand(page, 310463);
@@ -116,32 +121,11 @@ public class ServiceRequestTests : PortalContext
         dialogs.Find("textarea").Input("Client confirmed the original sell order.");
         dialogs.WaitForAssertion(() => Assert.False(Disabled(dialogs, "Add")), Wait);
         await Click(dialogs, "button", "Add");
-
-        const string note = "Client confirmed the original sell order. Documents: trade_ticket.pdf";
-        page.WaitForAssertion(() => Assert.Contains(note, page.Markup), Wait);
-        Assert.Equal(note, Ticket(310463).Notes.Single().Note);
-        Assert.Equal("trade_ticket.pdf", Ticket(310463).Documents.Single().Name);
-    }
-
-    [Fact]
-    public async Task A_note_whose_save_failed_is_sent_again_without_attaching_its_files_twice()
-    {
-        var noteCalls = 0;
-        Intercept = request => Task.FromResult(request.RequestUri!.AbsolutePath.EndsWith("/addworkflownote") && Interlocked.Increment(ref noteCalls) == 1
-            ? new HttpResponseMessage(HttpStatusCode.ServiceUnavailable) : null);
-        await SignInAsync();
-        var dialogs = Render<MudDialogProvider>();
-        var page = RenderWorkflow(6);
-        await Expand(page, 310463);
-
-        await Click(page, "button", "Add Note");
-        dialogs.WaitForElement("textarea", Wait);
-        dialogs.FindComponent<InputFile>().UploadFiles(File("trade ticket.pdf", "application/pdf"));
-        dialogs.Find("textarea").Input("Client confirmed the original sell order.");
-        dialogs.WaitForAssertion(() => Assert.False(Disabled(dialogs, "Add")), Wait);
-        await Click(dialogs, "button", "Add");
-        dialogs.WaitForAssertion(() => Assert.True(noteCalls == 1 && !Disabled(dialogs, "Add")), Wait);
-        await Click(dialogs, "button", "Add");
+        if (firstSaveFails)
+        {
+            dialogs.WaitForAssertion(() => Assert.True(noteCalls == 1 && !Disabled(dialogs, "Add")), Wait);
+            await Click(dialogs, "button", "Add");
+        }
 
         const string note = "Client confirmed the original sell order. Documents: trade_ticket.pdf";
         page.WaitForAssertion(() => Assert.Contains(note, page.Markup), Wait);
