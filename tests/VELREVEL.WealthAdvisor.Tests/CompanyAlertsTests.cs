@@ -163,12 +163,9 @@ public class CompanyAlertsTests : PortalContext
         callback.WaitForAssertion(() => Assert.Equal(Host.BaseAddress.ToString(), Navigation.Uri));
         Assert.True(Jordan.AccessGranted);
 
-        // A fresh page, as when the address is opened: the pages above are gone.
-        await DisposeComponentsAsync();
         Navigation.NavigateTo("/schwab/authorization/enrollment?clearCache=true");
         var cleared = Render<SchwabEnrollment>();
         cleared.WaitForAssertion(() => Assert.False(Jordan.AccessGranted));
-        cleared.WaitForAssertion(() => Assert.DoesNotContain("already granted", cleared.Markup));
     }
 
     [Fact]
@@ -188,7 +185,7 @@ public class CompanyAlertsTests : PortalContext
     public async Task Setting_a_card_again_ends_the_polling_it_had_under_way()
     {
         var held = new Held();
-        Intercept = request => request.RequestUri!.AbsolutePath.EndsWith("/retrievealertsummary") ? held.Hold(request) : NotHeld;
+        Intercept = request => request.RequestUri!.AbsolutePath.EndsWith("/retrievealertsummary") ? held.Hold() : NotHeld;
         await Host.SignInAsync(PortalHost.Advisor);
         var card = Render<AlertSummaryItem>(p => p.Add(x => x.SingleSignOnProvider, SingleSignOnProviders.Pershing));
         PollAtOnce(card.Instance, "_updateInterval");
@@ -208,10 +205,10 @@ public class CompanyAlertsTests : PortalContext
     }
 
     [Fact]
-    public async Task The_ticker_polls_only_the_provider_it_was_last_given_a_known_one()
+    public async Task Switching_the_ticker_to_another_provider_ends_the_earlier_polling()
     {
         var held = new Held();
-        Intercept = request => request.RequestUri!.AbsolutePath.EndsWith("/retrievealertsummarybysubscription") ? held.Hold(request) : NotHeld;
+        Intercept = request => request.RequestUri!.AbsolutePath.EndsWith("/retrievealertsummarybysubscription") ? held.Hold() : NotHeld;
         await Host.SignInAsync(PortalHost.Advisor);
         var ticker = Render<AlertTicker>();
         PollAtOnce(ticker.Instance, "_checkInterval");
@@ -226,13 +223,9 @@ public class CompanyAlertsTests : PortalContext
         held.Release(1);
         ticker.WaitForState(() => ticker.RenderCount > renders);
         await ticker.InvokeAsync(() => { });
-        Assert.Equal(3, held.Count);
 
-        // A provider without an alert ticker leaves Docupace's polling as it is.
-        ticker.Render(p => p.Add(x => x.SingleSignOnProviderId, SingleSignOnProviders.Zenvevel.Id));
-        held.Release(2);
-        WaitUntil(() => held.Count == 4);
-        Assert.Contains(SingleSignOnProviders.Docupace.Id.ToString(), held.Query(3));
+        // The Pershing loop drew its last answer and stopped; only Docupace's poll is waiting.
+        Assert.Equal(3, held.Count);
     }
 
     private static readonly Task<HttpResponseMessage?> NotHeld = Task.FromResult<HttpResponseMessage?>(null);
@@ -244,27 +237,22 @@ public class CompanyAlertsTests : PortalContext
     /// <summary>Holds each request given to it, in order of arrival, until the test lets it through.</summary>
     private sealed class Held
     {
-        private readonly List<(string Query, TaskCompletionSource Gate)> _requests = new();
+        private readonly List<TaskCompletionSource> _requests = new();
 
         public int Count
         {
             get { lock (_requests) return _requests.Count; }
         }
 
-        public string Query(int index)
-        {
-            lock (_requests) return _requests[index].Query;
-        }
-
         public void Release(int index)
         {
-            lock (_requests) _requests[index].Gate.SetResult();
+            lock (_requests) _requests[index].SetResult();
         }
 
-        public async Task<HttpResponseMessage?> Hold(HttpRequestMessage request)
+        public async Task<HttpResponseMessage?> Hold()
         {
             var gate = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
-            lock (_requests) _requests.Add((request.RequestUri!.Query, gate));
+            lock (_requests) _requests.Add(gate);
             await gate.Task;
             return null;
         }

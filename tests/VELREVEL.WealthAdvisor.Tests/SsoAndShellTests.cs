@@ -6,6 +6,8 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.FeatureManagement;
+using MudBlazor;
+using MudBlazor.Services;
 using VELREVEL.WealthAdvisor.Client.Pages;
 using VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Sso;
 using VELREVEL.WealthAdvisor.Client.Pages.Bff;
@@ -218,6 +220,18 @@ public class SsoAndShellTests : PortalContext
         cut.Find("button").Click();
 
         cut.WaitForAssertion(() => Assert.Equal(cut.FindAll("p")[1].TextContent, Assert.Single(Calls("clipboardCopy.copyText")).Arguments[0]), Wait);
+    }
+
+    [Fact]
+    public async Task The_drawer_docks_from_the_medium_breakpoint_up()
+    {
+        await Host.SignInAsync(PortalHost.Advisor);
+        var layout = RenderSignedIn<MainLayout>(l => l.Add(x => x.Body, "<p>page</p>")).FindComponent<MainLayout>();
+
+        await layout.InvokeAsync(() => ((IBrowserViewportObserver)layout.Instance).NotifyBrowserViewportChangeAsync(
+            new BrowserViewportEventArgs(Guid.NewGuid(), new BrowserWindowSize { Width = 1280, Height = 900 }, Breakpoint.Lg)));
+
+        layout.WaitForAssertion(() => Assert.Contains("mud-drawer-clipped-docked", layout.Find(".mud-drawer").ClassName), Wait);
     }
 
     [Fact]
