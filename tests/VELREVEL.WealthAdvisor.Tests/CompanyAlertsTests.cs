@@ -189,19 +189,9 @@ public class CompanyAlertsTests : PortalContext
         await Host.SignInAsync(PortalHost.Advisor);
         var card = Render<AlertSummaryItem>(p => p.Add(x => x.SingleSignOnProvider, SingleSignOnProviders.Pershing));
         PollAtOnce(card.Instance, "_updateInterval");
-        WaitUntil(() => held.Count == 1);
-        held.Release(0);
-        WaitUntil(() => held.Count == 2);
-
-        card.Render(p => p.Add(x => x.SingleSignOnProvider, SingleSignOnProviders.Pershing));
-        WaitUntil(() => held.Count == 3);
-        var renders = card.RenderCount;
-        held.Release(1);
-        card.WaitForState(() => card.RenderCount > renders);
-        await card.InvokeAsync(() => { });
 
         // The earlier loop drew its last answer and stopped; only the new loop's poll is waiting.
-        Assert.Equal(3, held.Count);
+        Assert.Equal(3, await PollsWaitingAfterARestart(card, held, p => p.Add(x => x.SingleSignOnProvider, SingleSignOnProviders.Pershing)));
     }
 
     [Fact]
@@ -210,22 +200,32 @@ public class CompanyAlertsTests : PortalContext
         var held = new Held();
         Intercept = request => request.RequestUri!.AbsolutePath.EndsWith("/retrievealertsummarybysubscription") ? held.Hold() : NotHeld;
         await Host.SignInAsync(PortalHost.Advisor);
-        var ticker = Render<AlertTicker>();
+        var ticker = Render<AlertTicker>(p => p.Add(x => x.SingleSignOnProviderId, SingleSignOnProviders.Pershing.Id));
         PollAtOnce(ticker.Instance, "_checkInterval");
-        ticker.Render(p => p.Add(x => x.SingleSignOnProviderId, SingleSignOnProviders.Pershing.Id));
+
+        // The Pershing loop drew its last answer and stopped; only Docupace's poll is waiting.
+        Assert.Equal(3, await PollsWaitingAfterARestart(ticker, held, p => p.Add(x => x.SingleSignOnProviderId, SingleSignOnProviders.Docupace.Id)));
+    }
+
+    /// <summary>
+    /// Lets the component's first poll answer, gives it new parameters while its second poll
+    /// waits, then lets that second poll answer: the number of polls held once that answer is drawn.
+    /// </summary>
+    private static async Task<int> PollsWaitingAfterARestart<T>(IRenderedComponent<T> cut, Held held,
+        Action<ComponentParameterCollectionBuilder<T>> parameters) where T : IComponent
+    {
         WaitUntil(() => held.Count == 1);
         held.Release(0);
         WaitUntil(() => held.Count == 2);
 
-        ticker.Render(p => p.Add(x => x.SingleSignOnProviderId, SingleSignOnProviders.Docupace.Id));
+        cut.Render(parameters);
         WaitUntil(() => held.Count == 3);
-        var renders = ticker.RenderCount;
+        var renders = cut.RenderCount;
         held.Release(1);
-        ticker.WaitForState(() => ticker.RenderCount > renders);
-        await ticker.InvokeAsync(() => { });
-
-        // The Pershing loop drew its last answer and stopped; only Docupace's poll is waiting.
-        Assert.Equal(3, held.Count);
+        cut.WaitForState(() => cut.RenderCount > renders);
+        // Lets the rest of that loop's turn run before counting.
+        await cut.InvokeAsync(() => { });
+        return held.Count;
     }
 
     private static readonly Task<HttpResponseMessage?> NotHeld = Task.FromResult<HttpResponseMessage?>(null);
