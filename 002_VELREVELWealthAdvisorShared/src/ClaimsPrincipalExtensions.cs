@@ -36,12 +36,12 @@ public static class ClaimsPrincipalExtensions {
     /// <exception cref="Exception">When the "bff:logout_url" claim is not found</exception>
     /// <returns>The url as a string</returns>
     public static string GetLogoutUrl(this ClaimsPrincipal claimsPrincipal) {
-        var userId = claimsPrincipal.FindFirst("bff:logout_url")?.Value;
-        if(userId == null){
+        var logoutUrl = claimsPrincipal.FindFirst("bff:logout_url")?.Value;
+        if(logoutUrl == null){
             throw new Exception("ClaimsPrincipal has no bff:logout_url claim");
         }
 
-        return userId;
+        return logoutUrl;
     }
 
     /// <summary>

@@ -39,17 +39,17 @@ namespace VELREVEL.WealthAdvisor.Shared.Schwab
         private static int ComputeValue(string errorCode)
         {
             if (string.IsNullOrEmpty(errorCode))
-                return 0;
+                return Normal.Value;
 
-            int value = 3;
+            int value = OtherError.Value;
             switch (errorCode)
             {
                 case UserNotFoundFaultCode:
-                    value = 1;
+                    value = EnrollmentNeeded.Value;
                     break;
                 case OneTimePasscodeFaultCode8:
                 case OneTimePasscodeFaultCode10:
-                    value = 2;
+                    value = OtpNeeded.Value;
                     break;
             }
             return value;

@@ -10,7 +10,7 @@ public class IsInternalUserService : IIsInternalUserService
     public bool IsInternalUser(ClaimsIdentity identity)
     {
         // Every claim of either role type is read.
-        var roleClaims = identity.Claims.Where(c => c.Type == "http://schemas.microsoft.com/ws/2008/06/identity/claims/role" || c.Type == "role").ToList();
+        var roleClaims = identity.Claims.Where(c => c.Type == ClaimTypes.Role || c.Type == "role").ToList();
 
         if (roleClaims.Count == 0)
         {
@@ -18,7 +18,7 @@ public class IsInternalUserService : IIsInternalUserService
         }
 
         // A value that is not a JSON array, e.g. a plain role name, is treated as a single role.
-        var roles = roleClaims.SelectMany(roleClaim => ToJson(roleClaim.Value) ?? new List<string> { roleClaim.Value });
+        var roles = roleClaims.SelectMany(roleClaim => FromJson(roleClaim.Value) ?? new List<string> { roleClaim.Value });
 
         // Comparison ignores case, so all-associates also counts as internal.
         var internalRoles = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
@@ -30,7 +30,7 @@ public class IsInternalUserService : IIsInternalUserService
         return roles.Any(r => internalRoles.Contains(r));
     }
 
-    private List<string> ToJson(string roles)
+    private List<string> FromJson(string roles)
     {
         try
         {

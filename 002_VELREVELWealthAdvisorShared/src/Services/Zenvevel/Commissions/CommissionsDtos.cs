@@ -30,7 +30,7 @@ public record CommissionsRevenueRequest
     /// Date type for the revenue calculation (e.g. 'paid_date').
     /// </summary>
     [JsonPropertyName("date_type")]
-    public string DateType { get; init; } = "paid_date";
+    public string DateType { get; init; } = RevenueDateType.PaidDate;
 }
 
 /// <summary>

@@ -16,12 +16,11 @@ public class CreateTicketDocumentDto
   public static CreateTicketDocumentDto FromCreateTicketApiResponseDocument(CreateTicketApiResponseDocument document)
   {
     // The comparison is case-sensitive and ordinal, so "True", "1" or null all become false.
-    var result = new CreateTicketDocumentDto
+    return new CreateTicketDocumentDto
     {
       Success = document.Success == "true",
       EntryId = document.EntryId,
       Filename = document.Filename
     };
-    return result;
   }
 }

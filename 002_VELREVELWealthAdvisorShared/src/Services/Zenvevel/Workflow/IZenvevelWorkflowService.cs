@@ -10,7 +10,7 @@ public interface IZenvevelWorkflowService
     Task<List<TicketDto>> GetTicketsAsync(SingleSignOnAccountDto userInfo, TicketCondition ticketCondition = TicketCondition.Open);
     Task<List<CustodianAccountDto>> GetCustodianAccountsAsync(SingleSignOnAccountDto userInfo, int accountId);
     Task<CreateTicketDto> CreateTicketAsync(SingleSignOnAccountDto userInfo, CreateTicketRequest ticketRequest);
-    Task<WorkflowDocument> GetDocumentAsync(SingleSignOnAccountDto usernameDto, int ticketId, int documentId);
+    Task<WorkflowDocument> GetDocumentAsync(SingleSignOnAccountDto userInfo, int ticketId, int documentId);
     Task<AttachDocumentDto> AttachDocumentsAsync(SingleSignOnAccountDto userInfo, AttachFormFilesDocumentRequest attachDocumentRequest);
     Task<AttachDocumentDto> AttachDocumentsAsync(SingleSignOnAccountDto userInfo, AttachBrowserFilesDocumentRequest attachDocumentRequest);
     Task<ZenvevelApiResponse<string>> AddNoteAsync(SingleSignOnAccountDto userInfo, int ticketId, string note);

@@ -124,16 +124,16 @@ public class ZenvevelWorkflowService : ZenvevelServiceBase, IZenvevelWorkflowSer
                 if(file.Length > 0)
                 {
                     await using var stream = file.OpenReadStream();
-                    var memoryStream = new byte[stream.Length];
+                    var buffer = new byte[stream.Length];
                     // Reads until the buffer is full or the stream ends, since a single read may
                     // return fewer bytes. Only bytesRead bytes are encoded. The cast to int limits
                     // a file to about 2 GB.
-                    int bytesRead = await stream.ReadAtLeastAsync(memoryStream.AsMemory(0, (int)stream.Length), (int)stream.Length, throwOnEndOfStream: false);
+                    int bytesRead = await stream.ReadAtLeastAsync(buffer.AsMemory(0, (int)stream.Length), (int)stream.Length, throwOnEndOfStream: false);
 
                     var apiFile = new AttachDocumentApiRequestFile
                     {
                         file_name = ZenvevelServices.SanitizeFileName(file.FileName),
-                        file_contents = Convert.ToBase64String(memoryStream, 0, bytesRead)
+                        file_contents = Convert.ToBase64String(buffer, 0, bytesRead)
                     };
 
                     ticket.documents.Add(apiFile);
@@ -270,8 +270,8 @@ public class ZenvevelWorkflowService : ZenvevelServiceBase, IZenvevelWorkflowSer
             HttpMethods.Get,
             new()
             {
-                { "begin_date", DateTime.Now.AddDays(-30).ToString(YyyyMmDdDateFormat) },
-                { "end_date", DateTime.Now.ToString(YyyyMmDdDateFormat) },
+                { RequestKey.BeginDate, DateTime.Now.AddDays(-30).ToString(YyyyMmDdDateFormat) },
+                { RequestKey.EndDate, DateTime.Now.ToString(YyyyMmDdDateFormat) },
                 { "page", page },
             });
         await LogTicketResponse(response, "Closed", username);
@@ -314,9 +314,9 @@ public class ZenvevelWorkflowService : ZenvevelServiceBase, IZenvevelWorkflowSer
         _logger.LogInformation("{ticketsType} tickets response for {username}: {responseString}", ticketsType, username, responseString);
     }
 
-    public async Task<WorkflowDocument> GetDocumentAsync(SingleSignOnAccountDto usernameDto, int ticketId, int documentId)
+    public async Task<WorkflowDocument> GetDocumentAsync(SingleSignOnAccountDto userInfo, int ticketId, int documentId)
     {
-        var response = await _zenvevelApiService.SendRequestAsync(usernameDto.SingleSignOnUsername, "workflow/documents", HttpMethods.Get, new()
+        var response = await _zenvevelApiService.SendRequestAsync(userInfo.SingleSignOnUsername, "workflow/documents", HttpMethods.Get, new()
         {
             { RequestKey.ReadType, RequestValue.DownloadDocument },
             { RequestKey.TicketId, ticketId },
@@ -585,7 +585,7 @@ public class ZenvevelWorkflowService : ZenvevelServiceBase, IZenvevelWorkflowSer
             // Only public notes whose type is "note added" are kept. When none remain, Notes is
             // left as it was rather than being set to an empty list.
             List<NoteDto> notes = task.Result
-                .Where(x => x is { IsPublic: TrueString, NoteType: "note added" })
+                .Where(x => x is { IsPublic: TrueString, NoteType: ZenvevelServices.NoteType.NoteAdded })
                 .ToList();
 
             if (notes.Count > 0)
