@@ -54,14 +54,14 @@ namespace VELREVEL.WealthAdvisor.Client.Components
         {
             #nullable disable
             __builder.OpenComponent<global::MudBlazor.MudStack>(0);
-            __builder.AddComponentParameter(1, "AlignItems", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<global::MudBlazor.AlignItems>>(new global::System.Nullable<global::MudBlazor.AlignItems>(global::MudBlazor.AlignItems.Center)));
-            __builder.AddComponentParameter(2, "Spacing", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(0));
-            __builder.AddComponentParameter(3, "Class", (object)"py-2");
+            __builder.AddComponentParameter(1, "AlignItems", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<global::MudBlazor.AlignItems>>(new global::System.Nullable<global::MudBlazor.AlignItems>(global::MudBlazor.AlignItems.Center)));
+            __builder.AddComponentParameter(2, "Spacing", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(0));
+            __builder.AddComponentParameter(3, "Class", "py-2");
             __builder.AddAttribute(4, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
             {
                 __builder2.OpenComponent<global::MudBlazor.MudText>(5);
-                __builder2.AddComponentParameter(6, "Typo", (object)global::MudBlazor.Typo.caption);
-                __builder2.AddComponentParameter(7, "Style", (object)"font-weight: bolder;");
+                __builder2.AddComponentParameter(6, "Typo", global::MudBlazor.Typo.caption);
+                __builder2.AddComponentParameter(7, "Style", "font-weight: bolder;");
                 __builder2.AddAttribute(8, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
                 {
                     __builder3.AddContent(9, MarketCountdownTitle);
@@ -156,8 +156,8 @@ namespace VELREVEL.WealthAdvisor.Client.Components
                     __builder2.OpenElement(68, "div");
                     __builder2.AddAttribute(69, "class", "card-deck h-100");
                     __builder2.OpenComponent<global::VELREVEL.WealthAdvisor.Client.Shared.Cards.KPICard>(70);
-                    __builder2.AddComponentParameter(71, "CardBackground", (object)global::VELREVEL.WealthAdvisor.Client.Shared.Cards.KPICard.CardType.IntegrityBlueGradient);
-                    __builder2.AddComponentParameter(72, "Title", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(Message));
+                    __builder2.AddComponentParameter(71, "CardBackground", global::VELREVEL.WealthAdvisor.Client.Shared.Cards.KPICard.CardType.IntegrityBlueGradient);
+                    __builder2.AddComponentParameter(72, "Title", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(Message));
                     __builder2.CloseComponent();
                     __builder2.CloseElement();
                 }

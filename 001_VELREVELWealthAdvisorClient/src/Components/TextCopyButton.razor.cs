@@ -22,9 +22,9 @@ namespace VELREVEL.WealthAdvisor.Client.Components
             __builder.OpenComponent<global::MudBlazor.MudButton>(0);
             // The lambda reads TextToCopy when clicked, so it copies the current parameter value
             // rather than the value at first render.
-            __builder.AddComponentParameter(1, "OnClick", (object)global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>((global::Microsoft.AspNetCore.Components.ComponentBase)this, new Func<global::System.Threading.Tasks.Task>(() => CopyTextToClipboard(TextToCopy))));
-            __builder.AddComponentParameter(2, "Variant", (object)global::MudBlazor.Variant.Filled);
-            __builder.AddComponentParameter(3, "Color", (object)global::MudBlazor.Color.Primary);
+            __builder.AddComponentParameter(1, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Func<global::System.Threading.Tasks.Task>(() => CopyTextToClipboard(TextToCopy))));
+            __builder.AddComponentParameter(2, "Variant", global::MudBlazor.Variant.Filled);
+            __builder.AddComponentParameter(3, "Color", global::MudBlazor.Color.Primary);
             __builder.AddAttribute(4, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
             {
                 __builder2.AddContent(5, "Copy");

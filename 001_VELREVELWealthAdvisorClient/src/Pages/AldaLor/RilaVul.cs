@@ -124,7 +124,7 @@ public class RilaVul : ComponentBase
             __builder2.AddAttribute(56, "b-n5sfvs3k7k");
             // This div must stay rendered while the button is reachable; if the reference were
             // never captured, the submit call would receive a default element reference.
-            __builder2.AddElementReferenceCapture(57, (global::System.Action<Microsoft.AspNetCore.Components.ElementReference>)(__value => _formElementReference = __value));
+            __builder2.AddElementReferenceCapture(57, __value => _formElementReference = __value);
             __builder2.CloseElement();
             __builder2.CloseElement();
         })));

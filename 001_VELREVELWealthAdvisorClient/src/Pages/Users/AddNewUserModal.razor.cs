@@ -27,10 +27,10 @@ public class AddNewUserModal : UserModalBase
         builder.OpenComponent<UserModalForm>(0);
         builder.AddComponentParameter(1, "Title", "Add New User");
         builder.AddComponentParameter(2, "UserModelItem", UserModelItem);
-        builder.AddComponentParameter(3, "OnValidSubmit", EventCallback.Factory.Create<GARVOLINGridRow>(this, new Func<Task>(CreateUser)));
+        builder.AddComponentParameter(3, "OnValidSubmit", EventCallback.Factory.Create<GARVOLINGridRow>(this, CreateUser));
         builder.AddComponentParameter(4, "SubmitButtonText", IsSubmittingUser ? "Adding" : "Add");
         builder.AddComponentParameter(5, "SubmitEnabled", !IsSubmittingUser);
-        builder.AddComponentParameter(6, "CloseModal", EventCallback.Factory.Create(this, new Func<Task>(CloseModal)));
+        builder.AddComponentParameter(6, "CloseModal", EventCallback.Factory.Create(this, CloseModal));
         builder.AddComponentParameter(7, "SsoAccounts", SsoAccounts);
         builder.AddComponentParameter(8, "RoleSettingItems", _roleSettingItems);
         builder.AddComponentParameter(9, "SingleSignOnProviders", SingleSignOnProviders);

@@ -185,9 +185,9 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
                 if (IsEnrollmentNeeded || IsError || IsOtpNeeded)
                 {
                     __builder.OpenComponent<TelerikWindow>(0);
-                    __builder.AddComponentParameter(1, "Modal", (object) (true));
-                    __builder.AddComponentParameter(2, "Visible", (object) (this.IsOtpNeeded));
-                    __builder.AddComponentParameter(3, "VisibleChanged", (object) (EventCallback.Factory.Create((object) this, (Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object) this, new Action<bool>((__value) => this.IsOtpNeeded = __value), this.IsOtpNeeded)))));
+                    __builder.AddComponentParameter(1, "Modal", true);
+                    __builder.AddComponentParameter(2, "Visible", this.IsOtpNeeded);
+                    __builder.AddComponentParameter(3, "VisibleChanged", EventCallback.Factory.Create(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, new Action<bool>((__value) => this.IsOtpNeeded = __value), this.IsOtpNeeded)));
                     __builder.AddAttribute(4, "WindowTitle", (RenderFragment) ((__builder2) => {
                         __builder2.AddMarkupContent(5, "<strong>Enter Symantec VIP One Time Passcode</strong>");
                     }
@@ -213,7 +213,7 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
                         __builder2.OpenElement(21, "button");
                         // Submit reruns the status lookup with the entered passcode, and the
                         // result replaces all three status flags.
-                        __builder2.AddAttribute(22, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object) this, OldRetrieveUserStatusAsync));
+                        __builder2.AddAttribute(22, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, OldRetrieveUserStatusAsync));
                         __builder2.AddAttribute(23, "class", "btn btn-primary");
                         __builder2.AddContent(24, "Submit");
                         __builder2.CloseElement();
@@ -222,7 +222,7 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
                     ));
                     __builder.AddAttribute(25, "WindowActions", (RenderFragment) ((__builder2) => {
                         __builder2.OpenComponent<WindowAction>(26);
-                        __builder2.AddComponentParameter(27, "Name", (object) ("Close"));
+                        __builder2.AddComponentParameter(27, "Name", "Close");
                         __builder2.CloseComponent();
                     }
                     ));
@@ -253,7 +253,7 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
                     __builder.OpenElement(42, "div");
                     __builder.OpenElement(43, "div");
                     __builder.OpenComponent<TelerikButton>(44);
-                    __builder.AddComponentParameter(45, "OnClick", (object) (EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object) this, OnClickEnrollNowAsync)));
+                    __builder.AddComponentParameter(45, "OnClick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, OnClickEnrollNowAsync));
                     __builder.AddAttribute(46, "ChildContent", (RenderFragment) ((__builder2) => {
                         __builder2.AddContent(47, "Enroll Now");
                     }

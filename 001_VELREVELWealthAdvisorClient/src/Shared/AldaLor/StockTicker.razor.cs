@@ -96,8 +96,8 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
             __builder.OpenComponent<global::MudBlazor.MudGrid>(0);
-            __builder.AddComponentParameter(1, "Class", (object) ("pa-2"));
-            __builder.AddComponentParameter(2, "Justify", (object) (global::MudBlazor.Justify.SpaceEvenly));
+            __builder.AddComponentParameter(1, "Class", "pa-2");
+            __builder.AddComponentParameter(2, "Justify", global::MudBlazor.Justify.SpaceEvenly);
             __builder.AddAttribute(3, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment) ((__builder2) =>
             {
                 for (int c = 0; c < Symbols.Count; c++)
@@ -108,17 +108,17 @@ namespace VELREVEL.WealthAdvisor.Client.Shared.AldaLor
                     __builder2.OpenComponent<global::MudBlazor.MudItem>(4);
                     // Columns are 12, 6 and 3 units wide, which gives one, two or four items per
                     // row.
-                    __builder2.AddComponentParameter(5, "xs", (object) (12));
-                    __builder2.AddComponentParameter(6, "sm", (object) (6));
-                    __builder2.AddComponentParameter(7, "lg", (object) (3));
-                    __builder2.AddComponentParameter(8, "Class", (object) ("d-flex justify-center align-content-center pa-0"));
-                    __builder2.AddComponentParameter(9, "Style", (object) (Separator(Symbols[i1])));
+                    __builder2.AddComponentParameter(5, "xs", 12);
+                    __builder2.AddComponentParameter(6, "sm", 6);
+                    __builder2.AddComponentParameter(7, "lg", 3);
+                    __builder2.AddComponentParameter(8, "Class", "d-flex justify-center align-content-center pa-0");
+                    __builder2.AddComponentParameter(9, "Style", Separator(Symbols[i1]));
                     __builder2.AddAttribute(10, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment) ((__builder3) =>
                     {
                         __builder3.OpenComponent<StockTickerItem>(11);
-                        __builder3.AddComponentParameter(12, "Symbol", (object) (Symbols[i1]));
-                        __builder3.AddComponentParameter(13, "Separator", (object) (NeedSeparator(Symbols[i1])));
-                        __builder3.AddComponentParameter(14, "ComponentId", (object) (i1));
+                        __builder3.AddComponentParameter(12, "Symbol", Symbols[i1]);
+                        __builder3.AddComponentParameter(13, "Separator", NeedSeparator(Symbols[i1]));
+                        __builder3.AddComponentParameter(14, "ComponentId", i1);
                         __builder3.CloseComponent();
                     }
                     ));

@@ -22,37 +22,37 @@ public class StockTickerItem : ComponentBase, IDisposable
         if (Visible)
         {
             __builder.OpenComponent<MudBlazor.MudLink>(0);
-            __builder.AddComponentParameter(1, "Href", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(this.SymbolLink));
-            __builder.AddComponentParameter(2, "Target", (object?) "_blank");
-            __builder.AddComponentParameter(3, "Underline", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(MudBlazor.Underline.None));
-            __builder.AddComponentParameter(4, "Class", (object?) "pointer-events-auto d-flex flex-grow-1");
+            __builder.AddComponentParameter(1, "Href", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(this.SymbolLink));
+            __builder.AddComponentParameter(2, "Target", "_blank");
+            __builder.AddComponentParameter(3, "Underline", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(MudBlazor.Underline.None));
+            __builder.AddComponentParameter(4, "Class", "pointer-events-auto d-flex flex-grow-1");
             __builder.AddAttribute(5, "ChildContent", (RenderFragment) (__builder2 =>
             {
                 __builder2.OpenComponent<MudBlazor.MudPaper>(6);
-                __builder2.AddComponentParameter(7, "Elevation", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(0));
-                __builder2.AddComponentParameter(8, "Class", (object?) "pa-0 align-content-center d-flex flex-grow-1");
-                __builder2.AddComponentParameter(9, "Height", (object?) "115px");
-                __builder2.AddComponentParameter(10, "MinWidth", (object?) "250px");
-                __builder2.AddComponentParameter(11, "Width", (object?) "100%");
+                __builder2.AddComponentParameter(7, "Elevation", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(0));
+                __builder2.AddComponentParameter(8, "Class", "pa-0 align-content-center d-flex flex-grow-1");
+                __builder2.AddComponentParameter(9, "Height", "115px");
+                __builder2.AddComponentParameter(10, "MinWidth", "250px");
+                __builder2.AddComponentParameter(11, "Width", "100%");
                 __builder2.AddAttribute(12, "ChildContent", (RenderFragment) (__builder3 =>
                 {
                     __builder3.OpenComponent<MudBlazor.MudStack>(13);
-                    __builder3.AddComponentParameter(14, "Spacing", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(0));
-                    __builder3.AddComponentParameter(15, "Justify", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.Justify?(MudBlazor.Justify.Center)));
-                    __builder3.AddComponentParameter(16, "AlignItems", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.AlignItems?(MudBlazor.AlignItems.Center)));
-                    __builder3.AddComponentParameter(17, "Class", (object?) "d-flex flex-grow-1");
+                    __builder3.AddComponentParameter(14, "Spacing", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(0));
+                    __builder3.AddComponentParameter(15, "Justify", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.Justify?(MudBlazor.Justify.Center)));
+                    __builder3.AddComponentParameter(16, "AlignItems", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.AlignItems?(MudBlazor.AlignItems.Center)));
+                    __builder3.AddComponentParameter(17, "Class", "d-flex flex-grow-1");
                     __builder3.AddAttribute(18, "ChildContent", (RenderFragment) (__builder4 =>
                     {
                         __builder4.OpenComponent<MudBlazor.MudStack>(19);
-                        __builder4.AddComponentParameter(20, "Row", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(true));
-                        __builder4.AddComponentParameter(21, "Justify", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.Justify?(MudBlazor.Justify.Center)));
-                        __builder4.AddComponentParameter(22, "AlignItems", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.AlignItems?(MudBlazor.AlignItems.Center)));
-                        __builder4.AddComponentParameter(23, "Class", (object?) "d-flex flex-grow-1");
+                        __builder4.AddComponentParameter(20, "Row", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(true));
+                        __builder4.AddComponentParameter(21, "Justify", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.Justify?(MudBlazor.Justify.Center)));
+                        __builder4.AddComponentParameter(22, "AlignItems", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.AlignItems?(MudBlazor.AlignItems.Center)));
+                        __builder4.AddComponentParameter(23, "Class", "d-flex flex-grow-1");
                         __builder4.AddAttribute(24, "ChildContent", (RenderFragment) (__builder5 =>
                         {
                             __builder5.OpenComponent<MudBlazor.MudText>(25);
-                            __builder5.AddComponentParameter(26, "Align", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(MudBlazor.Align.Center));
-                            __builder5.AddComponentParameter(27, "Typo", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(MudBlazor.Typo.subtitle2));
+                            __builder5.AddComponentParameter(26, "Align", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(MudBlazor.Align.Center));
+                            __builder5.AddComponentParameter(27, "Typo", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(MudBlazor.Typo.subtitle2));
                             __builder5.AddAttribute(28, "ChildContent", (RenderFragment) (__builder6 =>
                             {
                                 __builder6.AddContent(29, this.Title);
@@ -62,22 +62,22 @@ public class StockTickerItem : ComponentBase, IDisposable
                         __builder4.CloseComponent();
                         __builder4.AddMarkupContent(30, "\n                ");
                         __builder4.OpenComponent<MudBlazor.MudStack>(31);
-                        __builder4.AddComponentParameter(32, "Row", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(true));
-                        __builder4.AddComponentParameter(33, "Spacing", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(0));
-                        __builder4.AddComponentParameter(34, "Justify", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.Justify?(MudBlazor.Justify.Center)));
-                        __builder4.AddComponentParameter(35, "AlignItems", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.AlignItems?(MudBlazor.AlignItems.Center)));
-                        __builder4.AddComponentParameter(36, "Class", (object?) "d-flex flex-grow-1");
+                        __builder4.AddComponentParameter(32, "Row", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(true));
+                        __builder4.AddComponentParameter(33, "Spacing", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(0));
+                        __builder4.AddComponentParameter(34, "Justify", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.Justify?(MudBlazor.Justify.Center)));
+                        __builder4.AddComponentParameter(35, "AlignItems", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.AlignItems?(MudBlazor.AlignItems.Center)));
+                        __builder4.AddComponentParameter(36, "Class", "d-flex flex-grow-1");
                         __builder4.AddAttribute(37, "ChildContent", (RenderFragment) (__builder5 =>
                         {
                             __builder5.OpenComponent<MudBlazor.MudStack>(38);
-                            __builder5.AddComponentParameter(39, "Spacing", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(2));
-                            __builder5.AddComponentParameter(40, "Justify", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.Justify?(MudBlazor.Justify.Center)));
-                            __builder5.AddComponentParameter(41, "AlignItems", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.AlignItems?(MudBlazor.AlignItems.Center)));
+                            __builder5.AddComponentParameter(39, "Spacing", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(2));
+                            __builder5.AddComponentParameter(40, "Justify", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.Justify?(MudBlazor.Justify.Center)));
+                            __builder5.AddComponentParameter(41, "AlignItems", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.AlignItems?(MudBlazor.AlignItems.Center)));
                             __builder5.AddAttribute(42, "ChildContent", (RenderFragment) (__builder6 =>
                             {
                                 __builder6.OpenComponent<MudBlazor.MudText>(43);
-                                __builder6.AddComponentParameter(44, "Align", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(MudBlazor.Align.Center));
-                                __builder6.AddComponentParameter(45, "Style", (object?) "font-weight: bolder;");
+                                __builder6.AddComponentParameter(44, "Align", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(MudBlazor.Align.Center));
+                                __builder6.AddComponentParameter(45, "Style", "font-weight: bolder;");
                                 __builder6.AddAttribute(46, "ChildContent", (RenderFragment) (__builder7 =>
                                 {
                                     // "C2" formats with the current culture's currency symbol and
@@ -87,11 +87,11 @@ public class StockTickerItem : ComponentBase, IDisposable
                                 __builder6.CloseComponent();
                                 __builder6.AddMarkupContent(48, "\n                        ");
                                 __builder6.OpenComponent<MudBlazor.MudText>(49);
-                                __builder6.AddComponentParameter(50, "Align", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(MudBlazor.Align.Center));
-                                __builder6.AddComponentParameter(51, "Typo", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(MudBlazor.Typo.button));
+                                __builder6.AddComponentParameter(50, "Align", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(MudBlazor.Align.Center));
+                                __builder6.AddComponentParameter(51, "Typo", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(MudBlazor.Typo.button));
                                 // ChangeClass and LineColor are both set in RetrievePricing from
                                 // the sign of ActualChange.
-                                __builder6.AddComponentParameter(52, "Class", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(this.ChangeClass));
+                                __builder6.AddComponentParameter(52, "Class", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(this.ChangeClass));
                                 __builder6.AddAttribute(53, "ChildContent", (RenderFragment) (__builder7 =>
                                 {
                                     __builder7.AddContent(54, this.ActualChange.ToString("F2"));
@@ -105,9 +105,9 @@ public class StockTickerItem : ComponentBase, IDisposable
                             __builder5.CloseComponent();
                             __builder5.AddMarkupContent(58, "\n                    ");
                             __builder5.OpenComponent<MudBlazor.MudStack>(59);
-                            __builder5.AddComponentParameter(60, "Spacing", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(0));
-                            __builder5.AddComponentParameter(61, "Justify", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.Justify?(MudBlazor.Justify.Center)));
-                            __builder5.AddComponentParameter(62, "AlignItems", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.AlignItems?(MudBlazor.AlignItems.Center)));
+                            __builder5.AddComponentParameter(60, "Spacing", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(0));
+                            __builder5.AddComponentParameter(61, "Justify", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.Justify?(MudBlazor.Justify.Center)));
+                            __builder5.AddComponentParameter(62, "AlignItems", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new MudBlazor.AlignItems?(MudBlazor.AlignItems.Center)));
                             __builder5.AddAttribute(63, "ChildContent", (RenderFragment) (__builder6 =>
                             {
                                 __builder6.OpenElement(64, "div");
@@ -117,34 +117,34 @@ public class StockTickerItem : ComponentBase, IDisposable
                                 // RetrieveChartData.
                                 __builder6.AddAttribute(66, "style", "width: " + this.StockChartWidth + "; display: inline-block;");
                                 __builder6.OpenComponent<Telerik.Blazor.Components.TelerikChart>(67);
-                                __builder6.AddComponentParameter(68, "Width", (object?) "100%");
-                                __builder6.AddComponentParameter(69, "Height", (object?) "100%");
+                                __builder6.AddComponentParameter(68, "Width", "100%");
+                                __builder6.AddComponentParameter(69, "Height", "100%");
                                 // Transitions are off so the chart does not animate again on every
                                 // one-minute refresh.
-                                __builder6.AddComponentParameter(70, "Transitions", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
-                                __builder6.AddComponentParameter(71, "RenderAs", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new Telerik.Blazor.RenderingMode?(Telerik.Blazor.RenderingMode.Svg)));
+                                __builder6.AddComponentParameter(70, "Transitions", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
+                                __builder6.AddComponentParameter(71, "RenderAs", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new Telerik.Blazor.RenderingMode?(Telerik.Blazor.RenderingMode.Svg)));
                                 __builder6.AddAttribute(72, "ChildContent", (RenderFragment) (__builder7 =>
                                 {
                                     __builder7.OpenComponent<Telerik.Blazor.Components.ChartSeriesItems>(73);
                                     __builder7.AddAttribute(74, "ChildContent", (RenderFragment) (__builder8 =>
                                     {
                                         __builder8.OpenComponent<Telerik.Blazor.Components.ChartSeries>(75);
-                                        __builder8.AddComponentParameter(76, "Type", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new Telerik.Blazor.ChartSeriesType?(Telerik.Blazor.ChartSeriesType.Line)));
-                                        __builder8.AddComponentParameter(77, "Name", (object?) "");
+                                        __builder8.AddComponentParameter(76, "Type", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new Telerik.Blazor.ChartSeriesType?(Telerik.Blazor.ChartSeriesType.Line)));
+                                        __builder8.AddComponentParameter(77, "Name", "");
                                         // This is the same list instance every time.
                                         // RetrieveChartData clears and refills it in place rather
                                         // than replacing it.
-                                        __builder8.AddComponentParameter(78, "Data", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(this.Data));
-                                        __builder8.AddComponentParameter(79, "Color", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(this.LineColor));
+                                        __builder8.AddComponentParameter(78, "Data", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(this.Data));
+                                        __builder8.AddComponentParameter(79, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(this.LineColor));
                                         __builder8.AddAttribute(80, "ChildContent", (RenderFragment) (__builder9 =>
                                         {
                                             __builder9.OpenComponent<Telerik.Blazor.Components.ChartSeriesMarkers>(81);
-                                            __builder9.AddComponentParameter(82, "Visible", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
+                                            __builder9.AddComponentParameter(82, "Visible", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
                                             __builder9.CloseComponent();
                                             __builder9.AddMarkupContent(83, "\n                                        ");
                                             __builder9.OpenComponent<Telerik.Blazor.Components.ChartSeriesLabels>(84);
-                                            __builder9.AddComponentParameter(85, "Visible", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
-                                            __builder9.AddComponentParameter(86, "Background", (object?) "transparent");
+                                            __builder9.AddComponentParameter(85, "Visible", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
+                                            __builder9.AddComponentParameter(86, "Background", "transparent");
                                             __builder9.CloseComponent();
                                         }));
                                         __builder8.CloseComponent();
@@ -156,11 +156,11 @@ public class StockTickerItem : ComponentBase, IDisposable
                                     __builder7.AddAttribute(89, "ChildContent", (RenderFragment) (__builder8 =>
                                     {
                                         __builder8.OpenComponent<Telerik.Blazor.Components.ChartCategoryAxis>(90);
-                                        __builder8.AddComponentParameter(91, "Visible", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
+                                        __builder8.AddComponentParameter(91, "Visible", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
                                         __builder8.AddAttribute(92, "ChildContent", (RenderFragment) (__builder9 =>
                                         {
                                             __builder9.OpenComponent<Telerik.Blazor.Components.ChartCategoryAxisMajorGridLines>(93);
-                                            __builder9.AddComponentParameter(94, "Visible", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
+                                            __builder9.AddComponentParameter(94, "Visible", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
                                             __builder9.CloseComponent();
                                         }));
                                         __builder8.CloseComponent();
@@ -172,11 +172,11 @@ public class StockTickerItem : ComponentBase, IDisposable
                                     __builder7.AddAttribute(97, "ChildContent", (RenderFragment) (__builder8 =>
                                     {
                                         __builder8.OpenComponent<Telerik.Blazor.Components.ChartValueAxis>(98);
-                                        __builder8.AddComponentParameter(99, "Visible", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
+                                        __builder8.AddComponentParameter(99, "Visible", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
                                         __builder8.AddAttribute(100, "ChildContent", (RenderFragment) (__builder9 =>
                                         {
                                             __builder9.OpenComponent<Telerik.Blazor.Components.ChartValueAxisMajorGridLines>(101);
-                                            __builder9.AddComponentParameter(102, "Visible", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
+                                            __builder9.AddComponentParameter(102, "Visible", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
                                             __builder9.CloseComponent();
                                         }));
                                         __builder8.CloseComponent();
@@ -185,11 +185,11 @@ public class StockTickerItem : ComponentBase, IDisposable
                                     __builder7.CloseComponent();
                                     __builder7.AddMarkupContent(103, "\n                                ");
                                     __builder7.OpenComponent<Telerik.Blazor.Components.ChartTitle>(104);
-                                    __builder7.AddComponentParameter(105, "Visible", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
+                                    __builder7.AddComponentParameter(105, "Visible", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
                                     __builder7.CloseComponent();
                                     __builder7.AddMarkupContent(106, "\n                                ");
                                     __builder7.OpenComponent<Telerik.Blazor.Components.ChartLegend>(107);
-                                    __builder7.AddComponentParameter(108, "Visible", (object?) global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
+                                    __builder7.AddComponentParameter(108, "Visible", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(new bool?(false)));
                                     __builder7.CloseComponent();
                                 }))
                                 ;
@@ -216,8 +216,8 @@ public class StockTickerItem : ComponentBase, IDisposable
             // The placeholder uses the card's height so swapping it for the real card does not
             // move neighbouring items.
             __builder.OpenComponent<SkeletonRectangleRounded>(109);
-            __builder.AddComponentParameter(110, "Width", (object?) "100%");
-            __builder.AddComponentParameter(111, "Height", (object?) "115px");
+            __builder.AddComponentParameter(110, "Width", "100%");
+            __builder.AddComponentParameter(111, "Height", "115px");
             __builder.CloseComponent();
         }
     }

@@ -15,10 +15,10 @@ public class GenericAlertCount : ComponentBase
         builder.AddAttribute(1, "ChildContent", (RenderFragment)((builder2) =>
         {
             builder2.OpenComponent<MudBlazor.MudText>(2);
-            builder2.AddComponentParameter(3, "Align", (object)MudBlazor.Align.Center);
-            builder2.AddComponentParameter(4, "Typo", (object)MudBlazor.Typo.h5);
-            builder2.AddComponentParameter(5, "Color", (object)MudBlazor.Color.Secondary);
-            builder2.AddComponentParameter(6, "Style", (object)"width: 100%;");
+            builder2.AddComponentParameter(3, "Align", MudBlazor.Align.Center);
+            builder2.AddComponentParameter(4, "Typo", MudBlazor.Typo.h5);
+            builder2.AddComponentParameter(5, "Color", MudBlazor.Color.Secondary);
+            builder2.AddComponentParameter(6, "Style", "width: 100%;");
             builder2.AddAttribute(7, "ChildContent", (RenderFragment)((builder3) =>
             {
                 {
@@ -28,9 +28,9 @@ public class GenericAlertCount : ComponentBase
             builder2.CloseComponent();
             builder2.AddMarkupContent(9, "\n    ");
             builder2.OpenComponent<MudBlazor.MudText>(10);
-            builder2.AddComponentParameter(11, "Align", (object)MudBlazor.Align.Center);
-            builder2.AddComponentParameter(12, "Color", (object)MudBlazor.Color.Secondary);
-            builder2.AddComponentParameter(13, "Style", (object)"width: 100%;");
+            builder2.AddComponentParameter(11, "Align", MudBlazor.Align.Center);
+            builder2.AddComponentParameter(12, "Color", MudBlazor.Color.Secondary);
+            builder2.AddComponentParameter(13, "Style", "width: 100%;");
             builder2.AddAttribute(14, "ChildContent", (RenderFragment)((builder3) =>
             {
                 {
