@@ -21,12 +21,12 @@ namespace VELREVEL.WealthAdvisor.Client.Components
             // Each call creates a new source; an earlier call still waiting then never completes.
             tcs = new TaskCompletionSource<bool>();
 
-            var docReturn = await tcs.Task;
+            var confirmed = await tcs.Task;
 
             confirmDialogVisible = false;
             StateHasChanged();
 
-            return docReturn;
+            return confirmed;
         }
 
         void YesHandler()

@@ -18,28 +18,21 @@ public class FmpService : IFmpService
 
     public async Task<FmpMarketCountdown?> RetrieveNextMarketEvent()
     {
-        var result = await _httpClient.GetFromJsonAsync<FmpMarketCountdown>(
+        return await _httpClient.GetFromJsonAsync<FmpMarketCountdown>(
             "retrievenextmarketevent");
-        return result;
     }
 
     public async Task<List<FmpQuoteFull>?> RetrieveQuoteFull(IEnumerable<string> symbol)
     {
         // Multiple symbols become repeated Symbol parameters, e.g. "Symbol=A&Symbol=B".
         var queryString = ParameterizeSymbols(symbol);
-        var result =
-            await _httpClient.GetFromJsonAsync<List<FmpQuoteFull>>($"retrievequotefull?{queryString}");
-
-        return result;
+        return await _httpClient.GetFromJsonAsync<List<FmpQuoteFull>>($"retrievequotefull?{queryString}");
     }
     
     public async Task<List<double>?> RetrieveChartData(string symbol)
     {
-        var result =
-            await _httpClient.GetFromJsonAsync<List<double>>(
+        return await _httpClient.GetFromJsonAsync<List<double>>(
                 $"retrievechartdata?Symbol={WebUtility.UrlEncode(symbol)}");
-        
-        return result;
     }
     
     /// <summary>

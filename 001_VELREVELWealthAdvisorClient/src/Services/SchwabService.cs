@@ -16,7 +16,6 @@ public class SchwabService : ISchwabService
     {
         // The relative path resolves against the injected client's base address. Returns null when
         // the response body is JSON null.
-        var enrollmentPage = await _httpClient.GetFromJsonAsync<SchwabEnrollmentDTO>($"retrieveenrollmentpage");
-        return enrollmentPage;
+        return await _httpClient.GetFromJsonAsync<SchwabEnrollmentDTO>("retrieveenrollmentpage");
     }
 }

@@ -285,8 +285,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.Dashboard
             _formDocuments = await fetchFormDocumentTask;            
 
             // Awaited right away, so the alert request does not overlap with the other calls.
-            var updateAlertMessageTask = UpdateAlertMessage();
-            await updateAlertMessageTask;
+            await UpdateAlertMessage();
 
             // Every alert provider that the user holds an SSO account with
             // is kept, and the account's username is not checked. If the user holds no SSO

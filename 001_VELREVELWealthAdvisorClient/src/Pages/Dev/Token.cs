@@ -107,10 +107,8 @@ public class Token : ComponentBase
 	/// </summary>
 	protected override async System.Threading.Tasks.Task OnInitializedAsync()
 	{
-		TokenWrapper? tokenWrapper = await HttpClientJsonExtensions.GetFromJsonAsync<TokenWrapper>(this.Http, "api/dev/token", default(System.Threading.CancellationToken));
-		this._token = tokenWrapper;
-		SecureViewModel? secureViewModel = await HttpClientJsonExtensions.GetFromJsonAsync<SecureViewModel>(this.Http, "api/dev/debug", default(System.Threading.CancellationToken));
-		this._debug = secureViewModel;
+		this._token = await this.Http.GetFromJsonAsync<TokenWrapper>("api/dev/token");
+		this._debug = await this.Http.GetFromJsonAsync<SecureViewModel>("api/dev/debug");
 		this._loaded = true;
 	}
 }

@@ -203,14 +203,12 @@ public class ClientZenvevelService : IClientZenvevelService
         }
         catch (Exception e)
         {
-            var errorReturnedToClient = new CreateTicketDto
+            return new CreateTicketDto
             {
                 Success = false,
                 Message = e.Message,
                 TicketId = "-1"
             };
-
-            return errorReturnedToClient;
         }
     }
 
@@ -471,8 +469,7 @@ public class ClientZenvevelService : IClientZenvevelService
         var response = await this.httpClient.GetAsync("user/info");
         response.EnsureSuccessStatusCode();
 
-        var singleSignOnAccountDto = await response.Content.ReadFromJsonAsync<SingleSignOnAccountDto>();
-        return singleSignOnAccountDto;
+        return await response.Content.ReadFromJsonAsync<SingleSignOnAccountDto>();
     }
 
     private async Task<bool> IsClientRequestEnabled()

@@ -44,8 +44,6 @@ public class SessionService : ISessionService
 	{
 		var claimsPrincipal = await _authenticationStateProvider.GetAuthenticationStateAsync().GetClaimsPrincipalAsync();
 
-		var logoutUrl = claimsPrincipal.GetLogoutUrl();
-
-		return logoutUrl;
+		return claimsPrincipal.GetLogoutUrl();
 	}
 }

@@ -24,7 +24,7 @@ public class NavMenu : ComponentBase
             // page.
             __builder2.AddComponentParameter(6, "LinkUrl", "");
             __builder2.AddComponentParameter(7, "LinkText", "Dashboard");
-            __builder2.AddComponentParameter(8, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>("iw-dashboard-icon"));
+            __builder2.AddComponentParameter(8, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(IwNavIconName.Dashboard));
             // NavLinkMatch.All is needed for the root link. With prefix matching, every route
             // would start with the base path and the Dashboard entry would stay highlighted
             // everywhere.

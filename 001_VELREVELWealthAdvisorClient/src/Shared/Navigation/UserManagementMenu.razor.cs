@@ -14,7 +14,7 @@ public class UserManagementMenu : ComponentBase
         __builder.AddComponentParameter(1, "LinkText", "User Management");
         __builder.AddComponentParameter(2, "LinkUrl", "users/user-management");
         __builder.AddComponentParameter(3, "Icon", "user-management-icon");
-        __builder.AddComponentParameter(4, "IconClassNames", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>("iw-icon"));
+        __builder.AddComponentParameter(4, "IconClassNames", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(NavMenuContentService.IconClassNames));
         __builder.CloseComponent();
     }
 }

@@ -55,8 +55,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Documents
         /// </summary>
         private async Task SetFilter(FormTreeItemDto item)
         {
-            var c = ZenvevelDocumentService.GetFilterCriteria(item, Documents);
-            await SetFilterValues.InvokeAsync(c);
+            await SetFilterValues.InvokeAsync(ZenvevelDocumentService.GetFilterCriteria(item, Documents));
         }
 
         /// <summary>

@@ -509,8 +509,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.ServiceRequest
                 // disabled in the markup.
                 if (_requestModel.ClientId.HasValue)
                 {
-                    var accountList = await ClientZenvevelService.RetrieveWorkflowCustodianAccounts(_requestModel.ClientId.Value);
-                    _custodianAccountList = accountList;
+                    _custodianAccountList = await ClientZenvevelService.RetrieveWorkflowCustodianAccounts(_requestModel.ClientId.Value);
                 }
             }
         }

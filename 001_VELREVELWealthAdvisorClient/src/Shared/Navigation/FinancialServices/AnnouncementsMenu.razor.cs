@@ -65,15 +65,10 @@ public class AnnouncementsMenu : ComponentBase
     {
         // The flag check runs first. The user lookup and role check still run even when the flag
         // is off.
-        var isFeatureFlagEnabled = await FeatureFlagService.IsEnabledAsync("GARVOLIN-577-Announcements");
-
-        _shouldShowAnnouncements = isFeatureFlagEnabled;
+        _shouldShowAnnouncements = await FeatureFlagService.IsEnabledAsync("GARVOLIN-577-Announcements");
 
         var userAccount = await UserProvider.GetCurrentUser();
 
-        // This variable is reused to hold the super admin role result, not a flag value.
-        isFeatureFlagEnabled = await RolesService.IsUserInBbSuperAdminRole(userAccount.UserId.ToString());
-
-        _isBbSuperAdmin = isFeatureFlagEnabled;
+        _isBbSuperAdmin = await RolesService.IsUserInBbSuperAdminRole(userAccount.UserId.ToString());
     }
 }
