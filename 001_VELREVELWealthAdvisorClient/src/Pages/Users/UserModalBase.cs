@@ -75,7 +75,7 @@ public abstract class UserModalBase : ComponentBase
         if (!await HttpFeatureFlagService.IsEnabledAsync("GARVOLIN-371-Fidelity-Sso"))
         {
             // Remove the Fidelity SSO provider from the list of providers, unless the FF is on
-            singleSignOnProviders.Remove(singleSignOnProviders.Single(x => x.Id == Guid.Parse("2782f1b8-f727-443e-968c-8155c77be7e3")));
+            singleSignOnProviders.Remove(singleSignOnProviders.Single(x => x.Id == Guid.Parse(SingleSignOnProviderIds.Fidelity)));
         }
 
         SingleSignOnProviders = singleSignOnProviders;

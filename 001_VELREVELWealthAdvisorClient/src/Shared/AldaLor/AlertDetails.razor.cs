@@ -141,17 +141,17 @@ public class AlertDetails : ComponentBase
             {
                 // Only these three provider ids have a grid; any other provider renders nothing
                 // here, but still returns before the hint.
-                case "6a5f108f-6ac5-416e-b542-8c8a27da1ac8":
+                case SingleSignOnProviderIds.Schwab:
                     builder.OpenComponent<SchwabAlertDetailsGrid>(24);
                     builder.AddComponentParameter(25, "AlertSubscriptionType", CurrentSubscription);
                     builder.CloseComponent();
                     break;
-                case "065fd5f8-2861-4ede-8528-ba47185ded1d":
+                case SingleSignOnProviderIds.Docupace:
                     builder.OpenComponent<DocupaceAlertDetailsGrid>(26);
                     builder.AddComponentParameter(27, "AlertSubscriptionType", CurrentSubscription);
                     builder.CloseComponent();
                     break;
-                case "f282c1b4-a10c-47c2-9108-3127dc157943":
+                case SingleSignOnProviderIds.Pershing:
                     builder.OpenComponent<PershingAlertDetailsGrid>(28);
                     builder.AddComponentParameter(29, "AlertSubscriptionType", CurrentSubscription);
                     builder.CloseComponent();

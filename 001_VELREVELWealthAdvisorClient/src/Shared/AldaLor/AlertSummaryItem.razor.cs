@@ -1,7 +1,9 @@
 using VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Alerts.Zenvevel;
+using VELREVEL.WealthAdvisor.Client.Models;
 using VELREVEL.WealthAdvisor.Client.Pages.Dashboard.CompanyAlerts;
 using VELREVEL.WealthAdvisor.Client.Services;
 using VELREVEL.WealthAdvisor.Client.Services.Schwab;
+using VELREVEL.WealthAdvisor.Client.Shared.Constants;
 using VELREVEL.WealthAdvisor.Shared;
 using VELREVEL.WealthAdvisor.Shared.Alerts;
 using VELREVEL.WealthAdvisor.Shared.Schwab;
@@ -38,10 +40,10 @@ public class AlertSummaryItem : ComponentBase, IDisposable
     /// buttons both use this path.
     /// </summary>
     private readonly string _openTabPath =
-        $"{"/bifsworkflow"}?tab={GarvolinWorkflowActiveTab.Open}";
+        $"{PageConstants.GarvolinWorkflow}?tab={GarvolinWorkflowActiveTab.Open}";
 
     private readonly string _closedTabPath =
-        $"{"/bifsworkflow"}?tab={GarvolinWorkflowActiveTab.Closed}";
+        $"{PageConstants.GarvolinWorkflow}?tab={GarvolinWorkflowActiveTab.Closed}";
 
     private const string NeedsAttentionTooltip = "This count represents the number of note replies in the last 10 business days.";
 
@@ -130,7 +132,7 @@ public class AlertSummaryItem : ComponentBase, IDisposable
     {
         builder.OpenElement(0, "style");
         builder.AddMarkupContent(1, "\n    .alertsummaryitemaccent {\n        background-color: ");
-        builder.AddContent(2, "#051d43");
+        builder.AddContent(2, GarvolinClientConfiguration.AccentColor);
         builder.AddMarkupContent(3, ";\n    }\n");
         builder.CloseElement();
 
@@ -431,16 +433,16 @@ public class AlertSummaryItem : ComponentBase, IDisposable
         if (!_hasInitialLoad) return;
         switch (SingleSignOnProvider.Id.ToString())
         {
-            case "6a5f108f-6ac5-416e-b542-8c8a27da1ac8":
+            case SingleSignOnProviderIds.Schwab:
                 await HandleSchwabOnClick();
                 break;
-            case "9c911e3b-929a-421e-a02c-3c6820df881b":
+            case SingleSignOnProviderIds.Zenvevel:
                 NavigationManager.NavigateTo("/bifsworkflow");
                 break;
             default:
                 // Spaces are stripped before escaping, so a provider named "North Bank" navigates
                 // to "/alertdetails/NorthBank".
-                NavigationManager.NavigateTo($"{"/alertdetails/"}{Uri.EscapeDataString(SingleSignOnProvider.Name.Replace(" ", ""))}");
+                NavigationManager.NavigateTo($"{PageConstants.AlertDetails}/{Uri.EscapeDataString(SingleSignOnProvider.Name.Replace(" ", ""))}");
                 break;
         }
     }
@@ -461,7 +463,7 @@ public class AlertSummaryItem : ComponentBase, IDisposable
         }
         else
         {
-            NavigationManager.NavigateTo($"{"/alertdetails/"}{Uri.EscapeDataString(SingleSignOnProvider.Name.Replace(" ", ""))}");
+            NavigationManager.NavigateTo($"{PageConstants.AlertDetails}/{Uri.EscapeDataString(SingleSignOnProvider.Name.Replace(" ", ""))}");
         }
     }
 
@@ -624,8 +626,8 @@ public class AlertSummaryItem : ComponentBase, IDisposable
     {
         return SingleSignOnProvider.Id.ToString() switch
         {
-            "065fd5f8-2861-4ede-8528-ba47185ded1d" => "New Accounts",
-            "9c911e3b-929a-421e-a02c-3c6820df881b" => "Service Requests",
+            SingleSignOnProviderIds.Docupace => "New Accounts",
+            SingleSignOnProviderIds.Zenvevel => "Service Requests",
             _ => SingleSignOnProvider.Name,
         };
     }

@@ -2,6 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using VELREVEL.WealthAdvisor.Shared.Alerts;
 using VELREVEL.WealthAdvisor.Shared.Docupace;
 using VELREVEL.WealthAdvisor.Shared.Schwab;
+using VELREVEL.WealthAdvisor.Shared.SingleSignOn;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
@@ -147,9 +148,9 @@ public class AlertTicker : ComponentBase, IDisposable
     // they are.
     var alertSubscriptions = SingleSignOnProviderId.ToString() switch
     {
-      "065fd5f8-2861-4ede-8528-ba47185ded1d" => _docupaceSubscriptions,
-      "f282c1b4-a10c-47c2-9108-3127dc157943" => _pershingSubscriptions,
-      "6a5f108f-6ac5-416e-b542-8c8a27da1ac8" => Env.IsProduction()
+      SingleSignOnProviderIds.Docupace => _docupaceSubscriptions,
+      SingleSignOnProviderIds.Pershing => _pershingSubscriptions,
+      SingleSignOnProviderIds.Schwab => Env.IsProduction()
         ? _schwabSubscriptions
         : _schwabSubscriptions.Concat([nameof(SchwabAlertSubscription.MarketingDistribution)]).ToArray(),
       _ => null

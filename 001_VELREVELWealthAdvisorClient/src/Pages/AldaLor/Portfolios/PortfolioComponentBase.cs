@@ -29,7 +29,7 @@ public abstract class PortfolioComponentBase : ComponentBase
     /// </summary>
     protected List<FormDocument> GetDocuments(string documentSubcategory)
     {
-        return ZenvevelDocumentService.GetDocumentsByCategory(_formTreeItems, "Product Sheets", documentSubcategory)
+        return ZenvevelDocumentService.GetDocumentsByCategory(_formTreeItems, Constants.ProductSheets, documentSubcategory)
             .OrderBy(d => d.Title)
             .ToList();
     }

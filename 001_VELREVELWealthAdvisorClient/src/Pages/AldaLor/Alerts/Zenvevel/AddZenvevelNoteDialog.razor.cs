@@ -159,7 +159,7 @@ public class AddZenvevelNoteDialog : ComponentBase
             _isSubmitting = true;
             if (_files.Any())
             {
-                Snackbar.Configuration.PositionClass = "mud-snackbar-location-top-center";
+                Snackbar.Configuration.PositionClass = Defaults.Classes.Position.TopCenter;
                 var result = await ClientZenvevelService.AttachDocumentsAsync(TicketId, _files);
                 _attachedDocs.AddRange(result.Documents ?? new List<AttachDocumentItemDto>());
                 _files.Clear();

@@ -152,7 +152,7 @@ public class GarvolinWorkflow : ComponentBase
         {
             { nameof(AddZenvevelDocumentDialog.TicketId), ticketId }
         };
-        var ret = await DialogService.ShowAsync<AddZenvevelDocumentDialog>("Add Documents", parameters, new DialogOptions()
+        var ret = await DialogService.ShowAsync<AddZenvevelDocumentDialog>(AddZenvevelDocumentDialog.DialogTitle, parameters, new DialogOptions()
         {
             MaxWidth = MaxWidth.Small, FullWidth = true, BackdropClick = false, CloseOnEscapeKey = true
         });

@@ -36,7 +36,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Portfolios.SoldeNia
             var formTree = await retrieveFormTask;
             // Only documents in the "Product Sheets" and "Illustrations" categories appear in the
             // grid; the list starts empty so the grid renders nothing until this finishes.
-            _documents   = ZenvevelDocumentService.GetDocumentsByCategory(formTree, "Product Sheets", "Illustrations");
+            _documents   = ZenvevelDocumentService.GetDocumentsByCategory(formTree, Constants.ProductSheets, "Illustrations");
         }
         
         private async Task HandleOpenAccountClick()

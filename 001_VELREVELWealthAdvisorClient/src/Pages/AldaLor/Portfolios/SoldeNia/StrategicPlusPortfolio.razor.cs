@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using VELREVEL.WealthAdvisor.Client.Services.Zenvevel.Documents;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
@@ -16,11 +15,11 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Portfolios.SoldeNia
             builder.OpenComponent<PortfolioPageComponent>(0);
             builder.AddComponentParameter(1, "HeaderText", Title);
             builder.AddComponentParameter(2, "DocumentSubcategory", Name);
-            builder.AddComponentParameter(3, "HeaderImage", "BB_SoldeNia_Hero_2.jpg");
+            builder.AddComponentParameter(3, "HeaderImage", Image.Hero);
             builder.AddComponentParameter(4, "HeaderImagePosition", ObjectPosition.Center);
-            builder.AddComponentParameter(5, "TileImage", "BB_SoldeNia_Tile-Side_2.jpg");
+            builder.AddComponentParameter(5, "TileImage", Image.Tile);
             builder.AddComponentParameter(6, "LinkCardItems", StrategicPlusBase.LinkCardItems);
-            builder.AddComponentParameter(7, "Documents", (List<FormDocument>)this.Documents);
+            builder.AddComponentParameter(7, "Documents", this.Documents);
             builder.AddAttribute(8, "ChildContent", (RenderFragment)(page =>
             {
                 // AddHeading takes four numbers and AddParagraph takes three. Each next call

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using VELREVEL.WealthAdvisor.Client.Services.Zenvevel.Documents;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
@@ -17,11 +16,11 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Portfolios.SoldeNia
             builder.OpenComponent<PortfolioPageComponent>(0);
             builder.AddComponentParameter(1, "HeaderText", Title);
             builder.AddComponentParameter(2, "DocumentSubcategory", Name);
-            builder.AddComponentParameter(3, "HeaderImage", "BB_SoldeNia_Hero_3.jpg");
+            builder.AddComponentParameter(3, "HeaderImage", Image.Hero);
             builder.AddComponentParameter(4, "HeaderImagePosition", ObjectPosition.Center);
-            builder.AddComponentParameter(5, "TileImage", "BB_SoldeNia_Tile-Side_3.jpg");
+            builder.AddComponentParameter(5, "TileImage", Image.Tile);
             builder.AddComponentParameter(6, "LinkCardItems", TacticalBase.LinkCardItems);
-            builder.AddComponentParameter(7, "Documents", (List<FormDocument>)this.Documents);
+            builder.AddComponentParameter(7, "Documents", this.Documents);
             builder.AddAttribute(8, "ChildContent", (RenderFragment)(page =>
             {
                 // Each start number clears the block before it. AddHeading uses four numbers and

@@ -18,8 +18,8 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Portfolios.WealthSolutions
             // renumbering.
             builder.OpenComponent<PortfolioPageComponent>(0);
             builder.AddComponentParameter(1, "DocumentSubcategory", Name);
-            builder.AddComponentParameter(2, "HeaderImage", "BB_Wealth-Solutions_Hero_img-2.jpg");
-            builder.AddComponentParameter(3, "TileImage", "BB_Wealth-Solutions_Tile-Side_img-2.png");
+            builder.AddComponentParameter(2, "HeaderImage", Image.Hero);
+            builder.AddComponentParameter(3, "TileImage", Image.Tile);
             builder.AddComponentParameter(4, "LinkCardItems", LinkCardItems);
             builder.AddComponentParameter(5, "Documents", Documents);
             // Everything added inside this fragment becomes the body of PortfolioPageComponent,
