@@ -12,11 +12,11 @@ public class SingleSignOnProvider {
 /// </summary>
 public static class SingleSignOnProviders{
     /// <summary>
-    /// Ids are parsed during type initialization, so a malformed literal would fail the first
+    /// Ids are parsed during type initialization, so a malformed id would fail the first
     /// access to any member of this class.
     /// </summary>
     public static SingleSignOnProvider Schwab = new() { 
-        Id = Guid.Parse("6a5f108f-6ac5-416e-b542-8c8a27da1ac8"), 
+        Id = Guid.Parse(SingleSignOnProviderIds.Schwab), 
         Name = "Schwab",
         SortOrder = 1
     };
@@ -25,50 +25,50 @@ public static class SingleSignOnProviders{
     /// Only Pershing sets HasRepCodes; the rest keep the false default.
     /// </summary>
     public static SingleSignOnProvider Pershing = new() { 
-        Id = Guid.Parse("f282c1b4-a10c-47c2-9108-3127dc157943"), 
+        Id = Guid.Parse(SingleSignOnProviderIds.Pershing), 
         Name = "Pershing",
         HasRepCodes = true,
         SortOrder = 2
      };
     
     public static SingleSignOnProvider Zenvevel = new() { 
-        Id = Guid.Parse("9c911e3b-929a-421e-a02c-3c6820df881b"), 
+        Id = Guid.Parse(SingleSignOnProviderIds.Zenvevel), 
         Name = "Zenvevel",
         SortOrder = 3
      };
     
     public static SingleSignOnProvider Docupace = new() { 
-        Id = Guid.Parse("065fd5f8-2861-4ede-8528-ba47185ded1d"), 
+        Id = Guid.Parse(SingleSignOnProviderIds.Docupace), 
         Name = "Docupace",
         SortOrder = 4
     };
     
     public static SingleSignOnProvider RedOak = new() { 
-        Id = Guid.Parse("c6b359fd-6a18-4650-8d99-ed14c9c3d4e4"), 
+        Id = Guid.Parse(SingleSignOnProviderIds.RedOak), 
         Name = "Red Oak",
         SortOrder = 5
     };
 
     public static SingleSignOnProvider QuestCe = new() {
-        Id = Guid.Parse( "52dbbc97-274c-49c4-9c27-98cf3db9fc49"), 
+        Id = Guid.Parse(SingleSignOnProviderIds.QuestCe), 
         Name = "Quest CE",
         SortOrder = 6
      };
 
     public static SingleSignOnProvider BlackDiamond = new() { 
-        Id = Guid.Parse("a0120745-5733-422d-a84a-9387bdfaad17"), 
+        Id = Guid.Parse(SingleSignOnProviderIds.BlackDiamond), 
         Name = "BlackDiamond",
         SortOrder = 7
     };
     
     public static SingleSignOnProvider Wove = new() { 
-        Id = Guid.Parse("f92d1dc2-dc6d-4830-b000-75e85c8729e4"), 
+        Id = Guid.Parse(SingleSignOnProviderIds.Wove), 
         Name = "WOVE",
         SortOrder = 8
     };
     
     public static readonly SingleSignOnProvider Fidelity = new() { 
-        Id = Guid.Parse("2782f1b8-f727-443e-968c-8155c77be7e3"), 
+        Id = Guid.Parse(SingleSignOnProviderIds.Fidelity), 
         Name = "Fidelity",
         SortOrder = 9
     };
