@@ -58,8 +58,8 @@ public class CommissionStatementUrl : ComponentBase
         builder.AddComponentParameter(10, "Spacing", 4);
         builder.AddComponentParameter(11, "Class", "pb-1");
         builder.AddComponentParameter(12, "Row", true);
-        builder.AddComponentParameter(13, "Justify", (Justify?)Justify.FlexStart);
-        builder.AddComponentParameter(14, "AlignItems", (AlignItems?)AlignItems.Center);
+        builder.AddComponentParameter(13, "Justify", Justify.FlexStart);
+        builder.AddComponentParameter(14, "AlignItems", AlignItems.Center);
         builder.AddAttribute(15, "ChildContent", (RenderFragment)BuildCardContent);
         builder.CloseComponent();
     }
@@ -77,7 +77,7 @@ public class CommissionStatementUrl : ComponentBase
 
         builder.OpenComponent<MudStack>(21);
         builder.AddComponentParameter(22, "Spacing", 1);
-        builder.AddComponentParameter(23, "AlignItems", (AlignItems?)AlignItems.Start);
+        builder.AddComponentParameter(23, "AlignItems", AlignItems.Start);
         builder.AddAttribute(24, "ChildContent", (RenderFragment)BuildTextContent);
         builder.CloseComponent();
         // Numbers 25–35 belong to BuildTextContent, so the numbering resumes at 36 and every

@@ -22,8 +22,8 @@ public class CommissionUnavailable : ComponentBase
         builder.OpenComponent<MudStack>(0);
         builder.AddComponentParameter(1, "Row", true);
         builder.AddComponentParameter(2, "Spacing", 4);
-        builder.AddComponentParameter(3, "Justify", (Justify?)Justify.FlexStart);
-        builder.AddComponentParameter(4, "AlignItems", (AlignItems?)AlignItems.Center);
+        builder.AddComponentParameter(3, "Justify", Justify.FlexStart);
+        builder.AddComponentParameter(4, "AlignItems", AlignItems.Center);
         builder.AddAttribute(5, "ChildContent", (RenderFragment)BuildContent);
         builder.CloseComponent();
     }

@@ -64,7 +64,7 @@ public class GARVOLINUserManagementPage : ComponentBase
     {
         builder.AddMarkupContent(0, PageStyles);
         builder.OpenComponent<BIAuthorizeView>(1);
-        builder.AddComponentParameter(2, "RequiredPermission", (PermissionType?)PermissionType.UserManagement);
+        builder.AddComponentParameter(2, "RequiredPermission", PermissionType.UserManagement);
         builder.AddAttribute(3, "Authorized", (RenderFragment<AuthenticationState>)(context => BuildAuthorizedContent));
         builder.AddAttribute(41, "NotAuthorized", (RenderFragment<AuthenticationState>)(context => content =>
             content.AddMarkupContent(42, "<p>I'm sorry, you are not authorized to view this page.</p>")));

@@ -164,8 +164,8 @@ public class AlertDetails : ComponentBase
         RenderFragment hintContent = BuildHintContent;
 
         builder.OpenComponent<MudStack>(30);
-        builder.AddComponentParameter(31, "Justify", (Justify?)Justify.Center);
-        builder.AddComponentParameter(32, "AlignItems", (AlignItems?)AlignItems.Center);
+        builder.AddComponentParameter(31, "Justify", Justify.Center);
+        builder.AddComponentParameter(32, "AlignItems", AlignItems.Center);
         builder.AddAttribute(33, "ChildContent", hintContent);
         builder.CloseComponent();
     }

@@ -169,8 +169,8 @@ public class AlertSummaryItem : ComponentBase, IDisposable
             paper.AddAttribute(44, "ChildContent", (RenderFragment)(link =>
             {
                 link.OpenComponent<MudStack>(45);
-                link.AddComponentParameter(46, "Justify", (Justify?)Justify.SpaceBetween);
-                link.AddComponentParameter(47, "AlignItems", (AlignItems?)AlignItems.Center);
+                link.AddComponentParameter(46, "Justify", Justify.SpaceBetween);
+                link.AddComponentParameter(47, "AlignItems", AlignItems.Center);
                 link.AddComponentParameter(48, Class, "flex-grow-1");
                 link.AddAttribute(49, "ChildContent", (RenderFragment)RenderAlertBody);
                 link.CloseComponent();
@@ -279,8 +279,8 @@ public class AlertSummaryItem : ComponentBase, IDisposable
         {
             builder.OpenComponent<MudStack>(74);
             builder.AddComponentParameter(75, "Row", true);
-            builder.AddComponentParameter(76, "Justify", (Justify?)Justify.SpaceEvenly);
-            builder.AddComponentParameter(77, "AlignItems", (AlignItems?)AlignItems.Center);
+            builder.AddComponentParameter(76, "Justify", Justify.SpaceEvenly);
+            builder.AddComponentParameter(77, "AlignItems", AlignItems.Center);
             builder.AddComponentParameter(78, "Style", "width: 100%;");
             builder.AddAttribute(79, "ChildContent", (RenderFragment)(stack =>
             {
@@ -321,8 +321,8 @@ public class AlertSummaryItem : ComponentBase, IDisposable
         {
             tooltip.OpenComponent<MudStack>(106);
             tooltip.AddComponentParameter(107, "Row", true);
-            tooltip.AddComponentParameter(108, "Justify", (Justify?)Justify.SpaceEvenly);
-            tooltip.AddComponentParameter(109, "AlignItems", (AlignItems?)AlignItems.Center);
+            tooltip.AddComponentParameter(108, "Justify", Justify.SpaceEvenly);
+            tooltip.AddComponentParameter(109, "AlignItems", AlignItems.Center);
             tooltip.AddComponentParameter(110, "Style", "width: 100%;");
             tooltip.AddAttribute(111, "ChildContent", (RenderFragment)(stack =>
             {

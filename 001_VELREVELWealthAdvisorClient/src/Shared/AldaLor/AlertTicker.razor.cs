@@ -109,8 +109,8 @@ public class AlertTicker : ComponentBase, IDisposable
     if (ErrorMessage != null)
     {
       builder.OpenComponent<MudStack>(9);
-      builder.AddComponentParameter(10, "Justify", (Justify?)Justify.Center);
-      builder.AddComponentParameter(11, "AlignItems", (AlignItems?)AlignItems.Center);
+      builder.AddComponentParameter(10, "Justify", Justify.Center);
+      builder.AddComponentParameter(11, "AlignItems", AlignItems.Center);
       builder.AddAttribute(12, "ChildContent", (RenderFragment)(stackBuilder =>
       {
         stackBuilder.OpenComponent<MudText>(13);
@@ -125,8 +125,8 @@ public class AlertTicker : ComponentBase, IDisposable
     }
 
     builder.OpenComponent<MudStack>(16);
-    builder.AddComponentParameter(17, "Justify", (Justify?)Justify.Center);
-    builder.AddComponentParameter(18, "AlignItems", (AlignItems?)AlignItems.Center);
+    builder.AddComponentParameter(17, "Justify", Justify.Center);
+    builder.AddComponentParameter(18, "AlignItems", AlignItems.Center);
     builder.AddAttribute(19, "ChildContent", (RenderFragment)(stackBuilder =>
     {
       stackBuilder.OpenComponent<MudProgressCircular>(20);

@@ -56,8 +56,8 @@ public class PershingAlertDetailsGrid : ComponentBase
         }
 
         builder.OpenComponent<MudStack>(21);
-        builder.AddComponentParameter(22, "Justify", (Justify?)Justify.Center);
-        builder.AddComponentParameter(23, "AlignItems", (AlignItems?)AlignItems.Center);
+        builder.AddComponentParameter(22, "Justify", Justify.Center);
+        builder.AddComponentParameter(23, "AlignItems", AlignItems.Center);
         builder.AddComponentParameter(24, "ChildContent", (RenderFragment)(content =>
         {
             content.OpenComponent<MudProgressCircular>(0);

@@ -80,8 +80,8 @@ public class SchwabAlertDetailsGrid : ComponentBase
         }
 
         builder.OpenComponent<MudStack>(81);
-        builder.AddComponentParameter(82, "Justify", (Justify?)Justify.Center);
-        builder.AddComponentParameter(83, "AlignItems", (AlignItems?)AlignItems.Center);
+        builder.AddComponentParameter(82, "Justify", Justify.Center);
+        builder.AddComponentParameter(83, "AlignItems", AlignItems.Center);
         builder.AddAttribute(84, "ChildContent", (RenderFragment)(content =>
         {
             content.OpenComponent<MudProgressCircular>(0);

@@ -21,7 +21,7 @@ public class CustomSortHeaderTemplate : ComponentBase
             {
                 builder.OpenComponent<SortHeader>(0);
                 builder.AddComponentParameter(1, "Text", DisplayName);
-                builder.AddComponentParameter(2, "CurrentDirection", (ListSortDirection?)ListOrder.SortDirection);
+                builder.AddComponentParameter(2, "CurrentDirection", ListOrder.SortDirection);
                 builder.CloseComponent();
                 return;
             }

@@ -181,9 +181,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Documents
             builder.CloseComponent();
 
             builder.OpenComponent<MudStack>(33);
-            // Cast to the nullable type because the parameter is declared as Justify?; a plain
-            // enum value would not match it.
-            builder.AddComponentParameter(34, "Justify", (Justify?)Justify.SpaceBetween);
+            builder.AddComponentParameter(34, "Justify", Justify.SpaceBetween);
             builder.AddComponentParameter(35, "Class", "flex-grow-1 pa-4");
             builder.AddAttribute(36, "ChildContent", new RenderFragment(card =>
             {
@@ -205,7 +203,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Documents
 
                 card.OpenComponent<MudStack>(50);
                 card.AddComponentParameter(51, "Row", true);
-                card.AddComponentParameter(52, "Justify", (Justify?)Justify.FlexEnd);
+                card.AddComponentParameter(52, "Justify", Justify.FlexEnd);
                 card.AddAttribute(53, "ChildContent", new RenderFragment(buttons =>
                 {
                     // Each button uses eleven sequence numbers, from sequence to sequence + 10, so

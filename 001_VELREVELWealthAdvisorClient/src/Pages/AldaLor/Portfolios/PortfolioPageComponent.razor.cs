@@ -82,9 +82,7 @@ public class PortfolioPageComponent : ComponentBase
                 page.AddComponentParameter(14, "ObjectPosition", HeaderImagePosition);
                 page.AddComponentParameter(15, "ObjectFit", HeaderImageFit);
                 page.AddComponentParameter(16, "Class", "rounded");
-                // The cast to int? is needed because the MudImage Height parameter is nullable.
-                // Passing a boxed int would fail the parameter type match at runtime.
-                page.AddComponentParameter(17, "Height", (int?)400);
+                page.AddComponentParameter(17, "Height", 400);
                 page.CloseComponent();
                 page.AddMarkupContent(18, "\n        ");
 
@@ -115,7 +113,7 @@ public class PortfolioPageComponent : ComponentBase
                     grid.AddAttribute(32, "ChildContent", (RenderFragment)(sideItem =>
                     {
                         sideItem.OpenComponent<MudStack>(33);
-                        sideItem.AddComponentParameter(34, "AlignItems", (AlignItems?)AlignItems.Center);
+                        sideItem.AddComponentParameter(34, "AlignItems", AlignItems.Center);
                         sideItem.AddAttribute(35, "ChildContent", (RenderFragment)(sideStack =>
                         {
                             sideStack.OpenComponent<PortfolioLinkCard>(36);
@@ -132,7 +130,7 @@ public class PortfolioPageComponent : ComponentBase
                             sideStack.AddComponentParameter(42, "Class", "rounded");
                             // Fixed at 290 pixels. The side column may be narrower than that on
                             // small screens.
-                            sideStack.AddComponentParameter(43, "Width", (int?)290);
+                            sideStack.AddComponentParameter(43, "Width", 290);
                             sideStack.CloseComponent();
                         }));
                         sideItem.CloseComponent();

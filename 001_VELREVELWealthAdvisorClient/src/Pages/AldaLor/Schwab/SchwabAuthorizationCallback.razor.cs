@@ -51,7 +51,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Schwab
             builder.AddAttribute(3, "ChildContent", (RenderFragment)(containerBuilder =>
             {
                 containerBuilder.OpenComponent<MudStack>(4);
-                containerBuilder.AddComponentParameter(5, "AlignItems", (AlignItems?)AlignItems.Center);
+                containerBuilder.AddComponentParameter(5, "AlignItems", AlignItems.Center);
                 containerBuilder.AddComponentParameter(6, "Spacing", 4);
                 containerBuilder.AddAttribute(7, "ChildContent", (RenderFragment)(stackBuilder =>
                 {

@@ -83,7 +83,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Sso
                 containerBuilder.AddAttribute(5, "Authorized", (RenderFragment<AuthenticationState>)(context => authorizedBuilder =>
                 {
                     authorizedBuilder.OpenComponent<MudStack>(6);
-                    authorizedBuilder.AddComponentParameter(7, "AlignItems", (AlignItems?)AlignItems.Center);
+                    authorizedBuilder.AddComponentParameter(7, "AlignItems", AlignItems.Center);
                     authorizedBuilder.AddComponentParameter(8, "Spacing", 4);
                     authorizedBuilder.AddAttribute(9, "ChildContent", (RenderFragment)(stackBuilder =>
                     {
@@ -126,7 +126,7 @@ namespace VELREVEL.WealthAdvisor.Client.Pages.AldaLor.Sso
                 containerBuilder.AddAttribute(24, "NotAuthorized", (RenderFragment<AuthenticationState>)(context => notAuthorizedBuilder =>
                 {
                     notAuthorizedBuilder.OpenComponent<MudStack>(25);
-                    notAuthorizedBuilder.AddComponentParameter(26, "AlignItems", (AlignItems?)AlignItems.Center);
+                    notAuthorizedBuilder.AddComponentParameter(26, "AlignItems", AlignItems.Center);
                     notAuthorizedBuilder.AddAttribute(27, "ChildContent", (RenderFragment)(stackBuilder =>
                     {
                         stackBuilder.OpenComponent<MudText>(28);
