@@ -62,16 +62,15 @@ public class Token : ComponentBase
 			__builder.OpenElement(17, "tbody");
 			// With no debug response both tables still render their headers, just with empty
 			// bodies.
-			IDictionary<string, string> dictionary = _debug?.Properties ?? new Dictionary<string, string>();
-			foreach (KeyValuePair<string, string> item in dictionary)
+			foreach (KeyValuePair<string, string> property in _debug?.Properties ?? new Dictionary<string, string>())
 			{
 				__builder.OpenElement(18, "tr");
 				__builder.OpenElement(19, "td");
-				__builder.AddContent(20, item.Key);
+				__builder.AddContent(20, property.Key);
 				__builder.CloseElement();
 				__builder.AddMarkupContent(21, "\n                    ");
 				__builder.OpenElement(22, "td");
-				__builder.AddContent(23, item.Value);
+				__builder.AddContent(23, property.Value);
 				__builder.CloseElement();
 				__builder.CloseElement();
 			}
@@ -82,16 +81,15 @@ public class Token : ComponentBase
 			__builder.OpenElement(26, "table");
 			__builder.AddMarkupContent(27, "<thead><tr><th>Key</th>\n                <th>Value</th></tr></thead>\n            ");
 			__builder.OpenElement(28, "tbody");
-			List<KeyValuePair<string, string>> list = this._debug?.Claims ?? new List<KeyValuePair<string, string>>();
-			foreach (KeyValuePair<string, string> item2 in list)
+			foreach (KeyValuePair<string, string> claim in this._debug?.Claims ?? new List<KeyValuePair<string, string>>())
 			{
 				__builder.OpenElement(29, "tr");
 				__builder.OpenElement(30, "td");
-				__builder.AddContent(31, item2.Key);
+				__builder.AddContent(31, claim.Key);
 				__builder.CloseElement();
 				__builder.AddMarkupContent(32, "\n                    ");
 				__builder.OpenElement(33, "td");
-				__builder.AddContent(34, item2.Value);
+				__builder.AddContent(34, claim.Value);
 				__builder.CloseElement();
 				__builder.CloseElement();
 			}

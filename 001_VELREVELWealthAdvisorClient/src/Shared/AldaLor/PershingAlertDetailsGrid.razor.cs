@@ -148,7 +148,7 @@ public class PershingAlertDetailsGrid : ComponentBase
 
     private void OnStateChangedHandler(GridStateEventArgs<PershingAlertDetailDto> args)
     {
-        if (args.PropertyName == "SortDescriptors")
+        if (args.PropertyName == nameof(args.GridState.SortDescriptors))
         {
             // Only the first sort descriptor is kept, so with multi-column sorting the headers
             // reflect the primary sort only. An empty list becomes a blank SortDescriptor rather

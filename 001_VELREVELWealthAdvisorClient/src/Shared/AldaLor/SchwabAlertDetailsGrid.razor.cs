@@ -168,7 +168,7 @@ public class SchwabAlertDetailsGrid : ComponentBase
             if (!string.IsNullOrEmpty(detail.MasterAccount))
             {
                 cell.OpenElement(0, "a");
-                cell.AddAttribute(1, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => HandleSchwabClick(detail.MasterAccount.ToString(), null)));
+                cell.AddAttribute(1, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => HandleSchwabClick(detail.MasterAccount, null)));
                 cell.AddContent(2, detail.MasterAccount);
                 cell.CloseElement();
             }
@@ -206,7 +206,7 @@ public class SchwabAlertDetailsGrid : ComponentBase
     }
     void OnStateChangedHandler(GridStateEventArgs<SchwabAlertDetailDto> args)
     {
-        if (args.PropertyName == "SortDescriptors")
+        if (args.PropertyName == nameof(args.GridState.SortDescriptors))
         {
             // Only the first sort descriptor is kept for the headers. Clearing all sorts stores an
             // empty descriptor rather than null, so CustomSortHeaderTemplate always receives an
