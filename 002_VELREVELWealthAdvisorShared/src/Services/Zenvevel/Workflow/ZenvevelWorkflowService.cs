@@ -123,20 +123,9 @@ public class ZenvevelWorkflowService : ZenvevelServiceBase, IZenvevelWorkflowSer
                 // rather than none.
                 if(file.Length > 0)
                 {
-                    await using var stream = file.OpenReadStream();
-                    var buffer = new byte[stream.Length];
-                    // Reads until the buffer is full or the stream ends, since a single read may
-                    // return fewer bytes. Only bytesRead bytes are encoded. The cast to int limits
-                    // a file to about 2 GB.
-                    int bytesRead = await stream.ReadAtLeastAsync(buffer.AsMemory(0, (int)stream.Length), (int)stream.Length, throwOnEndOfStream: false);
-
-                    var apiFile = new AttachDocumentApiRequestFile
-                    {
-                        file_name = ZenvevelServices.SanitizeFileName(file.FileName),
-                        file_contents = Convert.ToBase64String(buffer, 0, bytesRead)
-                    };
-
-                    ticket.documents.Add(apiFile);
+                    // FromFile reads until the buffer is full or the stream ends, since a single
+                    // read may return fewer bytes.
+                    ticket.documents.Add(await AttachDocumentApiRequestFile.FromFile(file));
                 }
             }
         }
